@@ -1,0 +1,70 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class CardsController : MonoBehaviour {
+
+    #region vars
+
+    protected List<Card> listCards = new List<Card>();
+    protected List<GameObject> listCardsPrefabs= new List<GameObject>();
+    protected Notebook currentNotebook;
+    protected tk2dSpriteCollectionData spriteCollectionData;
+
+    #endregion
+
+    // Use this for initialization
+    void Start()
+    {
+
+    }
+
+
+    public void createAtlas()
+    {
+
+
+        var AtlasCardsLevel = GameObject.Find("SpriteCollection");
+
+        if (AtlasCardsLevel != null)
+        {
+            Destroy(GameObject.Find("SpriteCollection"));
+        }
+
+    }
+
+    public void createCards()
+    {
+		currentNotebook = NotebooksController.getNotebookByID (GameState.Instance.CurrentNotebookCode);
+        Debug.Log("CurrenNoteBook:"+currentNotebook.NotebookID);
+		listCards = UtilitiesViewers.getCardsForWorkBook(currentNotebook);
+        Debug.Log("Se han creado "+listCards.Count+" fichas.");
+    }
+
+    public void createCardsPrefabs()
+    {
+
+        foreach (Card cardCurrent in GameState.Instance.ListCards)
+        {
+
+            var newObject = Instantiate(Resources.Load("Prefabs/Cards/CardPrefab", typeof(GameObject))) as GameObject;
+            var masterCard = newObject.transform.Find("sprBackground").GetComponent<tk2dSprite>();
+            masterCard.SetSprite(spriteCollectionData, UtilitiesViewers.stringWithoutExtension(cardCurrent.Image));
+            masterCard.GetComponent<BoxCollider>().size = new Vector3(masterCard.GetBounds().size.x, masterCard.GetBounds().size.y, masterCard.GetBounds().size.z);
+            newObject.transform.localScale = new Vector2(0, 0);//Para lanzar el efecto...
+            listCardsPrefabs.Add(newObject);
+            newObject.GetComponent<CardItemController>().Card = cardCurrent;
+
+
+
+        }
+
+    }
+
+    void Update()
+    {
+        
+  
+    }
+
+
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+
+public class testGzipWebGL : MonoBehaviour
+{
+    void Start()
+    {
+        Debug.Log("Only for WebGL");
+    }
+
+}

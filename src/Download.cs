@@ -1,0 +1,103 @@
+using System.IO;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class Download : MonoBehaviour
+{
+
+    public WWW fileDownload = null;
+    public ItemDescargableScript pack;
+    public float DownloadProgress = 0F;
+    public bool downloading = false;
+    public bool downloaded = false;
+    public bool downloadError = false;
+    public bool unziped = false;
+    private int numFiles = 1;
+    private int currentIndexFileDownloading = -1;
+    private int[] progress = new int[1];
+    private int[] progress2 = new int[1];
+
+    void Update()
+    {
+        if (downloading)
+            DownloadProgress = fileDownload.progress;
+
+        if (downloadError || fileDownload.error != null)
+            DownloadProgress = -1;
+    }
+
+
+
+    public void startDownload()
+    {
+        StartCoroutine(beginDownload());
+        DontDestroyOnLoad(this);
+    }
+
+
+
+    IEnumerator beginDownload()
+    {
+        downloading = true;
+        Debug.Log("Empezamos la descarga de los cuadernos: " + pack.Cuaderno);
+
+        currentIndexFileDownloading += 1;
+
+        // create a download object
+        Debug.Log("DESCARGANDO FICHERO :" + pack.Url);
+        fileDownload = new WWW(pack.Url);
+
+        DownloadsManager.Instance.AddItem(this);
+
+        // wait until it's done
+        yield return fileDownload;
+
+        // handle errors
+        if (fileDownload.error != null)
+        {
+            Debug.Log("*********ERROR AL DESCARGAR ===============================> " + fileDownload.error);
+            downloading = false;
+            this.downloadError = true;
+
+            GameState.Instance.HasInternet = false;
+
+        }
+        else
+        {
+            // no?  save it to persistent storage
+            Debug.Log("FICHERO DESCARGADO DESDE :" + pack.Url);
+            var path = System.IO.Path.Combine(Application.persistentDataPath + "/", pack.Cuaderno + ".zip");
+
+            var bytes = this.fileDownload.bytes;
+            System.IO.FileStream str = new System.IO.FileStream(path, System.IO.FileMode.Create);
+            str.Write(bytes, 0, bytes.Length);
+            str.Close();
+            Debug.Log("Cache saved: " + path);
+
+            string path2 = Application.persistentDataPath + "/" + pack.Cuaderno;
+            int zres = lzip.decompress_File((path), (path2), progress, null, progress2, null);
+            Debug.Log("zres: " + zres);
+
+            //Eliminamos el fichero comprimido...
+            File.Delete(path);
+
+            this.unziped = true;
+
+            var lastDownloadPos = "0";
+
+            DBManager dbManager = new DBManager();
+            dbManager.cuadernoDescargado(pack.Cuaderno,int.Parse(lastDownloadPos));
+        }
+
+        downloaded = true;
+        downloading = false;
+
+        Destroy(this);
+
+    yield return 0;
+    }
+    void OnDestroy()
+    {
+    }
+}
