@@ -64,6 +64,9 @@ public class ViewerController : MonoBehaviour {
     public tk2dTextMesh toolbarText;
     public GameObject toolbar;
 
+    public float UpY = 668f;
+    public float DownY = 100f;
+
 
     // Use this for initialization
     void Start () {

@@ -1,0 +1,30 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class Utilities
+{
+	public const string kLocalizedMessagesFile = "LocalizedMessages.plist";
+
+	private static List<object> messages;
+
+	// Mensajes de la aplicacion (antes de descargar ningun libro): StreamingAssets/LocalizedMessages.plist
+	public static string getLocalizedMessage(string keyBuscada)
+	{
+		if (messages == null)
+		{
+			PList lector = new PList(Application.streamingAssetsPath + "/" + kLocalizedMessagesFile);
+			messages = (List<object>) lector ["Messages"];
+		}
+		for (int i=0; i<messages.Count; i++)
+		{
+			Dictionary<object, object> variablesVariables = (Dictionary<object, object>) messages[i];
+			if (variablesVariables.ContainsKey("key") && ((string)variablesVariables["key"]).Equals(keyBuscada))
+			{
+				if (GameState.Instance.ActiveUserLanguaje != null && variablesVariables.ContainsKey(GameState.Instance.ActiveUserLanguaje))
+					return (string)variablesVariables[GameState.Instance.ActiveUserLanguaje];
+				return "";
+			}
+		}
+		return "";
+	}
+}

@@ -1,0 +1,282 @@
+// Stand-in of Unity's runtime services: Time, Input, Application, Screen, PlayerPrefs, Camera, colliders and Physics.Raycast.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public static class Time
+    {
+        public static float time { get; private set; }
+        public static float deltaTime = 1f / 30f;
+        public static float timeScale = 1f;
+        public static int frameCount { get; private set; }
+        public static float fixedDeltaTime = 0.02f;
+        public static float unscaledDeltaTime { get { return deltaTime; } }
+        public static float unscaledTime { get; private set; }
+        public static float realtimeSinceStartup { get { return unscaledTime; } }
+        public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
+        internal static float levelLoadTime;
+        internal static void Advance()
+        {
+            frameCount++;
+            time += deltaTime * timeScale;
+            unscaledTime += deltaTime;
+        }
+        internal static void Reset() { time = 0; unscaledTime = 0; frameCount = 0; levelLoadTime = 0; timeScale = 1f; }
+    }
+
+    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, Mouse0 = 323 }
+
+    public struct Touch
+    {
+        public int fingerId { get; set; }
+        public Vector2 position { get; set; }
+        public Vector2 deltaPosition { get; set; }
+        public TouchPhase phase { get; set; }
+        public int tapCount { get; set; }
+        public float deltaTime { get; set; }
+    }
+
+    public static class Input
+    {
+        static Vector3 pointer;
+        static bool held, down, up;
+        static Touch? touch;
+        public static bool multiTouchEnabled = true;
+        public static bool simulateMouseWithTouches = true;
+
+        public static Vector3 mousePosition { get { return pointer; } }
+        public static bool GetMouseButton(int button) { return button == 0 && held; }
+        public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
+        public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
+        public static int touchCount { get { return touch.HasValue ? 1 : 0; } }
+        public static Touch[] touches { get { return touch.HasValue ? new[] { touch.Value } : new Touch[0]; } }
+        public static Touch GetTouch(int index) { return touches[index]; }
+        public static bool anyKey { get { return held; } }
+        public static bool anyKeyDown { get { return down; } }
+        public static bool GetKey(KeyCode key) { return key == KeyCode.Mouse0 && held; }
+        public static bool GetKeyDown(KeyCode key) { return key == KeyCode.Mouse0 && down; }
+        public static bool GetKeyUp(KeyCode key) { return key == KeyCode.Mouse0 && up; }
+
+        internal static void SetPointer(Vector3 position, TouchPhase phase)
+        {
+            Vector3 delta = position - pointer;
+            pointer = position;
+            if (phase == TouchPhase.Began) { held = true; down = true; }
+            if (phase == TouchPhase.Ended) { held = false; up = true; }
+            touch = new Touch { fingerId = 0, position = position, deltaPosition = phase == TouchPhase.Began ? Vector2.zero : (Vector2)delta, phase = phase, tapCount = 1, deltaTime = Time.deltaTime };
+        }
+        internal static void EndFrame()
+        {
+            down = false; up = false;
+            if (touch.HasValue)
+            {
+                Touch t = touch.Value;
+                if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled) touch = null;
+                else { t.phase = TouchPhase.Stationary; t.deltaPosition = Vector2.zero; touch = t; }
+            }
+        }
+        internal static void Reset() { pointer = Vector3.zero; held = down = up = false; touch = null; }
+    }
+
+    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
+    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum SystemLanguage { English = 10, French = 14, German = 15, Italian = 21, Portuguese = 28, Spanish = 34, Catalan = 3, Basque = 5, Unknown = 43 }
+
+    public static class Application
+    {
+        static string persistentPath;
+        public static string lastOpenedURL { get; private set; }
+        public static bool quitRequested { get; private set; }
+        public static int targetFrameRate = -1;
+        public static bool runInBackground;
+
+        public static string persistentDataPath
+        {
+            get
+            {
+                if (persistentPath == null)
+                {
+                    string p = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
+                    if (string.IsNullOrEmpty(p))
+                        p = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "UnityPlayer");
+                    Directory.CreateDirectory(p);
+                    persistentPath = p.TrimEnd('/');
+                }
+                return persistentPath;
+            }
+        }
+        public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/'); } }
+        public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
+        public static string temporaryCachePath { get { return Path.GetTempPath().TrimEnd('/'); } }
+        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+        public static bool isEditor { get { return false; } }
+        public static bool isMobilePlatform { get { return false; } }
+        public static string version = "1.0";
+        public static SystemLanguage systemLanguage = SystemLanguage.Spanish;
+        public static string loadedLevelName { get { return Engine.activeScene; } }
+        public static int loadedLevel { get { return SceneManagement.SceneManager.BuildIndexOf(Engine.activeScene); } }
+
+        public static NetworkReachability internetReachability
+        {
+            get { return string.IsNullOrWhiteSpace(Environment.GetEnvironmentVariable("UNITY_HOSTS")) ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork; }
+        }
+
+        public static void OpenURL(string url) { lastOpenedURL = url; Debug.Log("OpenURL: " + url); }
+        public static void Quit() { quitRequested = true; Debug.Log("Application.Quit"); }
+        public static void LoadLevel(string name) { SceneManagement.SceneManager.LoadScene(name); }
+        public static void LoadLevel(int index) { SceneManagement.SceneManager.LoadScene(index); }
+        public static AsyncOperation LoadLevelAsync(string name) { return SceneManagement.SceneManager.LoadSceneAsync(name); }
+        public static void LoadLevelAdditive(string name) { SceneManagement.SceneManager.LoadScene(name, SceneManagement.LoadSceneMode.Additive); }
+
+        internal static void Reset() { lastOpenedURL = null; quitRequested = false; persistentPath = null; }
+    }
+
+    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+    public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
+
+    public static class Screen
+    {
+        public static int width = 1024;
+        public static int height = 768;
+        public static float dpi = 132f;
+        public static int sleepTimeout = SleepTimeout.SystemSetting;
+        public static ScreenOrientation orientation = ScreenOrientation.LandscapeLeft;
+    }
+
+    /// <summary>PlayerPrefs kept in a file (one "key\ttype\tvalue" a line) under persistentDataPath.</summary>
+    public static class PlayerPrefs
+    {
+        static Dictionary<string, object> values;
+        static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"); } }
+
+        static Dictionary<string, object> Values
+        {
+            get
+            {
+                if (values != null) return values;
+                values = new Dictionary<string, object>();
+                if (File.Exists(FilePath))
+                    foreach (string line in File.ReadAllLines(FilePath))
+                    {
+                        string[] p = line.Split('\t');
+                        if (p.Length < 3) continue;
+                        string v = string.Join("\t", p.Skip(2)).Replace("\\n", "\n");
+                        values[p[0]] = p[1] == "i" ? (object)int.Parse(v) : p[1] == "f" ? (object)float.Parse(v, System.Globalization.CultureInfo.InvariantCulture) : v;
+                    }
+                return values;
+            }
+        }
+        internal static void Reload() { values = null; }
+
+        public static bool HasKey(string key) { return Values.ContainsKey(key); }
+        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
+        public static void DeleteAll() { Values.Clear(); Save(); }
+        public static int GetInt(string key, int defaultValue = 0) { object v; return Values.TryGetValue(key, out v) && v is int i ? i : defaultValue; }
+        public static float GetFloat(string key, float defaultValue = 0f) { object v; return Values.TryGetValue(key, out v) && v is float f ? f : defaultValue; }
+        public static string GetString(string key, string defaultValue = "") { object v; return Values.TryGetValue(key, out v) && v is string s ? s : defaultValue; }
+        public static void SetInt(string key, int value) { Values[key] = value; Save(); }
+        public static void SetFloat(string key, float value) { Values[key] = value; Save(); }
+        public static void SetString(string key, string value) { Values[key] = value; Save(); }
+        public static void Save()
+        {
+            var lines = Values.Select(kv => kv.Key + "\t" + (kv.Value is int ? "i" : kv.Value is float ? "f" : "s") + "\t" +
+                (kv.Value is float f ? f.ToString(System.Globalization.CultureInfo.InvariantCulture) : kv.Value.ToString().Replace("\n", "\\n")));
+            File.WriteAllLines(FilePath, lines);
+        }
+    }
+
+    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+
+    public class Camera : Behaviour
+    {
+        internal static Camera mainCamera;
+        public float orthographicSize = 5f;
+        public bool orthographic = true;
+        public float fieldOfView = 60f;
+        public Color backgroundColor = Color.black;
+        public float depth;
+        public CameraClearFlags clearFlags = CameraClearFlags.SolidColor;
+
+        /// <summary>The camera tagged MainCamera; a hidden default one when the host built none.</summary>
+        public static Camera main
+        {
+            get
+            {
+                var tagged = Engine.SceneObjects().Where(g => g.tag == "MainCamera" && g.activeInHierarchy).Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null);
+                if (tagged != null) return tagged;
+                if (mainCamera == null)
+                {
+                    var go = new GameObject("Main Camera") { tag = "MainCamera" };
+                    go.sceneName = Engine.DontDestroyScene;
+                    mainCamera = go.AddComponent<Camera>();
+                }
+                return mainCamera;
+            }
+        }
+        public Vector3 ScreenToWorldPoint(Vector3 position) { return position; }
+        public Vector3 WorldToScreenPoint(Vector3 position) { return position; }
+        public Vector3 ScreenToViewportPoint(Vector3 position) { return new Vector3(position.x / Screen.width, position.y / Screen.height, position.z); }
+        public Ray ScreenPointToRay(Vector3 position) { return new Ray(new Vector3(position.x, position.y, -10000f), Vector3.forward); }
+    }
+
+    public class Collider : Component
+    {
+        public bool enabled = true;
+        public bool isTrigger;
+        public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 center = Vector3.zero;
+        public Vector3 size = Vector3.one;
+        public override Bounds bounds
+        {
+            get
+            {
+                Vector3 s = transform.lossyScale;
+                return new Bounds(transform.TransformPoint(center), new Vector3(Mathf.Abs(size.x * s.x), Mathf.Abs(size.y * s.y), Mathf.Abs(size.z * s.z)));
+            }
+        }
+    }
+
+    public struct RaycastHit
+    {
+        public Collider collider { get; internal set; }
+        public Vector3 point { get; internal set; }
+        public float distance { get; internal set; }
+        public Transform transform { get { return collider == null ? null : collider.transform; } }
+    }
+
+    public static class Physics
+    {
+        /// <summary>Hits the nearest enabled collider of an active object whose bounds the ray crosses in x/y.</summary>
+        public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray, out hit, float.PositiveInfinity); }
+        public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance)
+        {
+            hit = new RaycastHit();
+            Collider best = null;
+            float bestZ = float.PositiveInfinity;
+            foreach (var go in Engine.SceneObjects())
+            {
+                if (!go.activeInHierarchy) continue;
+                foreach (var c in go.components.OfType<Collider>())
+                {
+                    if (!c.enabled) continue;
+                    Bounds b = c.bounds;
+                    Vector3 o = ray.origin;
+                    if (o.x < b.min.x || o.x > b.max.x || o.y < b.min.y || o.y > b.max.y) continue;
+                    if (b.min.z < bestZ) { bestZ = b.min.z; best = c; }
+                }
+            }
+            if (best == null) return false;
+            hit = new RaycastHit { collider = best, point = new Vector3(ray.origin.x, ray.origin.y, bestZ), distance = bestZ - ray.origin.z };
+            return true;
+        }
+        public static bool Raycast(Vector3 origin, Vector3 direction) { RaycastHit h; return Raycast(new Ray(origin, direction), out h); }
+    }
+}

@@ -1,0 +1,56 @@
+// Stand-in of Unity's scene management: records the active scene and drops the old scene's objects; the host builds the new one.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class AsyncOperation : YieldInstruction, IDoneWaitable
+    {
+        internal bool done;
+        public bool isDone { get { return done; } }
+        public float progress { get { return done ? 1f : 0f; } }
+        public bool allowSceneActivation = true;
+        public int priority;
+    }
+}
+
+namespace UnityEngine.SceneManagement
+{
+    public enum LoadSceneMode { Single = 0, Additive = 1 }
+
+    public struct Scene
+    {
+        public string name { get; internal set; }
+        public int buildIndex { get { return SceneManager.BuildIndexOf(name); } }
+        public bool isLoaded { get { return Engine.loadedScenes.Contains(name); } }
+        public bool IsValid() { return !string.IsNullOrEmpty(name); }
+    }
+
+    public static class SceneManager
+    {
+        static readonly List<string> buildOrder = new List<string>();
+        public static event Action<Scene, LoadSceneMode> sceneLoaded;
+
+        internal static int BuildIndexOf(string name)
+        {
+            if (!buildOrder.Contains(name)) buildOrder.Add(name);
+            return buildOrder.IndexOf(name);
+        }
+        static string NameOf(int index) { return index >= 0 && index < buildOrder.Count ? buildOrder[index] : index.ToString(); }
+        internal static void RaiseSceneLoaded(string name, bool additive)
+        {
+            sceneLoaded?.Invoke(new Scene { name = name }, additive ? LoadSceneMode.Additive : LoadSceneMode.Single);
+        }
+
+        public static int sceneCount { get { return Engine.loadedScenes.Count; } }
+        public static Scene GetActiveScene() { return new Scene { name = Engine.activeScene }; }
+        public static Scene GetSceneByName(string name) { return new Scene { name = Engine.loadedScenes.Contains(name) ? name : null }; }
+
+        public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
+        public static void LoadScene(string sceneName, LoadSceneMode mode) { Engine.QueueSceneLoad(sceneName, mode == LoadSceneMode.Additive, false); }
+        public static void LoadScene(int sceneBuildIndex) { LoadScene(NameOf(sceneBuildIndex)); }
+        public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
+        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Engine.QueueSceneLoad(sceneName, mode == LoadSceneMode.Additive, false); }
+        public static AsyncOperation UnloadSceneAsync(string sceneName) { return Engine.QueueSceneLoad(sceneName, false, true); }
+    }
+}
