@@ -79,6 +79,12 @@ public class BackgroundScrollVisoresScript : MonoBehaviour {
 
                 float absDesp = Mathf.Abs(desp);
 
+                if (absDesp > kMinDesp)
+                {
+                    if (desp > 0) mainController.GetComponent<MainViewScript>().nextPage();
+                    else mainController.GetComponent<MainViewScript>().previusPage();
+                }
+
                 desp = 0;
 
                 break;
