@@ -78,7 +78,7 @@ public class DownloadsManager
 
         foreach (Download down in ActiveDownloads)
         {
-            if (down.pack.Cuaderno.Equals(item.Cuaderno))
+            if (down != null && down.pack.Cuaderno.Equals(item.Cuaderno))
             {
                 return null;// Ignoramos si ya se está descargando la misma url...
             }
