@@ -87,7 +87,7 @@ public class Download : MonoBehaviour
             var lastDownloadPos = "0";
 
             DBManager dbManager = new DBManager();
-            dbManager.cuadernoDescargado(pack.Cuaderno,int.Parse(lastDownloadPos));
+            if (zres == 1) dbManager.cuadernoDescargado(pack.Cuaderno,int.Parse(lastDownloadPos));
         }
 
         downloaded = true;
