@@ -61,6 +61,7 @@ public class Download : MonoBehaviour
             this.downloadError = true;
 
             GameState.Instance.HasInternet = false;
+            yield return 0;
 
         }
         else
