@@ -61,6 +61,7 @@ public class Download : MonoBehaviour
             this.downloadError = true;
 
             GameState.Instance.HasInternet = false;
+            yield return 0;
 
         }
         else
@@ -87,7 +88,7 @@ public class Download : MonoBehaviour
             var lastDownloadPos = "0";
 
             DBManager dbManager = new DBManager();
-            dbManager.cuadernoDescargado(pack.Cuaderno,int.Parse(lastDownloadPos));
+            if (zres == 1) dbManager.cuadernoDescargado(pack.Cuaderno,int.Parse(lastDownloadPos));
         }
 
         downloaded = true;
