@@ -79,7 +79,9 @@ namespace UnityEngine
                 foreach (var c in go.components)
                     if (type.IsInstanceOfType(c) && (!(c is Behaviour b) || b.enabled)) result.Add(c);
             }
-            return result.ToArray();
+            var found = (Object[])Array.CreateInstance(type, result.Count);   // typed as asked, as Unity makes it: (GameObject[])FindObjectsOfType(typeof(GameObject)) works
+            result.CopyTo(found);
+            return found;
         }
         public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
         public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
