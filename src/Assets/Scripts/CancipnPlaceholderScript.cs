@@ -199,6 +199,8 @@ public class CancipnPlaceholderScript : MonoBehaviour
         else if (notebook.Type.Equals("Libre")) { StartCoroutine(loadCardFromFadeScene("Libre")); }
         else if (notebook.Type.Equals("Trazo")) { StartCoroutine(loadCardFromFadeScene("Trazo")); }
         else if (notebook.Type.Equals("SelectPaint")) { StartCoroutine(loadCardFromFadeScene("PintarSeleccion")); }
+        else if (notebook.Type.Equals("MemoryObjective")) { StartCoroutine(loadCardFromFadeScene("MemoryObjective")); }
+        else if (notebook.Type.Equals("Vocabulary")) { StartCoroutine(loadCardFromFadeScene("Vocabulario")); }
     }
 
 

@@ -14,7 +14,7 @@ public class CardItemController : MonoBehaviour {
     public Card Card
     {
         get { return this.card; }
-        set { this.card = value; }
+        set { this.card = value; this.notebook = value; }
     }
 
     public string CardName
@@ -51,8 +51,9 @@ public class CardItemController : MonoBehaviour {
 
         if (notebook.ImageLocation.Length > 0)
         {
-
-
+            WWW www = new WWW("file://" + notebook.FolderLocation + "/" + notebook.ImageLocation);
+            yield return www;
+            cardSprite.SetSprite(tk2dRuntime.SpriteCollectionGenerator.CreateFromTexture(www.texture, tk2dSpriteCollectionSize.ForTk2dCamera(), new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(www.texture.width * 0.5f, www.texture.height * 0.5f)), 0);
         }
 
 
@@ -65,6 +66,7 @@ public class CardItemController : MonoBehaviour {
     public void clickCard()
     {
         GameState.Instance.CurrentNotebookCode = parentNotebook.NotebookID;
+        GameState.Instance.CurrentNotebookFolder = parentNotebook.FolderLocation;
         GameState.Instance.CurrenCard = notebook;
         StartCoroutine(loadCard());
 
@@ -141,6 +143,14 @@ public class CardItemController : MonoBehaviour {
         {
             StartCoroutine(loadCardFromFadeScene("PintarSeleccion"));
 
+        }
+        else if (notebook.Type.Equals("MemoryObjective"))
+        {
+            StartCoroutine(loadCardFromFadeScene("MemoryObjective"));
+        }
+        else if (notebook.Type.Equals("Vocabulary"))
+        {
+            StartCoroutine(loadCardFromFadeScene("Vocabulario"));
         }
 
     }

@@ -15,7 +15,9 @@ public class CardsController : MonoBehaviour {
     // Use this for initialization
     void Start()
     {
-
+        createCards();
+        createAtlas();
+        createCardsPrefabs();
     }
 
 
@@ -29,6 +31,7 @@ public class CardsController : MonoBehaviour {
         {
             Destroy(GameObject.Find("SpriteCollection"));
         }
+        spriteCollectionData = UtilitiesViewers.getAtlasFromPersistentPathFichas("atlas", currentNotebook.FolderLocation);
 
     }
 
@@ -37,6 +40,7 @@ public class CardsController : MonoBehaviour {
 		currentNotebook = NotebooksController.getNotebookByID (GameState.Instance.CurrentNotebookCode);
         Debug.Log("CurrenNoteBook:"+currentNotebook.NotebookID);
 		listCards = UtilitiesViewers.getCardsForWorkBook(currentNotebook);
+		GameState.Instance.ListCards = listCards;
         Debug.Log("Se han creado "+listCards.Count+" fichas.");
     }
 
@@ -51,8 +55,11 @@ public class CardsController : MonoBehaviour {
             masterCard.SetSprite(spriteCollectionData, UtilitiesViewers.stringWithoutExtension(cardCurrent.Image));
             masterCard.GetComponent<BoxCollider>().size = new Vector3(masterCard.GetBounds().size.x, masterCard.GetBounds().size.y, masterCard.GetBounds().size.z);
             newObject.transform.localScale = new Vector2(0, 0);//Para lanzar el efecto...
+            iTween.ScaleTo(newObject, iTween.Hash("x", 1f, "y", 1f, "z", 1f, "time", 0.5f));
             listCardsPrefabs.Add(newObject);
             newObject.GetComponent<CardItemController>().Card = cardCurrent;
+            newObject.GetComponent<CardItemController>().parentNotebook = currentNotebook;
+            StartCoroutine(newObject.GetComponent<CardItemController>().itemUpdate());
 
 
 

@@ -26,7 +26,12 @@ public class NotebookItemController : MonoBehaviour
 		}
 
 	public IEnumerator itemUpdate () { 
-		if(notebook.ImageLocation.Length > 0);
+		tituloCuaderno.text = notebook.getTitleForLanguage(GameState.Instance.ActiveUserLanguaje);
+		if(notebook.ImageLocation.Length > 0) {
+			WWW www = new WWW("file://" + notebook.FolderLocation + "/" + notebook.ImageLocation);
+			yield return www;
+			image.SetSprite(tk2dRuntime.SpriteCollectionGenerator.CreateFromTexture(www.texture, tk2dSpriteCollectionSize.ForTk2dCamera(), new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(www.texture.width * 0.5f, www.texture.height * 0.5f)), 0);
+		}
 		yield return null; 
 
 	}
