@@ -189,9 +189,9 @@ public class NotebooksController {
 				}
 				
 				if (notebookPList.ContainsKey("areImages")) {
-					card.AllObjetivosVisibles = (bool)notebookPList["areImages"];
+					card.SonImagenes = (bool)notebookPList["areImages"];
 				} else {
-					card.AllObjetivosVisibles = false;
+					card.SonImagenes = false;
 				}			
 				
 			
@@ -515,11 +515,11 @@ public class NotebooksController {
 
 			if (notebookPList.ContainsKey("areImages"))
 			{
-				card.AllObjetivosVisibles = (bool)notebookPList["areImages"];
+				card.SonImagenes = (bool)notebookPList["areImages"];
 			}
 			else
 			{
-				card.AllObjetivosVisibles = false;
+				card.SonImagenes = false;
 			}
 
 
