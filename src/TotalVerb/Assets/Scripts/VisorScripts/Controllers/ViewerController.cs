@@ -486,6 +486,8 @@ public class ViewerController : MonoBehaviour {
 	
 	private void createCellPrefabsMemory(){
 		foreach (Page item in listPages) {
+			Page currentPage = item;
+			GameObject pageGO = item.PageContainer;
 			item.ListCellsPrefabs.Clear ();
 			for (int i = 1; i <= card.NumCells; i++) {
 				GameObject _prefab = Instantiate(Resources.Load ("Prefabs/Viewer/CeldaMemoryPrefab", typeof(GameObject))) as GameObject;
@@ -563,6 +565,8 @@ public class ViewerController : MonoBehaviour {
 
     private void createCellPrefabsWordsearch(){
 		foreach (Page item in listPages) {
+			Page currentPage = item;
+			GameObject pageGO = item.PageContainer;
 			item.ListCellsPrefabs.Clear ();
 			for (int i = 1; i <= card.NumCells; i++) {
 				GameObject _prefab = Instantiate(Resources.Load ("Prefabs/Viewer/CeldaSopaPrefab", typeof(GameObject))) as GameObject;
@@ -889,6 +893,9 @@ public class ViewerController : MonoBehaviour {
 	}
 
 	private List<GameObject> getContainers(Dictionary<object,object> pageDic){
+		if (!pageDic.ContainsKey ("ContainerElements")) {
+			return currentPage.ListContainersPrefabs;
+		}
 		List<System.Object> list = (List<System.Object>)pageDic ["ContainerElements"];
 		if (list.Count < 1) {
 			return currentPage.ListContainersPrefabs;
@@ -1183,13 +1190,6 @@ public class ViewerController : MonoBehaviour {
                     Dictionary<object, object> dictSound = new System.Collections.Generic.Dictionary<object, object>();
                     dictSound = (Dictionary<object, object>)dict["successSound"];
                     _ElementTouchable.SuccessSound = dictSound;
-                }
-
-                if (dict.ContainsKey("successSound"))
-                {
-                    Dictionary<object, object> dictSound = new System.Collections.Generic.Dictionary<object, object>();
-                    dictSound = (Dictionary<object, object>)dict["successSound"];
-                    _ElementTouchable.DictSound = dictSound;
                 }
 
                 
