@@ -18,7 +18,7 @@
 // ViewerController reads (controller, fade, info box, page dots, audio sources with 1 s clips, toolbar), and each null
 // public GameObject/Component field of the concrete viewer filled with a child of that name ("spr..." GameObjects get
 // a tk2dSprite). Back is the back button. Counter(v) adds the counter, which only some scenes hold: timed viewers
-// count down on it, others hide it at Start (counterPrefab.SetActive(false)); without it a counter reads as 0 = game over.
+// count down on it, others hide it at Start (counterPrefab.SetActive(false)); one left at 0 ends the game at once.
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
