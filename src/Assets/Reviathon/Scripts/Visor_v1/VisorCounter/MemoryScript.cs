@@ -26,6 +26,7 @@ public class MemoryScript : GeneralControllerScript {
         initCard();
         initPages();
         this.couples = this.Card.NumCouples;
+        this.initCounter(kCounterInitTime, true, false);
         this.showElements();
         playSoundShowCards(0.0f);
         this.calculateMaxSuccess();

@@ -1407,6 +1407,12 @@ public class ViewerController : MonoBehaviour {
 
 
 			}
+			foreach (GameObject _static in item.ListStaticsPrefabs) {
+				_static.GetComponent<StaticScript> ().MainController = gameObject;
+				if (item.ListCellsPrefabs.Count > 0) {
+					_static.GetComponent<StaticScript> ().Static.Celda = item.ListCellsPrefabs[0].GetComponent<CeldaMemoryScript>().ElementCelda;
+				}
+			}
 		}
         
 
