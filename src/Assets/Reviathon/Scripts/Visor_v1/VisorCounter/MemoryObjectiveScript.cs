@@ -72,7 +72,7 @@ public class MemoryObjectiveScript : ViewerController {
         {
             this.pauseCounter();
             stopAudioCountDown();
-            this.showExitoSplashDelayed();
+            this.showExitoSplash();
             return;
         }
         if (GameState.Instance.getGamePaused())
@@ -164,6 +164,7 @@ public class MemoryObjectiveScript : ViewerController {
     {
         objetivo = currentPage.ListObjectivesPrefabs[0].GetComponent<ObjectiveScript>().Objective;
         currentPage.ListObjectivesPrefabs[0].gameObject.GetComponent<BoxCollider>().enabled = false;
+        currentPage.ListObjectivesPrefabs[0].GetComponent<ObjectiveScript>().showObjective();
         if (objetivo.ListTouchablesIds.Count > 0)
         {
             foreach (GameObject tmpTouchablePrefab in currentPage.ListTouchablesPrefabs)
@@ -328,7 +329,7 @@ public class MemoryObjectiveScript : ViewerController {
         yield return new WaitForSeconds(0.0f);
 
         this.initCounterToReverse(kTimeToReverse, false);
-        this.showReverseCards();
+        this.showRealImageCards();
     }
 
     public bool isCounterToReverseStarted()
@@ -340,6 +341,7 @@ public class MemoryObjectiveScript : ViewerController {
     {
         this.successSplashShowing = true;
         this.exitoSplashPrefab = Instantiate(Resources.Load("Prefabs/Viewer/ExitoSplashPrefab", typeof(GameObject))) as GameObject;
+        this.exitoSplashPrefab.GetComponent<ExitoScript>().starts = this.calculateStars();
         StartCoroutine(this.exitoSplashPrefab.GetComponent<ExitoScript>().showExito());
         StartCoroutine(stopAllStaticsAudios());
     }
@@ -371,10 +373,7 @@ public class MemoryObjectiveScript : ViewerController {
     }
     public void clickInfoBox(tk2dUIItem item)
     {
-        if (infoShow)
-        {
-            this.resumeCounter();
-        }
+        this.resumeCounter();
         this.hideInfoBox();
     }
 }
