@@ -113,6 +113,7 @@ public class ResultadoPrefabScript : MonoBehaviour {
 				contarController.playAudioDown();
 
 				ocupied=false;
+				if(resultPass) contarController.currentPage.SuccessCounter--;
 
 				numeroMovil = Instantiate (Resources.Load ("Prefabs/Viewer/PrefabNumeroArrastreContar", typeof(GameObject))) as GameObject;
 				numeroMovil.GetComponent<PrefabNumeroArrastreContarScript> ().showWithNumberAndPosition (numberColocado, this.transform.position);
