@@ -181,13 +181,13 @@ public class VocabularyScript : GeneralControllerScript
                     //-- Instanciamos el prefab y ajustamos el texto a la posición del estático
                     GameObject staticVocabularioPrefab = (GameObject)Instantiate(Resources.Load("Prefabs/Viewer/VocabularioPrefab",typeof(GameObject)));
                     tk2dSprite sprite = staticVocabularioPrefab.transform.Find("Controller").GetComponent<VocabularyPrefabScript>().sprImagen;
-                    sprite.SetSprite(spriteCollectionData, UtilitiesViewers.stringWithoutExtension(freeStatic.GetComponent<FreeStaticPrefabScript>().Static.ImageName));
-                    staticVocabularioPrefab.transform.localPosition = new Vector3(freeStatic.GetComponent<FreeStaticPrefabScript>().Static.PosInitialX, freeStatic.GetComponent<FreeStaticPrefabScript>().Static.PosInitialY - 30, freeStatic.GetComponent<FreeStaticPrefabScript>().Static.PosInitialZ);
+                    sprite.SetSprite(spriteCollectionData, UtilitiesViewers.stringWithoutExtension(freeStatic.GetComponent<StaticScript>().Static.ImageName));
+                    staticVocabularioPrefab.transform.localPosition = new Vector3(freeStatic.GetComponent<StaticScript>().Static.PosInitialX, freeStatic.GetComponent<StaticScript>().Static.PosInitialY - 30, freeStatic.GetComponent<StaticScript>().Static.PosInitialZ);
                     sprite.SortingOrder = 2;
 
                     staticVocabularioPrefab.transform.Find("Controller").GetComponent<VocabularyPrefabScript>().Prefab = staticVocabularioPrefab;
-                    staticVocabularioPrefab.transform.Find("Controller").GetComponent<VocabularyPrefabScript>().Static = freeStatic.GetComponent<FreeStaticPrefabScript>().Static;
-                    staticVocabularioPrefab.transform.Find("Controller").GetComponent<VocabularyPrefabScript>().Card = freeStatic.GetComponent<FreeStaticPrefabScript>().Card;
+                    staticVocabularioPrefab.transform.Find("Controller").GetComponent<VocabularyPrefabScript>().Static = freeStatic.GetComponent<StaticScript>().Static;
+                    staticVocabularioPrefab.transform.Find("Controller").GetComponent<VocabularyPrefabScript>().Card = freeStatic.GetComponent<StaticScript>().Card;
                     
                     staticVocabularioPrefab.transform.parent = freeStatic.transform.parent;
                     listVocabularioPrefabs.Add(staticVocabularioPrefab);
