@@ -12,6 +12,7 @@ public class InsertImageScript : MonoBehaviour
 	tk2dSpriteCollectionData spriteData;
 	
 	void openImageDialog(){
+		ImagePicker.Open(gameObject);
 	}
 	void closeBrowser(string path){
 		StartCoroutine (drawPhoto(path));
