@@ -35,6 +35,7 @@ public abstract class ViewerHost : TestHost
     protected string Notebook { get { return Path.Combine(dataPath, "3_ES_ES", Code); } }
     protected string LastSheet;
     protected GameObject Back;
+    protected int Lesson = 1;
 
     protected string Sheet(string folder, string type, string description)
     {
@@ -69,7 +70,7 @@ public abstract class ViewerHost : TestHost
     protected void User()
     {
         GameState gs = GameState.Instance;
-        gs.ActiveUserAge = 3; gs.ActiveUserLanguaje = "ES_ES"; gs.ActiveUserUnit = 1; gs.ActiveUserLesson = 1;
+        gs.ActiveUserAge = 3; gs.ActiveUserLanguaje = "ES_ES"; gs.ActiveUserUnit = 1; gs.ActiveUserLesson = Lesson;
         gs.SaveStars = true; gs.ShowStars = true;
         tk2dSystem.CurrentPlatform = "2x";
         var db = new DBManager().CreateDatabase();
