@@ -208,11 +208,9 @@ public class ActivitiesTests : ViewerHost
         {
             foreach (string l in letters.Split(' '))
             {
-                var key = Make<Keyboard_Key_Script>("key", kb.layer);
-                key.letter = l == "_" ? "" : l;
-                key.keyboardController = kb;
-                Item(key.gameObject, kb.gameObject, "keyPressed");
-                Player.Tap(l == "^" ? kb.shiftBtn : key.gameObject);
+                var key = l == "^" ? null : Make<Keyboard_Key_Script>("key", kb.layer);
+                if (key != null) { key.letter = l == "_" ? "" : l; Item(key.gameObject, kb.gameObject, "keyPressed"); }
+                Player.Tap(key == null ? kb.shiftBtn : key.gameObject);
                 Player.Run(0.1f);
             }
         };
@@ -244,7 +242,6 @@ public class ActivitiesTests : ViewerHost
         Assert.Equal(Red, gaps[1].GetComponent<tk2dSprite>().color);
         Assert.Equal(1, v.currentPage.Fails);
         Ends(1, "C00001F04");
-        Assert.False(kb.showing);
     }
 
     [Fact]

@@ -140,6 +140,7 @@ public class SheetViewerTests : ViewerHost
             + "1:{CellElements:[{imageName:'back1.png'}],TouchableElements:[{imageName:'cat.png',touchSound:{ES:'meow.ogg'},successSound:{ES:'yay.ogg'}}]},"
             + "2:{CellElements:[{imageName:'back2.png'}],TouchableElements:[{imageName:'sun.png'}]}}}");
         var v = Viewer<MemoryScript>();
+        Counter(v);
         Player.Run(1f);
         Assert.True(v.Card.SonImagenes);
         var pages = v.getListAvalaiblePages();
