@@ -404,7 +404,7 @@ public class AhorcadoScript : ViewerController
 
         foreach (var c in normalizedString)
         {
-            if (CharUnicodeInfo.GetUnicodeCategory(c) != UnicodeCategory.NonSpacingMark)
+            if (CharUnicodeInfo.GetUnicodeCategory(c) != UnicodeCategory.NonSpacingMark || c == '\u0303')
                 stringBuilder.Append(c);
         }
 
