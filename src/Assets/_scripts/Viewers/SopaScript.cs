@@ -44,6 +44,7 @@ public class SopaScript : ViewerController
 		}
 
 		//las palabras de la pagina son las etiquetas de los tocables
+		deactivateElementsInList(currentPage.ListTouchablesPrefabs);
 		List<GameObject> touchables = new List<GameObject>(currentPage.ListTouchablesPrefabs);
 		while (touchables.Count > 0 && (card.NumWords <= 0 || listTouchablesWords.Count < card.NumWords)) {
 			GameObject touchablePrefab = touchables[Random.Range(0, touchables.Count)];
