@@ -30,11 +30,6 @@ public class CrucigramaScript : ViewerController
 		initCard();
 		initPages();
 
-		if (listPages.Count > 1) {
-			pagesIndicator.SetActive(true);
-			pagesIndicator.GetComponent<PagesIndicatorScript>().addIndicators(listPages.Count);
-		}
-
 		initCounter(60.0f, true, false);
 
 		showInfoBox();
@@ -240,6 +235,7 @@ public class CrucigramaScript : ViewerController
 			touchablePrefab.GetComponent<TouchableScript>().listCeldasCrucigrama[index].GetComponent<CeldaCrucigrama>().letterGoal;
 		touchablePrefab.GetComponent<TouchableScript>().listCeldasCrucigrama[index].GetComponent<CeldaCrucigrama>().txtLetter.color =
 			new Color(0, 0, 0, 0.45f);
+		touchablePrefab.GetComponent<TouchableScript>().listCeldasCrucigrama[index].GetComponent<CeldaCrucigrama>().isHint = true;
 
 		touchablePrefab.GetComponent<TouchableScript>().txtLabel.gameObject.SetActive(false);
 	}
