@@ -373,6 +373,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
+            foreach (var go in objects.Where(o => o.transform.parent == null).ToList()) DestroyNow(go);   // as when the app quits: OnDisable, OnDestroy
             foreach (var go in objects.ToList()) go.destroyed = true;
             objects.Clear(); coroutines.Clear(); invokes.Clear(); toDestroy.Clear(); pendingLoads.Clear();
             loadedScenes.Clear(); exceptions.Clear();
