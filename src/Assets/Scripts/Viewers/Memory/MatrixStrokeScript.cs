@@ -136,9 +136,9 @@ public class MatrixStrokeScript
 
     private List<ElementMatrixCell> getCurrentForcedElements()
     {
-        if (forcedElements.Count > 0)
+        if (forcedElements.ContainsKey((forcedOrder + 1).ToString()))
         {
-            return forcedElements[forcedOrder.ToString()];
+            return forcedElements[(forcedOrder + 1).ToString()];
         }
         else
         {
