@@ -21,18 +21,89 @@ public class LaberintoScript : ViewerController
 
     private int maxSuccessFor3Stars;
 
+    private int moves;
+    private bool tracing;
+
     void Start()
     {
         Debug.Log("Start del laberinto");
         initCard();
         initPages();
+        initCounter(kCounterInitTime, true, false);
         this.createCells();
         this.showElements();
+        calculateMaxSuccess();
         StartCoroutine(showInfoBoxWithDelay((0.2f * couples) * 2));
     }
     public void createCells()
     {
+        foreach (Page page in listPages)
+        {
+            page.Matrix.hasNextGroup();
+            foreach (MatrixGroupScript group in page.Matrix.Groups.Values)
+            {
+                page.SuccessGoals += group.Strokes.Count;
+            }
+            foreach (ElementMatrixCell element in page.Matrix.AllElements)
+            {
+                GameObject cell = Instantiate(Resources.Load("Prefabs/Viewer/MatrixCellPrefab", typeof(GameObject))) as GameObject;
+                cell.GetComponent<MatrixCellScript>().MatrixCell = element;
+                cell.GetComponent<MatrixCellScript>().Prefab = cell;
+                cell.GetComponent<MatrixCellScript>().Card = card;
+                cell.transform.parent = page.PageContainer.transform;
+                cell.SetActive(false);
+                page.ListMatrixCellPrefabs.Add(cell);
+            }
+        }
+    }
 
+    //Celda tocada: el trazo actual empieza en un start, pasa por los touch (los forced en su orden) y acaba en un end
+    public void touchMatrixCell(ElementMatrixCell cell, bool down)
+    {
+        MatrixStrokeScript stroke = currentPage.Matrix.CurrentGroup.CurrentStroke;
+        ElementMatrixCell element = stroke.AllElements.Find(e => e.NumCell == cell.NumCell);
+        if (GameState.Instance.getGamePaused() || element == null || element.Tapped || !(down ? stroke.StartElements.Contains(element) : tracing))
+        {
+            return;
+        }
+        tracing = true;
+        moves++;
+        element.Tapped = true;
+        if (stroke.CurrentForcedElements.Contains(element))
+        {
+            stroke.increaseForcerOrder();
+        }
+        else if (stroke.EndElements.Contains(element) && stroke.CurrentForcedElements.Count == 0)
+        {
+            tracing = false;
+            currentPage.SuccessCounter++;
+            audioSourceSuccess.Play();
+            if (!checkCompletedPage(currentPage) && !currentPage.Matrix.CurrentGroup.hasNextStroke())
+            {
+                currentPage.Matrix.hasNextGroup();
+            }
+        }
+        else if (!stroke.StartElements.Contains(element) && !stroke.TouchElements.Contains(element))
+        {
+            clearStroke();
+        }
+    }
+
+    //Celda equivocada o dedo levantado antes del final: se borra el trazo
+    public void clearStroke()
+    {
+        if (!tracing)
+        {
+            return;
+        }
+        tracing = false;
+        currentPage.Fails++;
+        audioSourceFail.Play();
+        currentPage.Matrix.CurrentGroup.CurrentStroke.ForcedOrder = 0;
+        foreach (ElementMatrixCell element in currentPage.Matrix.CurrentGroup.CurrentStroke.AllElements)
+        {
+            element.Tapped = false;
+        }
     }
 
 
@@ -58,9 +129,10 @@ public class LaberintoScript : ViewerController
 
     public override void Update()
     {
-        if (!infoBoxPrefab.activeInHierarchy)
+        if (infoShow && !infoBoxPrefab.activeInHierarchy)
         {
             this.startCounter();
+            infoShow = false;
         }
         if (SuccessSplashShowing)
         {
@@ -107,11 +179,13 @@ public class LaberintoScript : ViewerController
             currentPage.PageContainer.SetActive(false);
         }
         
-        GameObject tempMatrix = currentPage.ListMatrixCellPrefabs[1];
-        tempMatrix.GetComponent<MatrixCellScript>().MainController = controller;
-        tempMatrix.SetActive(true);
-        tempMatrix.GetComponent<MatrixCellScript>().showMatrixCell();
-        (tempMatrix.GetComponent(typeof(RectTransform)) as RectTransform).sizeDelta = new Vector2(100, 100);
+        foreach (GameObject tempMatrix in currentPage.ListMatrixCellPrefabs)
+        {
+            tempMatrix.GetComponent<MatrixCellScript>().MainController = controller;
+            tempMatrix.SetActive(true);
+            tempMatrix.GetComponent<MatrixCellScript>().showMatrixCell();
+            (tempMatrix.GetComponent(typeof(RectTransform)) as RectTransform).sizeDelta = new Vector2(100, 100);
+        }
     }
 
 
@@ -128,11 +202,23 @@ public class LaberintoScript : ViewerController
     protected bool checkCompletedPage(Page page)
     {
         Debug.Log("checkCompletedPage HIJO");
-        return false;
+        return page.SuccessCounter == page.SuccessGoals;
+    }
+
+    private int calculateStars()
+    {
+        int success = 0;
+        foreach (Page page in listPages)
+        {
+            success += page.SuccessCounter;
+        }
+        stars = success < maxSuccessFor3Stars ? (success > 0 ? 1 : 0) : (moves <= kNumMoves3Stars ? 3 : 2);
+        return stars;
     }
 
     protected override void showExitoSplash()
     {
+        StartCoroutine(showExitoSplashWithStarsAndDelay(calculateStars(), 1.5f));
     }
 
     private void playSoundShowCards(float delay)

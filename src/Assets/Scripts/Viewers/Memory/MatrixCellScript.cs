@@ -18,6 +18,7 @@ public class MatrixCellScript : MonoBehaviour
 
     public void onDown()
     {
+        mainController.GetComponent<LaberintoScript>().touchMatrixCell(eMatrixCell, true);
     }
 
     void OnGUI()
@@ -26,15 +27,23 @@ public class MatrixCellScript : MonoBehaviour
 
     public void onRelease()
     {
+        mainController.GetComponent<LaberintoScript>().clearStroke();
     }
 
     // Update is called once per frame
     void Update()
     {
+        Vector3 touch = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+        Vector2 size = (transform as RectTransform).sizeDelta;
+        if (mainController != null && Input.GetMouseButton(0) && Mathf.Abs(touch.x - transform.position.x) <= size.x * 0.5f && Mathf.Abs(touch.y - transform.position.y) <= size.y * 0.5f)
+        {
+            mainController.GetComponent<LaberintoScript>().touchMatrixCell(eMatrixCell, false);
+        }
     }
 
     public void showMatrixCell()
     {
+        transform.localPosition = new Vector3(eMatrixCell.PosX, eMatrixCell.PosY, 0);
     }
 
     public void effectScaleDownUp(float scaleDown, float time)
