@@ -324,6 +324,11 @@ public class NotebooksController {
 					} else {
 						card.DraggablesConsumibles = true; // Si no informa se asumen consumibles para mantener los que estaban ya creados
 					}						
+					if (notebookPList.ContainsKey("draggablesCarousel")) {
+						card.DraggablesCarousel = (bool)notebookPList["draggablesCarousel"];
+					} else {
+						card.DraggablesCarousel = false;
+					}
 					
 					
 					if (notebookPList.ContainsKey("containersConsumibles")) {

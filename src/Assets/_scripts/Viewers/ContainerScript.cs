@@ -89,6 +89,13 @@ public class ContainerScript : MonoBehaviour
 		}
 
 		int countDraggables = viewerController.currentPage.ListDraggablesPrefabs.Count;
+		if (Input.touchCount > 0) {
+			HandleTouch (Input.touches [0].fingerId, Camera.main.ScreenToWorldPoint (Input.touches [0].position), Input.touches [0].phase);
+		} else if (Input.GetMouseButton (0)) {
+			HandleTouch (10, Camera.main.ScreenToWorldPoint (Input.mousePosition), TouchPhase.Moved);
+		} else if (Input.GetMouseButtonUp (0)) {
+			HandleTouch (10, Camera.main.ScreenToWorldPoint (Input.mousePosition), TouchPhase.Ended);
+		}
 	}
 
 	void HandleTouch (int touchFingerId, Vector3 touchPosition, TouchPhase touchPhase)

@@ -82,13 +82,7 @@ public class DraggableScript : ElementScript {
 		this.selected = false;
 		this.stiked = false;
 
-		GameObject SeleccionArrastreControllerObject = GameObject.Find("SeleccionArrastreController");
-
-		if(null == SeleccionArrastreControllerObject){
-			SeleccionArrastreControllerObject = GameObject.Find("LibreController");
-		}
-
-		viewerController = SeleccionArrastreControllerObject.GetComponent<ViewerController>();
+		viewerController = FindObjectOfType<ViewerController>();
 
 		StartCoroutine(loadSound());
 	}
@@ -136,7 +130,7 @@ public class DraggableScript : ElementScript {
 
 				// Si en JSON containerError, con que este sobre el contenedor no importa que
 				// sea erroneo, es marcado como error
-				if(MainController.GetComponent<SeleccionArrastreScript>().Card.ErrorEnabled){
+				if(viewerController.Card.ErrorEnabled){
 
 					if (this.checkForContainer(containerPrefab)) {
 						
@@ -148,6 +142,7 @@ public class DraggableScript : ElementScript {
 							correct = true;
 
 							// agregamos el container
+							if(MainController.GetComponent<SeleccionArrastreScript>() != null)
 							(MainController.GetComponent<SeleccionArrastreScript>().getListContainersUsed()).Add(containerPrefab);
 							break;
 						}
@@ -218,13 +213,13 @@ public class DraggableScript : ElementScript {
 
 	private IEnumerator movedToRightContainer(GameObject container) {
 
-		viewerController = MainController.GetComponent<ViewerController>();
+		viewerController = FindObjectOfType<ViewerController>();
 
 		if(viewerController.Card.Type.Equals("Puzzle")){
 			yield return 0;
 		}
 
-		if(MainController.GetComponent<SeleccionArrastreScript>().Card.DisapearDraggableElement){
+		if(viewerController.Card.DisapearDraggableElement){
 			//mover a la nada 
 			this.effectScaleDownAndDissapear(.5f);
 			this.gameObject.GetComponent<tk2dUIDragItem>().enabled = false;
@@ -238,7 +233,7 @@ public class DraggableScript : ElementScript {
 				this.moveToPosition(container.transform.localPosition);
 			}
 			
-			if(!MainController.GetComponent<SeleccionArrastreScript>().Card.DraggablesConsumibles){
+			if(!viewerController.Card.DraggablesConsumibles){
 				GameObject newDraggable = MonoBehaviour.Instantiate(this.gameObject); 
 				newDraggable.transform.localPosition = this.gameObject.transform.localPosition;
 				newDraggable.transform.localScale = new Vector2(kSmallScale,kSmallScale);
@@ -387,6 +382,7 @@ public class DraggableScript : ElementScript {
 		    && this.Prefab.transform.position.y >= spriteContainerDownPos) {
 
 			// Un contenedor ya usado no recibe mas elementos
+			if(MainController.GetComponent<SeleccionArrastreScript>() != null)
 			foreach (GameObject containerUsed in MainController.GetComponent<SeleccionArrastreScript>().getListContainersUsed()) {
 				if(containerUsed == containerPrefab){
 					return false;
@@ -406,7 +402,7 @@ public class DraggableScript : ElementScript {
 
 				if (containerId.Equals(containerPrefab.GetComponent<ContainerScript>().Container.Id)) {
 
-					if(MainController.GetComponent<SeleccionArrastreScript>().Card.ContainerConsumibles){
+					if(viewerController.Card.ContainerConsumibles){
 						containerPrefab.GetComponent<BoxCollider>().enabled = false;
 						containerPrefab.GetComponent<ContainerScript>().Container.Id = "";
 						this.IsPlacedOnContainer = true;
@@ -438,7 +434,7 @@ public class DraggableScript : ElementScript {
 		Debug.Log("onCompleteEffectScaleDownAndDissapear ");
 
 		//sigue en su posicion inicial
-		if(!MainController.GetComponent<SeleccionArrastreScript>().Card.DraggablesConsumibles){
+		if(!viewerController.Card.DraggablesConsumibles){
 			
 			this.gameObject.transform.parent = this.gameObject.transform.parent;
 			this.gameObject.GetComponent<tk2dSprite>().SetSprite(UtilitiesViewers.stringWithoutExtension(this.gameObject.GetComponent<DraggableScript>().Draggable.ImageName));

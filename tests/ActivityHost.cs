@@ -1,0 +1,30 @@
+// ActivityHost: what the workbook activity tests share on top of ViewerHost (closing the info box, finding an element
+// by its image, the success splash and the stars saved for the sheet).
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public abstract class ActivityHost : ViewerHost
+{
+    protected static void CloseInfoBox(ViewerController v)
+    {
+        Player.Run(1f);
+        Player.Tap(v.infoBoxPrefab);
+        Player.Run(1f);
+    }
+
+    protected static string Sprite(GameObject element) { return element.GetComponent<tk2dBaseSprite>().CurrentSprite.name; }
+
+    protected static GameObject Element(IEnumerable<GameObject> list, string image) { return list.First(e => Sprite(e) == image); }
+
+    /// <summary>Runs to the success splash: its message, and the stars saved for the sheet.</summary>
+    protected void AssertSplash(string message, int stars)
+    {
+        Assert.True(Player.RunUntil(() => Object.FindObjectOfType<ExitoScript>() != null, 70f));
+        Player.Run(1f);
+        Assert.Equal(message, Object.FindObjectOfType<ExitoScript>().texto.text);
+        Assert.Equal(stars, new DBManager().getScore(Code, LastSheet).Stars);
+        Assert.Empty(Player.Exceptions);
+    }
+}
