@@ -196,6 +196,7 @@ public class SeleccionObjetivosScript : ViewerController
 		}
 		else {                                                  //Codigo para card tipo memory
 			kNumObjetivosToShow = currentPage.ListObjectivesPrefabs.Count;
+			StartCoroutine (resetObjetivosCounter (.5f));
 			if (currentPage.NumPage > 1) {
 				countCorrect = 0;
 				StartCoroutine (showFirstObjetivo (.5f));
@@ -270,7 +271,7 @@ public class SeleccionObjetivosScript : ViewerController
             }
 
 			// Only if page has MORE goals than success and selected touchable is correct show new goal
-			if (currentPage.SuccessGoals > currentPage.SuccessCounter && nextObjective) {
+			if (nextObjective) {
 				countCorrect = 0;
 
 				if (objetivosCounter.activeInHierarchy) {
@@ -279,6 +280,7 @@ public class SeleccionObjetivosScript : ViewerController
 
 				objetivoPrefab.GetComponent<ObjectiveScript>().Found = true;
 				
+				if (currentPage.SuccessGoals > currentPage.SuccessCounter)
                 StartCoroutine (getNewRandomObjetivo());				
 			}
 		} else
