@@ -18,6 +18,7 @@ public class DifferencesScript : ViewerController
 		initCard();
 		initPages();
 		showElements();
+		initCounter(kCounterInitTime, true, false);
 		showInfoBox();
 	}
 
@@ -44,7 +45,7 @@ public class DifferencesScript : ViewerController
 		base.Update();
 	}
 
-	private void showElements() {
+	protected override void showElements() {
 		if (card.ImageBackGround.Length > 0) {
 			sprBackground.GetComponent<tk2dSprite> ().SetSprite (
 				spriteCollectionData,
@@ -127,5 +128,6 @@ public class DifferencesScript : ViewerController
 	public void clickInfoBox()
 	{
 		hideInfoBox();
+		resumeCounter();
 	}
 }
