@@ -23,6 +23,8 @@ public class PaintScript : ViewerController
 
         showBackground();
 
+        initCounter(kCounterInitTime, true, false);
+
         showInfoBox();
     }
 
@@ -129,6 +131,7 @@ public class PaintScript : ViewerController
 	public void clickInfoBox(tk2dUIItem item)
 	{
         hideInfoBox();
+        resumeCounter();
     }
 
     int calculateStars()

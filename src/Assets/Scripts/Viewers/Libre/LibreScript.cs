@@ -15,6 +15,7 @@ public class LibreScript : ViewerController
         initPages();
         GameObject.Find(kPagesContainerName).transform.parent = this.sprBackground.transform;
         showBackground();
+        initCounter(kCounterInitTime, true, false);
         showInfoBox();
 
     }
@@ -133,6 +134,7 @@ public class LibreScript : ViewerController
     public void clickInfoBox(tk2dUIItem item)
     {
         this.hideInfoBox();
+        this.resumeCounter();
     }
 
     private int calculateStars()
