@@ -209,11 +209,16 @@ public class ButtonScript : ElementScript
 
     private void showSubstitutionImage()
     {
+        Prefab.GetComponent<tk2dSprite>().SetSprite(UtilitiesViewers.stringWithoutExtension(eButton.ImageSustitucionName));
     }
 
     private void hideSubstitutionImage(GameObject gameObject)
     {
         Debug.Log("hideSubstitutionImage -> " + eButton.ImageSustitucionName);
+        if (gameObject != null)
+        {
+            gameObject.GetComponent<tk2dSprite>().SetSprite(UtilitiesViewers.stringWithoutExtension(gameObject.GetComponent<ButtonScript>().Button.ImageName));
+        }
     }
 
     /// <summary>

@@ -60,6 +60,11 @@ public class PintarSeleccionScript : ViewerController
 	{
 		setSelectionType();
 
+        if(!HasObjetivoUnico)
+        {
+            StartCoroutine(resetObjetivosCounter(0.5f));
+        }
+
         listAvailablePositions.Clear();
 
         showObjective();
@@ -279,13 +284,14 @@ public class PintarSeleccionScript : ViewerController
 				}
 
 				// Estamos en una representación M a N, tenemos que pasar al siguiente objetivo y dejar en otra posición.
-				if(currentPage.SuccessGoals > currentPage.SuccessCounter && allCorrect)
+				if(allCorrect)
 				{
                     if(objetivosCounter.activeInHierarchy)
                     {
                         objetivosCounter.GetComponent<ObjetivosCounterScript>().addObjetivoConseguido();
                     }
                     objetivoPrefab.GetComponent<ObjectiveScript>().Found = true;
+					if(currentPage.SuccessGoals > currentPage.SuccessCounter)
 					StartCoroutine (getNewRandomObjetivo ());
 				}
 			} 
@@ -475,6 +481,7 @@ public class PintarSeleccionScript : ViewerController
         yield return new WaitForSeconds(time);
 
         exitoSplashPrefab = Instantiate(Resources.Load("Prefabs/Viewer/ExitoSplashPrefab", typeof(GameObject))) as GameObject;
+        exitoSplashPrefab.GetComponent<ExitoScript>().starts = calculateStars();
         StartCoroutine(exitoSplashPrefab.GetComponent<ExitoScript>().showExito());
 
         StartCoroutine(stopAllStaticsAudios());
