@@ -57,7 +57,7 @@ public class PuzzleScript : ViewerController {
 		base.Update();
 	}
 	
-	private void showElements(){
+	protected override void showElements(){
 
 		Debug.Log ("Entra en ShowElements ");
 		foreach (Page pageItem in listPages) {
