@@ -213,7 +213,7 @@ public class DraggableScript : ElementScript {
 
 	private IEnumerator movedToRightContainer(GameObject container) {
 
-		viewerController = FindObjectOfType<ViewerController>();
+		viewerController = MainController.GetComponent<ViewerController>();
 
 		if(viewerController.Card.Type.Equals("Puzzle")){
 			yield return 0;
