@@ -1,4 +1,4 @@
-// Stand-in of the publisher's web services, run by hand: dotnet run --project stubs/ShopServer -- --port 8765 --zips <folder> --user name:password [--buy name:book1,book2]
+// Stand-in of the publisher's web services, run by hand: dotnet run --project stubs/ShopServer -- --port 8765 --zips <folder> --user name:password
 using System;
 using System.Threading;
 
@@ -9,7 +9,6 @@ internal static class ShopServerProgram
         int port = 8765;
         string zips = ".";
         var users = new System.Collections.Generic.List<string[]>();
-        var buys = new System.Collections.Generic.List<string[]>();
         for (int i = 0; i + 1 < args.Length; i += 2)
         {
             string[] pair = args[i + 1].Split(new[] { ':' }, 2);
@@ -18,14 +17,12 @@ internal static class ShopServerProgram
                 case "--port": port = int.Parse(args[i + 1]); break;
                 case "--zips": zips = args[i + 1]; break;
                 case "--user": if (pair.Length == 2) users.Add(pair); break;
-                case "--buy": if (pair.Length == 2) buys.Add(pair); break;
-                default: Console.Error.WriteLine("usage: --port N --zips <folder> --user name:password ... --buy name:book1,book2 ..."); return 2;
+                default: Console.Error.WriteLine("usage: --port N --zips <folder> --user name:password ..."); return 2;
             }
         }
         using (var server = new ShopServer(port, zips))
         {
             foreach (string[] u in users) server.AddAccount(u[0], u[1]);
-            foreach (string[] b in buys) server.SetPurchases(b[0], b[1].Split(','));
             server.Start();
             Console.WriteLine("ShopServer on http://127.0.0.1:" + port + "/ serving zips from " + zips + " (Ctrl+C stops)");
             Thread.Sleep(Timeout.Infinite);
