@@ -78,7 +78,6 @@ namespace UnityEngine
             if (w == 0 || h == 0) return Color.clear;
             return pixels[Wrap(y, h) * w + Wrap(x, w)];
         }
-        public Color[] GetPixels() { return GetPixels(0, 0, w, h); }
         public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
         {
             if (x < 0 || y < 0 || blockWidth < 0 || blockHeight < 0 || x + blockWidth > w || y + blockHeight > h)
@@ -87,11 +86,6 @@ namespace UnityEngine
             for (int j = 0; j < blockHeight; j++)
                 for (int i = 0; i < blockWidth; i++) result[j * blockWidth + i] = pixels[(y + j) * w + x + i];
             return result;
-        }
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x < 0 || y < 0 || x >= w || y >= h) return;
-            pixels[y * w + x] = Stored(color);
         }
         public void SetPixels(Color[] colors)
         {
@@ -115,10 +109,6 @@ namespace UnityEngine
         /// <summary>The pivot in pixels from the rect's bottom-left corner, as Unity gives it.</summary>
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; }
-        public Bounds bounds
-        {
-            get { return new Bounds(new Vector3((rect.width * 0.5f - pivot.x) / pixelsPerUnit, (rect.height * 0.5f - pivot.y) / pixelsPerUnit, 0f), new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f)); }
-        }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
@@ -139,10 +129,8 @@ namespace UnityEngine
     public class Material : Object
     {
         public Shader shader;
-        public Color color = Color.white;
         public Texture mainTexture;
         public Material(Shader shader) { this.shader = shader; name = shader == null ? "" : shader.name; }
-        public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; name = source.name; }
     }
 
     /// <summary>A component that knows the world bounds of what it shows (tk2d sprites, text meshes); Renderer.bounds asks it.</summary>
@@ -151,17 +139,8 @@ namespace UnityEngine
     public class Renderer : Component
     {
         bool isEnabled = true;
-        Material shared, own;
         public bool enabled { get { return isEnabled; } set { isEnabled = value; } }
         public int sortingOrder;
-        public string sortingLayerName = "Default";
-        public Material sharedMaterial { get { return own ?? shared; } set { shared = value; own = null; } }
-        /// <summary>The renderer's own copy of its material, made on first use as in Unity.</summary>
-        public Material material
-        {
-            get { if (own == null && shared != null) own = new Material(shared) { name = shared.name + " (Instance)" }; return own; }
-            set { own = value; }
-        }
         /// <summary>From a sibling that knows its drawn size, else a unit quad under the transform.</summary>
         public Bounds bounds
         {
@@ -179,10 +158,7 @@ namespace UnityEngine
     /// <summary>Keeps whether it plays; no particles are made.</summary>
     public class ParticleSystem : Component
     {
-        bool playing;
-        public bool isPlaying { get { return playing && gameObject.activeInHierarchy; } }
-        public void Play() { playing = true; }
-        public void Stop() { playing = false; }
+        public void Play() { }
     }
 
     /// <summary>A bundle file opened from disk; its contents are not read.</summary>
@@ -193,6 +169,5 @@ namespace UnityEngine
             if (string.IsNullOrEmpty(path) || !File.Exists(path)) { Debug.LogError("Unable to open archive file: " + path); return null; }
             return new AssetBundle { name = Path.GetFileName(path) };
         }
-        public void Unload(bool unloadAllLoadedObjects) { destroyed = true; }
     }
 }

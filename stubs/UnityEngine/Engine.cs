@@ -27,20 +27,6 @@ namespace UnityEngine
         internal float seconds;
         public WaitForSecondsRealtime(float time) { seconds = time; }
     }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return !predicate(); } }
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return predicate(); } }
-    }
 
     /// <summary>Anything a coroutine can wait on until it is done (web requests, scene loads).</summary>
     public interface IDoneWaitable { bool isDone { get; } }

@@ -7,9 +7,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideAndDontSave = 61 }
     public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 
     public class Object
     {
@@ -19,8 +17,6 @@ namespace UnityEngine
         string objName = "";
 
         public virtual string name { get { return objName; } set { objName = value; } }
-        public HideFlags hideFlags { get; set; }
-        public int GetInstanceID() { return id; }
 
         static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
         public static bool operator ==(Object a, Object b)
@@ -36,22 +32,6 @@ namespace UnityEngine
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent); }
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Cloner.Clone(original, parent); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            T copy = (T)Cloner.Clone(original, null);
-            Transform t = Cloner.TransformOf(copy);
-            if (t != null) { t.position = position; t.rotation = rotation; }
-            return copy;
-        }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            T copy = (T)Cloner.Clone(original, parent);
-            Transform t = Cloner.TransformOf(copy);
-            if (t != null) { t.position = position; t.rotation = rotation; }
-            return copy;
-        }
         public static Object Instantiate(Object original) { return Cloner.Clone(original, null); }
 
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
@@ -84,7 +64,6 @@ namespace UnityEngine
             return found;
         }
         public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
-        public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
     }
 
     public sealed class GameObject : Object
@@ -98,10 +77,6 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (var t in components) AddComponent(t);
-        }
         internal GameObject(string name, bool asset)
         {
             this.name = name;
@@ -113,7 +88,6 @@ namespace UnityEngine
         public Transform transform { get { return (Transform)components[0]; } }
         public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return selfActive; } }
-        public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
         public bool activeInHierarchy
         {
             get
@@ -161,11 +135,6 @@ namespace UnityEngine
             foreach (var c in components) if (type.IsInstanceOfType(c)) return c;
             return null;
         }
-        public Component GetComponent(string type)
-        {
-            foreach (var c in components) if (c.GetType().Name == type) return c;
-            return null;
-        }
         public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive)
@@ -185,17 +154,6 @@ namespace UnityEngine
             list.AddRange(go.components.OfType<T>());
             foreach (Transform child in go.transform.children) Collect(child.gameObject, includeInactive, list);
         }
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                T c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default(T);
-        }
-
-        public bool CompareTag(string t) { return tag == t; }
 
         public static GameObject Find(string name)
         {
@@ -215,26 +173,7 @@ namespace UnityEngine
             }
             return Engine.SceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            return Engine.SceneObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
-        }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Engine.SceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
-        }
-        public static GameObject CreatePrimitive(PrimitiveType type)
-        {
-            var go = new GameObject(type.ToString());
-            go.AddComponent<MeshRenderer>();
-            go.AddComponent<BoxCollider>();
-            return go;
-        }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             bool received = false;
@@ -242,18 +181,6 @@ namespace UnityEngine
                 if (c is MonoBehaviour mb && !mb.destroyed) received |= Engine.Call(mb, methodName, value, true);
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            for (Transform t = transform; t != null; t = t.parent) t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-        }
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            if (!activeInHierarchy) return;
-            SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
-            foreach (Transform child in transform.children) child.gameObject.BroadcastMessage(methodName, parameter, options);
         }
         public override string ToString() { return name + " (UnityEngine.GameObject)"; }
     }
@@ -265,22 +192,10 @@ namespace UnityEngine
         public Transform transform { get { return owner == null ? null : owner.transform; } }
         public override string name { get { return owner == null ? base.name : owner.name; } set { if (owner != null) owner.name = value; else base.name = value; } }
         public string tag { get { return owner.tag; } set { owner.tag = value; } }
-        public bool CompareTag(string t) { return owner.tag == t; }
 
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return owner.GetComponent(type); }
-        public Component GetComponent(string type) { return owner.GetComponent(type); }
         public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
-        public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return owner.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return owner.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
-        public void SendMessage(string methodName) { owner.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { owner.SendMessage(methodName, value, options); }
-        public void BroadcastMessage(string methodName) { owner.BroadcastMessage(methodName); }
-        public void BroadcastMessage(string methodName, object parameter) { owner.BroadcastMessage(methodName, parameter); }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
     }
 
@@ -303,7 +218,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal bool awoken, started, enabledCalled;
-        public bool useGUILayout = true;
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
@@ -316,10 +230,7 @@ namespace UnityEngine
             if (c != null) c.methodName = methodName;
             return c;
         }
-        public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.root == routine); }
-        public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
         public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.methodName == methodName); }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
 
         public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
@@ -327,18 +238,8 @@ namespace UnityEngine
         public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
         public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
         public bool IsInvoking() { return Engine.IsInvoking(this, null); }
-        public static void print(object message) { Debug.Log(message); }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float h) { } }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
-    [AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
-    [AttributeUsage(AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
 }

@@ -12,11 +12,8 @@ namespace UnityEngine
         public static float deltaTime = 1f / 30f;
         public static float timeScale = 1f;
         public static int frameCount { get; private set; }
-        public static float fixedDeltaTime = 0.02f;
-        public static float unscaledDeltaTime { get { return deltaTime; } }
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
         internal static float levelLoadTime;
         internal static void Advance()
         {
@@ -28,7 +25,6 @@ namespace UnityEngine
     }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-    public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, Mouse0 = 323 }
 
     public struct Touch
     {
@@ -45,8 +41,6 @@ namespace UnityEngine
         static Vector3 pointer;
         static bool held, down, up;
         static Touch? touch;
-        public static bool multiTouchEnabled = true;
-        public static bool simulateMouseWithTouches = true;
 
         public static Vector3 mousePosition { get { return pointer; } }
         public static bool GetMouseButton(int button) { return button == 0 && held; }
@@ -54,12 +48,6 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
         public static int touchCount { get { return touch.HasValue ? 1 : 0; } }
         public static Touch[] touches { get { return touch.HasValue ? new[] { touch.Value } : new Touch[0]; } }
-        public static Touch GetTouch(int index) { return touches[index]; }
-        public static bool anyKey { get { return held; } }
-        public static bool anyKeyDown { get { return down; } }
-        public static bool GetKey(KeyCode key) { return key == KeyCode.Mouse0 && held; }
-        public static bool GetKeyDown(KeyCode key) { return key == KeyCode.Mouse0 && down; }
-        public static bool GetKeyUp(KeyCode key) { return key == KeyCode.Mouse0 && up; }
 
         internal static void SetPointer(Vector3 position, TouchPhase phase)
         {
@@ -82,7 +70,6 @@ namespace UnityEngine
         internal static void Reset() { pointer = Vector3.zero; held = down = up = false; touch = null; }
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
     public enum SystemLanguage { English = 10, French = 14, German = 15, Italian = 21, Portuguese = 28, Spanish = 34, Catalan = 3, Basque = 5, Unknown = 43 }
 
@@ -91,8 +78,6 @@ namespace UnityEngine
         static string persistentPath;
         public static string lastOpenedURL { get; private set; }
         public static bool quitRequested { get; private set; }
-        public static int targetFrameRate = -1;
-        public static bool runInBackground;
 
         public static string persistentDataPath
         {
@@ -111,14 +96,7 @@ namespace UnityEngine
         }
         public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/'); } }
         public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
-        public static string temporaryCachePath { get { return Path.GetTempPath().TrimEnd('/'); } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-        public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return false; } }
-        public static string version = "1.0";
         public static SystemLanguage systemLanguage = SystemLanguage.Spanish;
-        public static string loadedLevelName { get { return Engine.activeScene; } }
-        public static int loadedLevel { get { return SceneManagement.SceneManager.BuildIndexOf(Engine.activeScene); } }
 
         public static NetworkReachability internetReachability
         {
@@ -128,23 +106,17 @@ namespace UnityEngine
         public static void OpenURL(string url) { lastOpenedURL = url; Debug.Log("OpenURL: " + url); }
         public static void Quit() { quitRequested = true; Debug.Log("Application.Quit"); }
         public static void LoadLevel(string name) { SceneManagement.SceneManager.LoadScene(name); }
-        public static void LoadLevel(int index) { SceneManagement.SceneManager.LoadScene(index); }
-        public static AsyncOperation LoadLevelAsync(string name) { return SceneManagement.SceneManager.LoadSceneAsync(name); }
-        public static void LoadLevelAdditive(string name) { SceneManagement.SceneManager.LoadScene(name, SceneManagement.LoadSceneMode.Additive); }
 
         internal static void Reset() { lastOpenedURL = null; quitRequested = false; persistentPath = null; }
     }
 
     public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
-    public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
 
     public static class Screen
     {
         public static int width = 1024;
         public static int height = 768;
-        public static float dpi = 132f;
         public static int sleepTimeout = SleepTimeout.SystemSetting;
-        public static ScreenOrientation orientation = ScreenOrientation.LandscapeLeft;
     }
 
     /// <summary>PlayerPrefs kept in a file (one "key\ttype\tvalue" a line) under persistentDataPath.</summary>
@@ -173,14 +145,8 @@ namespace UnityEngine
         internal static void Reload() { values = null; }
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
         public static int GetInt(string key, int defaultValue = 0) { object v; return Values.TryGetValue(key, out v) && v is int i ? i : defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0f) { object v; return Values.TryGetValue(key, out v) && v is float f ? f : defaultValue; }
-        public static string GetString(string key, string defaultValue = "") { object v; return Values.TryGetValue(key, out v) && v is string s ? s : defaultValue; }
         public static void SetInt(string key, int value) { Values[key] = value; Save(); }
-        public static void SetFloat(string key, float value) { Values[key] = value; Save(); }
-        public static void SetString(string key, string value) { Values[key] = value; Save(); }
         public static void Save()
         {
             var lines = Values.Select(kv => kv.Key + "\t" + (kv.Value is int ? "i" : kv.Value is float ? "f" : "s") + "\t" +
@@ -189,17 +155,9 @@ namespace UnityEngine
         }
     }
 
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
-
     public class Camera : Behaviour
     {
         internal static Camera mainCamera;
-        public float orthographicSize = 5f;
-        public bool orthographic = true;
-        public float fieldOfView = 60f;
-        public Color backgroundColor = Color.black;
-        public float depth;
-        public CameraClearFlags clearFlags = CameraClearFlags.SolidColor;
 
         /// <summary>The camera tagged MainCamera; a hidden default one when the host built none.</summary>
         public static Camera main
@@ -218,15 +176,12 @@ namespace UnityEngine
             }
         }
         public Vector3 ScreenToWorldPoint(Vector3 position) { return position; }
-        public Vector3 WorldToScreenPoint(Vector3 position) { return position; }
-        public Vector3 ScreenToViewportPoint(Vector3 position) { return new Vector3(position.x / Screen.width, position.y / Screen.height, position.z); }
         public Ray ScreenPointToRay(Vector3 position) { return new Ray(new Vector3(position.x, position.y, -10000f), Vector3.forward); }
     }
 
     public class Collider : Component
     {
         public bool enabled = true;
-        public bool isTrigger;
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
     }
 
@@ -249,7 +204,6 @@ namespace UnityEngine
         public Collider collider { get; internal set; }
         public Vector3 point { get; internal set; }
         public float distance { get; internal set; }
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
     }
 
     public static class Physics
@@ -277,6 +231,5 @@ namespace UnityEngine
             hit = new RaycastHit { collider = best, point = new Vector3(ray.origin.x, ray.origin.y, bestZ), distance = bestZ - ray.origin.z };
             return true;
         }
-        public static bool Raycast(Vector3 origin, Vector3 direction) { RaycastHit h; return Raycast(new Ray(origin, direction), out h); }
     }
 }

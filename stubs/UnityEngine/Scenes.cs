@@ -8,9 +8,6 @@ namespace UnityEngine
     {
         internal bool done;
         public bool isDone { get { return done; } }
-        public float progress { get { return done ? 1f : 0f; } }
-        public bool allowSceneActivation = true;
-        public int priority;
     }
 }
 
@@ -21,9 +18,7 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public int buildIndex { get { return SceneManager.BuildIndexOf(name); } }
         public bool isLoaded { get { return Engine.loadedScenes.Contains(name); } }
-        public bool IsValid() { return !string.IsNullOrEmpty(name); }
     }
 
     public static class SceneManager
@@ -36,19 +31,15 @@ namespace UnityEngine.SceneManagement
             if (!buildOrder.Contains(name)) buildOrder.Add(name);
             return buildOrder.IndexOf(name);
         }
-        static string NameOf(int index) { return index >= 0 && index < buildOrder.Count ? buildOrder[index] : index.ToString(); }
         internal static void RaiseSceneLoaded(string name, bool additive)
         {
             sceneLoaded?.Invoke(new Scene { name = name }, additive ? LoadSceneMode.Additive : LoadSceneMode.Single);
         }
 
-        public static int sceneCount { get { return Engine.loadedScenes.Count; } }
-        public static Scene GetActiveScene() { return new Scene { name = Engine.activeScene }; }
         public static Scene GetSceneByName(string name) { return new Scene { name = Engine.loadedScenes.Contains(name) ? name : null }; }
 
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
         public static void LoadScene(string sceneName, LoadSceneMode mode) { Engine.QueueSceneLoad(sceneName, mode == LoadSceneMode.Additive, false); }
-        public static void LoadScene(int sceneBuildIndex) { LoadScene(NameOf(sceneBuildIndex)); }
         public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Engine.QueueSceneLoad(sceneName, mode == LoadSceneMode.Additive, false); }
         public static AsyncOperation UnloadSceneAsync(string sceneName) { return Engine.QueueSceneLoad(sceneName, false, true); }

@@ -1,24 +1,7 @@
-// Stand-in of Unity UI (UnityEngine.UI, UnityEngine.Events, UnityEngine.EventSystems): plain components holding what the scripts set and read; nothing is drawn.
-using System.Collections.Generic;
-
+// Stand-in of Unity UI (UnityEngine.UI, UnityEngine.EventSystems): plain components holding what the scripts set and read; nothing is drawn.
 namespace UnityEngine
 {
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-}
-
-namespace UnityEngine.Events
-{
-    public delegate void UnityAction();
-
-    /// <summary>A list of listeners called in order by Invoke (the inspector's persistent calls are the host's AddListener).</summary>
-    public class UnityEvent
-    {
-        readonly List<UnityAction> listeners = new List<UnityAction>();
-        public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
-        public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
-    }
 }
 
 namespace UnityEngine.EventSystems
@@ -32,13 +15,11 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine.UI
 {
-    using UnityEngine.Events;
     using UnityEngine.EventSystems;
 
     public class Graphic : UIBehaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
     }
 
     public class Text : Graphic
@@ -46,8 +27,6 @@ namespace UnityEngine.UI
         string shown = "";
         /// <summary>Null is kept as "", as Unity does.</summary>
         public string text { get { return shown; } set { shown = value ?? ""; } }
-        public int fontSize = 14;
-        public TextAnchor alignment = TextAnchor.UpperLeft;
     }
 
     public class Image : Graphic
@@ -70,7 +49,6 @@ namespace UnityEngine.UI
 
     public class Selectable : UIBehaviour
     {
-        public bool interactable = true;
         public Graphic targetGraphic;
         /// <summary>The target graphic as an Image; unset, the Graphic on the same object (as the editor assigns it).</summary>
         public Image image
@@ -82,7 +60,6 @@ namespace UnityEngine.UI
 
     public class Button : Selectable
     {
-        public UnityEvent onClick = new UnityEvent();
     }
 
     public class InputField : Selectable
@@ -102,7 +79,6 @@ namespace UnityEngine.UI
 
     public class ScrollRect : UIBehaviour
     {
-        public RectTransform content;
         public bool horizontal = true;
         public bool vertical = true;
     }

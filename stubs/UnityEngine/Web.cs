@@ -1,7 +1,6 @@
 // Stand-in of Unity's web layer (WWW, WWWForm, UnityWebRequest, JsonUtility): files, and http(s) only to the hosts mapped in UNITY_HOSTS.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
@@ -26,7 +25,7 @@ namespace UnityEngine
         internal string reason = "";
         internal byte[] body = new byte[0];
 
-        internal WebCall(string url, string method, byte[] payload, string contentType, IDictionary<string, string> headers)
+        internal WebCall(string url, string method, byte[] payload, string contentType)
         {
             url = url ?? "";
             if (!url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) && !url.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
@@ -45,10 +44,6 @@ namespace UnityEngine
                 request.Content = new ByteArrayContent(payload);
                 request.Content.Headers.ContentType = MediaTypeHeaderValue.Parse(contentType ?? "application/octet-stream");
             }
-            if (headers != null)
-                foreach (var h in headers)
-                    if (!request.Headers.TryAddWithoutValidation(h.Key, h.Value) && request.Content != null)
-                        request.Content.Headers.TryAddWithoutValidation(h.Key, h.Value);
             task = Task.Run(() => Send(request));
         }
 
@@ -98,8 +93,7 @@ namespace UnityEngine
         readonly WebCall call;
         public string url { get; private set; }
 
-        public WWW(string url) { this.url = url; call = new WebCall(url, "GET", null, null, null); }
-        public WWW(string url, WWWForm form) { this.url = url; call = new WebCall(url, "POST", form.data, form.contentType, null); }
+        public WWW(string url) { this.url = url; call = new WebCall(url, "GET", null, null); }
 
         public bool isDone { get { call.Wait(); return true; } }
         public float progress { get { call.Wait(); return 1f; } }
@@ -125,7 +119,6 @@ namespace UnityEngine
             }
         }
 
-        public AudioClip audioClip { get { return GetAudioClip(); } }
         public AudioClip GetAudioClip() { return GetAudioClip(false); }
         public AudioClip GetAudioClip(bool threeD) { return GetAudioClip(threeD, false); }
         public AudioClip GetAudioClip(bool threeD, bool stream) { return AudioClip.FromBytes(bytes, AssetName()); }
@@ -150,7 +143,6 @@ namespace UnityEngine
         internal readonly string contentType = "application/x-www-form-urlencoded";
 
         public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
-        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString(CultureInfo.InvariantCulture)); }
 
         /// <summary>The url-encoded body, as Unity posts it.</summary>
         public byte[] data
@@ -192,8 +184,6 @@ namespace UnityEngine
             try { return JsonSerializer.Deserialize<T>(json, options); }
             catch (JsonException e) { throw new ArgumentException("JSON parse error: " + e.Message, e); }
         }
-
-        public static string ToJson(object obj) { return obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), options); }
     }
 }
 
@@ -202,7 +192,6 @@ namespace UnityEngine.Networking
     public class DownloadHandler
     {
         internal WebCall call;
-        public byte[] data { get { if (call == null) return null; call.Wait(); return call.body; } }
         public string text { get { return call == null ? null : call.Text(); } }
     }
 
@@ -210,7 +199,6 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequest : IDisposable
     {
-        readonly Dictionary<string, string> headers = new Dictionary<string, string>();
         byte[] payload;
         string contentType;
         WebCall call;
@@ -222,19 +210,16 @@ namespace UnityEngine.Networking
 
         public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
 
-        public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri, "GET") { downloadHandler = new DownloadHandlerBuffer() }; }
         public static UnityWebRequest Post(string uri, WWWForm formData)
         {
             return new UnityWebRequest(uri, "POST") { downloadHandler = new DownloadHandlerBuffer(), payload = formData.data, contentType = formData.contentType };
         }
 
-        public void SetRequestHeader(string name, string value) { headers[name] = value; }
-
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             if (call == null)
             {
-                call = new WebCall(url, method, payload, contentType, headers);
+                call = new WebCall(url, method, payload, contentType);
                 if (downloadHandler != null) downloadHandler.call = call;
             }
             return new UnityWebRequestAsyncOperation(this);
@@ -243,7 +228,6 @@ namespace UnityEngine.Networking
         public bool isDone { get { if (call == null) return false; call.Wait(); return true; } }
         public bool isNetworkError { get { return isDone && call.networkError != null; } }
         public bool isHttpError { get { return isDone && call.networkError == null && call.status >= 400; } }
-        public long responseCode { get { return isDone ? call.status : 0; } }
         public string error
         {
             get
