@@ -13,7 +13,6 @@ namespace Paroxe.PdfRenderer
     {
         readonly int pageCount;
 
-        public PDFDocument(string filePath) : this(filePath, null) { }
         /// <summary>Opens the file and counts its pages (the password is not needed for that: page dictionaries are not encrypted).</summary>
         public PDFDocument(string filePath, string password)
         {

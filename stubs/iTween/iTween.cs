@@ -38,9 +38,6 @@ public class iTween : MonoBehaviour
     public static void ShakePosition(GameObject target, Hashtable args) { Launch(target, args, "shake", "position"); }
     public static void ShakeScale(GameObject target, Hashtable args) { Launch(target, args, "shake", "scale"); }
 
-    /// <summary>Stops every tween on the object, without calling oncomplete.</summary>
-    public static void Stop(GameObject target) { foreach (var t in target.GetComponents<iTween>()) t.Dispose(); }
-
     static void Launch(GameObject target, Hashtable args, string type, string method)
     {
         var lower = new Hashtable();

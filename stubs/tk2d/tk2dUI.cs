@@ -60,8 +60,6 @@ public class tk2dUITextInput : MonoBehaviour
 {
     public GameObject selectedStateGO;
     public GameObject unSelectedStateGO;
-    string typed = "";
-    public string Text { get { return typed; } set { typed = value ?? ""; } }
 }
 
 /// <summary>The 2D camera: one pixel per unit, so the screen spans (0,0)-(Screen.width,Screen.height) in world units.</summary>

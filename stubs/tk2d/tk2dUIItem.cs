@@ -9,9 +9,6 @@ public class tk2dUIItem : MonoBehaviour
     public string SendMessageOnUpMethodName = "";
     public string SendMessageOnClickMethodName = "";
     public string SendMessageOnReleaseMethodName = "";
-    public bool isChildOfAnotherUIItem;
-    public bool registerPressFromChildren;
-    public bool isHoverEnabled;
 
     public event Action OnDown;
     public event Action OnUp;
@@ -23,7 +20,6 @@ public class tk2dUIItem : MonoBehaviour
     public event Action<tk2dUIItem> OnReleaseUIItem;
 
     bool isPressed;
-    public bool IsPressed { get { return isPressed; } }
 
     void Send(string methodName)
     {
@@ -56,6 +52,4 @@ public class tk2dUIItem : MonoBehaviour
         OnReleaseUIItem?.Invoke(this);
         Send(SendMessageOnReleaseMethodName);
     }
-
-    public void SimulateClick() { SimulateDown(); SimulateRelease(true); }
 }
