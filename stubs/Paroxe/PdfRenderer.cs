@@ -19,13 +19,11 @@ namespace Paroxe.PdfRenderer
             if (string.IsNullOrEmpty(filePath) || !File.Exists(filePath)) return;
             string text = Encoding.Latin1.GetString(File.ReadAllBytes(filePath));
             if (!text.StartsWith("%PDF")) return;
-            IsValid = true;
             pageCount = CountPages(text);
         }
 
-        public bool IsValid { get; private set; }
         public int GetPageCount() { return pageCount; }
-        public PDFPage GetPage(int index) { return new PDFPage(this, index); }
+        public PDFPage GetPage(int index) { return new PDFPage(); }
 
         /// <summary>Distinct objects of /Type /Page (a later revision of an object counts once); failing that, the largest /Count of a /Pages node.</summary>
         static int CountPages(string text)
@@ -41,12 +39,8 @@ namespace Paroxe.PdfRenderer
         }
     }
 
-    public class PDFPage
-    {
-        public PDFPage(PDFDocument document, int pageIndex) { Document = document; PageIndex = pageIndex; }
-        public PDFDocument Document { get; private set; }
-        public int PageIndex { get; private set; }
-    }
+    /// <summary>A page asked of a document; the blank renderer needs nothing from it.</summary>
+    public class PDFPage { }
 
     public class PDFRenderer
     {

@@ -105,18 +105,13 @@ namespace UnityEngine
     public sealed class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        /// <summary>The pivot in pixels from the rect's bottom-left corner, as Unity gives it.</summary>
-        public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; }
 
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
             if (texture == null) throw new ArgumentNullException("texture");
             if (rect.x < 0 || rect.y < 0 || rect.xMax > texture.width || rect.yMax > texture.height)
                 throw new ArgumentException("Could not create sprite: the rectangle lies outside the texture");
-            return new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit, name = texture.name };
+            return new Sprite { texture = texture, name = texture.name };
         }
     }
 
@@ -128,9 +123,8 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Shader shader;
         public Texture mainTexture;
-        public Material(Shader shader) { this.shader = shader; name = shader == null ? "" : shader.name; }
+        public Material(Shader shader) { name = shader == null ? "" : shader.name; }
     }
 
     /// <summary>A component that knows the world bounds of what it shows (tk2d sprites, text meshes); Renderer.bounds asks it.</summary>

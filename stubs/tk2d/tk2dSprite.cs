@@ -35,7 +35,6 @@ public class tk2dSpriteDefinition
 
 public class tk2dSpriteCollectionData : MonoBehaviour
 {
-    public string spriteCollectionName = "";
     public tk2dSpriteDefinition[] spriteDefinitions = new tk2dSpriteDefinition[0];
 
     public int GetSpriteIdByName(string name, int defaultValue)
@@ -89,7 +88,6 @@ public class tk2dSpriteCollectionData : MonoBehaviour
             };
         }
         var data = new GameObject("SpriteCollection").AddComponent<tk2dSpriteCollectionData>();
-        data.spriteCollectionName = material.name;
         data.spriteDefinitions = defs;
         return data;
     }

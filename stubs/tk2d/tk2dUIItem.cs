@@ -6,18 +6,12 @@ public class tk2dUIItem : MonoBehaviour
 {
     public GameObject sendMessageTarget;
     public string SendMessageOnDownMethodName = "";
-    public string SendMessageOnUpMethodName = "";
     public string SendMessageOnClickMethodName = "";
     public string SendMessageOnReleaseMethodName = "";
 
     public event Action OnDown;
-    public event Action OnUp;
     public event Action OnClick;
     public event Action OnRelease;
-    public event Action<tk2dUIItem> OnDownUIItem;
-    public event Action<tk2dUIItem> OnUpUIItem;
-    public event Action<tk2dUIItem> OnClickUIItem;
-    public event Action<tk2dUIItem> OnReleaseUIItem;
 
     bool isPressed;
 
@@ -31,7 +25,6 @@ public class tk2dUIItem : MonoBehaviour
     {
         isPressed = true;
         OnDown?.Invoke();
-        OnDownUIItem?.Invoke(this);
         Send(SendMessageOnDownMethodName);
     }
 
@@ -39,17 +32,12 @@ public class tk2dUIItem : MonoBehaviour
     {
         if (!isPressed) return;
         isPressed = false;
-        OnUp?.Invoke();
-        OnUpUIItem?.Invoke(this);
-        Send(SendMessageOnUpMethodName);
         if (click)
         {
             OnClick?.Invoke();
-            OnClickUIItem?.Invoke(this);
             Send(SendMessageOnClickMethodName);
         }
         OnRelease?.Invoke();
-        OnReleaseUIItem?.Invoke(this);
         Send(SendMessageOnReleaseMethodName);
     }
 }
