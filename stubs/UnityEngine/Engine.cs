@@ -1,4 +1,4 @@
-// Stand-in of Unity's player loop: object registry, lifecycle messages, coroutines, Invoke, Destroy and scene loads on simulated time.
+// Stand-in of Unity's player loop: object registry, lifecycle messages, coroutines, Destroy and scene loads on simulated time.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -34,7 +34,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal IEnumerator root;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal Func<bool> ready;
         internal bool done;
@@ -46,7 +45,6 @@ namespace UnityEngine
         internal const string DontDestroyScene = "DontDestroyOnLoad";
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        internal static readonly List<Invocation> invokes = new List<Invocation>();
         internal static readonly List<KeyValuePair<Object, float>> toDestroy = new List<KeyValuePair<Object, float>>();
         internal static readonly List<SceneLoad> pendingLoads = new List<SceneLoad>();
         internal static readonly List<string> loadedScenes = new List<string>();
@@ -55,7 +53,6 @@ namespace UnityEngine
         internal static string buildingScene;
         static readonly Dictionary<string, MethodInfo> methodCache = new Dictionary<string, MethodInfo>();
 
-        internal class Invocation { public MonoBehaviour target; public string method; public float time; public float repeat; }
         internal class SceneLoad { public string name; public bool additive; public bool unload; public AsyncOperation op; }
 
         internal static void Register(GameObject go)
@@ -161,7 +158,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine { owner = owner, root = routine };
+            var c = new Coroutine { owner = owner };
             c.stack.Push(routine);
             coroutines.Add(c);
             Step(c);
@@ -207,20 +204,6 @@ namespace UnityEngine
             coroutines.Remove(c);
         }
 
-        // ---- Invoke ----
-        internal static void AddInvoke(MonoBehaviour mb, string method, float time, float repeat)
-        {
-            invokes.Add(new Invocation { target = mb, method = method, time = Time.time + time, repeat = repeat });
-        }
-        internal static void CancelInvoke(MonoBehaviour mb, string method)
-        {
-            invokes.RemoveAll(i => i.target == (object)mb && (method == null || i.method == method));
-        }
-        internal static bool IsInvoking(MonoBehaviour mb, string method)
-        {
-            return invokes.Any(i => i.target == (object)mb && (method == null || i.method == method));
-        }
-
         // ---- Destroy ----
         internal static void QueueDestroy(Object obj, float time) { toDestroy.Add(new KeyValuePair<Object, float>(obj, time)); }
 
@@ -263,7 +246,6 @@ namespace UnityEngine
         static void Forget(MonoBehaviour mb)
         {
             StopCoroutines(mb, c => true);
-            CancelInvoke(mb, null);
         }
 
         // ---- the frame ----
@@ -286,13 +268,6 @@ namespace UnityEngine
                 if (mb.started && !mb.destroyed && mb.isActiveAndEnabled) Call(mb, "Update", null, false);
             foreach (var c in coroutines.ToList())
                 if (!c.done && !c.owner.destroyed) Step(c);
-            foreach (var inv in invokes.ToList())
-            {
-                if (inv.time > Time.time + 1e-5f || !invokes.Contains(inv)) continue;
-                if (inv.target.destroyed) { invokes.Remove(inv); continue; }
-                if (inv.repeat > 0) inv.time += inv.repeat; else invokes.Remove(inv);
-                if (inv.target.gameObject.activeInHierarchy) Call(inv.target, inv.method, null, false);
-            }
             foreach (var mb in AllBehaviours())
                 if (mb.started && !mb.destroyed && mb.isActiveAndEnabled) Call(mb, "LateUpdate", null, false);
             EndOfFrame();
@@ -344,7 +319,6 @@ namespace UnityEngine
                 foreach (var go in objects.Where(o => o.sceneName != DontDestroyScene && o.transform.parent == null).ToList()) DestroyNow(go);
                 loadedScenes.Clear();
                 activeScene = load.name;
-                Time.levelLoadTime = Time.time;
             }
             loadedScenes.Add(load.name);
             Debug.Log("Scene loaded: " + load.name);
@@ -352,7 +326,6 @@ namespace UnityEngine
             try { Player.RaiseSceneLoaded(load.name); }
             finally { buildingScene = null; }
             load.op.done = true;
-            SceneManagement.SceneManager.RaiseSceneLoaded(load.name, load.additive);
             foreach (var mb in AllBehaviours().ToList())
                 if (!mb.destroyed) Call(mb, "OnLevelWasLoaded", SceneManagement.SceneManager.BuildIndexOf(load.name), true);
         }
@@ -361,7 +334,7 @@ namespace UnityEngine
         {
             foreach (var go in objects.Where(o => o.transform.parent == null).ToList()) DestroyNow(go);   // as when the app quits: OnDisable, OnDestroy
             foreach (var go in objects.ToList()) go.destroyed = true;
-            objects.Clear(); coroutines.Clear(); invokes.Clear(); toDestroy.Clear(); pendingLoads.Clear();
+            objects.Clear(); coroutines.Clear(); toDestroy.Clear(); pendingLoads.Clear();
             loadedScenes.Clear(); exceptions.Clear();
             activeScene = ""; buildingScene = null;
         }

@@ -231,13 +231,6 @@ namespace UnityEngine
             return c;
         }
         public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.methodName == methodName); }
-
-        public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { Engine.CancelInvoke(this, null); }
-        public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-        public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
-        public bool IsInvoking() { return Engine.IsInvoking(this, null); }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }

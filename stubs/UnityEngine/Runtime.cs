@@ -14,14 +14,13 @@ namespace UnityEngine
         public static int frameCount { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get { return unscaledTime; } }
-        internal static float levelLoadTime;
         internal static void Advance()
         {
             frameCount++;
             time += deltaTime * timeScale;
             unscaledTime += deltaTime;
         }
-        internal static void Reset() { time = 0; unscaledTime = 0; frameCount = 0; levelLoadTime = 0; timeScale = 1f; }
+        internal static void Reset() { time = 0; unscaledTime = 0; frameCount = 0; timeScale = 1f; }
     }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }

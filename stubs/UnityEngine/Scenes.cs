@@ -1,5 +1,4 @@
 // Stand-in of Unity's scene management: records the active scene and drops the old scene's objects; the host builds the new one.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -24,16 +23,11 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         static readonly List<string> buildOrder = new List<string>();
-        public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
         internal static int BuildIndexOf(string name)
         {
             if (!buildOrder.Contains(name)) buildOrder.Add(name);
             return buildOrder.IndexOf(name);
-        }
-        internal static void RaiseSceneLoaded(string name, bool additive)
-        {
-            sceneLoaded?.Invoke(new Scene { name = name }, additive ? LoadSceneMode.Additive : LoadSceneMode.Single);
         }
 
         public static Scene GetSceneByName(string name) { return new Scene { name = Engine.loadedScenes.Contains(name) ? name : null }; }
