@@ -89,6 +89,13 @@ public class Download : MonoBehaviour
 
             DBManager dbManager = new DBManager();
             if (zres == 1) dbManager.cuadernoDescargado(pack.Cuaderno,int.Parse(lastDownloadPos));
+            else
+            {
+                if (Directory.Exists(path2)) Directory.Delete(path2, true);
+                this.downloadError = true;
+                DownloadProgress = -1;
+                yield return 0;
+            }
         }
 
         downloaded = true;

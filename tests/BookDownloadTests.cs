@@ -1,4 +1,5 @@
 using System.IO;
+using System.IO.Compression;
 using UnityEngine;
 using Xunit;
 
@@ -90,14 +91,18 @@ public class BookDownloadTests : MusicBookHost
     public void ZipThatDoesNotUnzipIsNotRecorded()
     {
         Shop();
-        File.WriteAllText(Path.Combine(ZipFolder, "2_ES_ES.zip"), "not a zip");
+        PutZip("2_ES_ES");
+        using (var zip = ZipFile.Open(Path.Combine(ZipFolder, "2_ES_ES.zip"), ZipArchiveMode.Update)) zip.CreateEntry("../fuera.txt");
         FirstRun(Ana);
         LevelScreen();
         age.goNivel(2);
         panel.descargar();
+        Assert.True(Player.RunUntil(() => panel.panelNoIternet.activeSelf, 1f));
+        Assert.Equal(("Error en la descarga", false), (panel.panelNoIternetTxt.text, panel.descarga.activeSelf));
         Player.Run(1f);
         Assert.Contains("GET /downloads-example/andantino/2_ES_ES.zip 200", shop.Requests);
-        Assert.False(File.Exists(Path.Combine(dataPath, "2_ES_ES.zip")));
+        Assert.Equal("Descargar", panel.comprarBtn.text);
+        Assert.False(File.Exists(Path.Combine(dataPath, "2_ES_ES.zip")) || Directory.Exists(Path.Combine(dataPath, "2_ES_ES")));
         Assert.Empty(Recorded());
         Assert.Empty(Player.Exceptions);
     }

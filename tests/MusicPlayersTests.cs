@@ -22,12 +22,14 @@ public class MusicPlayersTests : MusicHost
         orq.tooglePlay();
         Player.Run(2.5f);
         Assert.True(tabs[1].audioSrc.isPlaying && orq.audioTool.activeSelf);
+        Assert.Equal("btnPause", orq.batonPlay.sprite.name);
         Assert.False(tabs[2].audioSrc.isPlaying);
         Assert.Equal(Color.white, tabs[1].pestanyaImg.color);
         Assert.InRange(orq.slider.value, 0.6f, 0.65f);
         Assert.Equal("2", orq.fondoImagen.texture.name);
 
         orq.tooglePlay();
+        Assert.Equal("btnPlay", orq.batonPlay.sprite.name);
         Player.Run(1f);
         tabs[0].loadThisSong();   // all instruments
         orq.tooglePlay();
@@ -67,8 +69,10 @@ public class MusicPlayersTests : MusicHost
 
         vid.tooglePlay();
         Assert.True(movie.isPlaying && vid.imgVideo.gameObject.activeSelf);
+        Assert.Equal("btnPause", vid.batonPlay.sprite.name);
         vid.tooglePlay();
         Assert.False(movie.isPlaying || vid.imgVideo.gameObject.activeSelf);
+        Assert.Equal("btnPlay", vid.batonPlay.sprite.name);
         vid.tooglePlay();
         vid.revButton();
         Assert.False(movie.isPlaying || vid.imgVideo.gameObject.activeSelf);
@@ -94,6 +98,7 @@ public class MusicPlayersTests : MusicHost
         img.tooglePlay();
         Player.Run(2.5f);
         Assert.True(img.audio.isPlaying);
+        Assert.Equal("btnPause", img.batonPlay.sprite.name);
         Assert.InRange(img.slider.value, 0.6f, 0.65f);
         Assert.Equal("2", img.fondoImagen.texture.name);
 
@@ -109,6 +114,7 @@ public class MusicPlayersTests : MusicHost
         img.tooglePlay();
         Player.Run(1f);
         Assert.False(img.audio.isPlaying);
+        Assert.Equal("btnPlay", img.batonPlay.sprite.name);
         Assert.InRange(img.audio.time, 1f, 1.1f);
         img.revButton();
         Assert.Equal((0f, 0f), (img.audio.time, img.slider.value));
