@@ -146,6 +146,7 @@ public class ActivitiesTests : ViewerHost
         Player.Release(new Vector3(800, 700, 0));
         Assert.False(boxes[1].numeroGmaeObject.activeSelf);
         drop(1, boxes[1]);
+        drop(1, boxes[1]);   // a second digit on a filled box
         Player.Frame();
         Assert.False(GameState.Instance.getGameOver());
 

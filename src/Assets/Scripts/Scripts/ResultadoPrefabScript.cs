@@ -40,6 +40,7 @@ public class ResultadoPrefabScript : MonoBehaviour {
 	
 	public void setNumber(bool result, int number){
 
+		if(ocupied && resultPass) contarController.currentPage.SuccessCounter--;
 		resultPass = result;
 		string numero = number.ToString ();
 
