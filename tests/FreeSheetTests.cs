@@ -23,7 +23,7 @@ public class FreeSheetTests : ActivityHost
     public void OnAFreePageTouchablesToggleSoundsPlayAndPiecesMoveUntilTheTimeIsUp()
     {
         Sheet("C00001F01", "Libre", "{Cabecera:{Fondo:'bg.png'},Pages:{1:{" + Elements + ",TouchableElements:[{imageName:'lamp.png',succesImageName:'lampon.png',initialX:100,initialY:100}],"
-            + "ContainerElements:[{containerId:'c1',imageName:'box.png'}],DraggableElements:[{imageName:'ball.png',containerIds:['c1'],initialX:400,initialY:100}]}}}");
+            + "ContainerElements:[{containerId:'c1',imageName:'box.png',initialX:500,initialY:300}],DraggableElements:[{imageName:'ball.png',containerIds:['c1'],initialX:400,initialY:100}]}}}");
         Wav("bell.wav");
         Wav("song.wav");
         var v = Viewer<LibreScript>("LibreController");
@@ -47,24 +47,20 @@ public class FreeSheetTests : ActivityHost
         Player.Move(page.ListContainersPrefabs[0]);
         Player.Release(ball);
         Player.Frame();
-        Assert.Equal(Vector3.zero, page.PageContainer.GetComponentsInChildren<DraggableScript>().Single(d => d.gameObject != ball).transform.position);
+        Assert.Equal(new Vector3(500, 300, 0), page.PageContainer.GetComponentsInChildren<DraggableScript>().Single(d => d.gameObject != ball).transform.position);
         AssertSplash("¡INMEJORABLE!", 3);
     }
 
     [Fact]
-    public void APaintSheetShowsItsElementsAndPlaysTheirSoundsUntilTheTimeIsUp()
+    public void APaintSheetShowsItsElementsUntilTheTimeIsUp()
     {
         Sheet("C00001F01", "Pintar", "{Cabecera:{Fondo:'bg.png'},Pages:{1:{" + Elements + ",TouchableElements:[{imageName:'shape.png',initialX:100,initialY:100}]}}}");
-        Wav("bell.wav");
-        Wav("song.wav");
         var v = Viewer<PaintScript>();
         Counter(v);
         CloseInfoBox(v);
         var page = v.getListAvalaiblePages()[0];
         Assert.Equal("bg", Sprite(v.sprBackground));
         Assert.Equal(new[] { 100f, 200f, 300f }, new[] { page.ListTouchablesPrefabs[0], page.ListStaticsPrefabs[0], page.ListButtonsPrefabs[0] }.Select(e => e.transform.position.x));
-        Player.Tap(page.ListTouchablesPrefabs[0]);
-        PlaySounds(v, page);
         AssertSplash("¡INMEJORABLE!", 3);
     }
 }

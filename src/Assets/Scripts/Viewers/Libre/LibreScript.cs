@@ -55,6 +55,15 @@ public class LibreScript : ViewerController
         showStatics();
         showButtons();
         showDragables();
+        showContainers();
+    }
+
+    private void showContainers()
+    {
+        foreach (GameObject container in currentPage.ListContainersPrefabs)
+        {
+            container.GetComponent<ContainerScript>().showContainer();
+        }
     }
 
     private void showDragables()
