@@ -10,7 +10,7 @@ public class SelectPaintTests : ActivityHost
     [Fact]
     public void AChosenColourPaintsTheObjectivesShapesOnTheirOpaquePixelsAndWrongTapsCount()
     {
-        Sheet("C00001F01", "SelectPaint", "{Pages:{1:{ObjectiveElements:[{imageName:'goal1.png',touchableIds:['t1','t4']},{imageName:'goal2.png',touchableIds:['t3','t4']}],"
+        Sheet("C00001F01", "SelectPaint", "{Pages:{1:{ObjectiveElements:[{imageName:'goal1.png',touchableIds:['t1']},{imageName:'goal2.png',touchableIds:['t3','t4']}],"
             + "TouchableElements:[{imageName:'ball.png',touchableId:'t1',initialX:100,initialY:100},{imageName:'sun.png',touchableId:'t3',initialX:200,initialY:100},{imageName:'ring.png',touchableId:'t4',initialX:300,initialY:100}],"
             + "ButtonElements:[{imageName:'red.png',replacementImage:'redon.png',actionsButton:['Paint'],txtActionValue:'FF0000',initialX:100,initialY:300},"
             + "{imageName:'blue.png',replacementImage:'blueon.png',actionsButton:['Paint'],txtActionValue:'0000FF',initialX:200,initialY:300}]}}}");

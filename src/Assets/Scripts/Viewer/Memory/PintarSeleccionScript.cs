@@ -165,6 +165,10 @@ public class PintarSeleccionScript : ViewerController
         // El que indicamos
         objetivo = currentPage.ListObjectivesPrefabs[0].GetComponent<ObjectiveScript>().Objective;
         kNumObjetivosToShow = objetivo.ListTouchablesIds.Count;
+        if(!HasObjetivoUnico)
+        {
+            kNumObjetivosToShow = currentPage.ListObjectivesPrefabs.Count;
+        }
         currentPage.ListObjectivesPrefabs[0].gameObject.GetComponent<BoxCollider>().enabled = false;
 
         // Los touchables que pertenecen al objetivo, asi no buscaremos por aplicar los de color en cada ronda
