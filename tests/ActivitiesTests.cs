@@ -120,6 +120,7 @@ public class ActivitiesTests : ViewerHost
         for (int n = 1; n <= 3; n++)
         {
             var tile = Make<ArrastreContarNumeroScript>("numero" + n);
+            tile.gameObject.AddComponent<BoxCollider>();
             tile.gameObject.AddComponent<tk2dUIItem>();
             tile.numero = n;
             tile.contarController = v;

@@ -21,6 +21,7 @@ public class PrizeAndBundleTests : TestHost
             var box = new GameObject("sprCaja");
             box.transform.SetParent(go.transform);
             var layer = Make<tk2dUIItem>("backgroundLayer", go);
+            layer.gameObject.AddComponent<BoxCollider>();
             layer.sendMessageTarget = go;
             layer.SendMessageOnClickMethodName = "onClick";
 

@@ -88,9 +88,9 @@ public class TapSheetTests : ActivityHost
         var pages = v.getListAvalaiblePages();
         Player.Tap(Touchable(pages[0], "a2"));
         Player.Frame();
-        Assert.Equal(1, pages[0].SuccessCounter);
         Assert.NotNull(Object.FindObjectOfType<CheckScript>());
-        Assert.False(Touchable(pages[0], "a1").GetComponent<BoxCollider>().enabled);
+        Player.Tap(Touchable(pages[0], "a1"));   // its pair, found with it: no longer reached
+        Assert.Equal(1, pages[0].SuccessCounter);
 
         Player.Run(2f);
         Assert.True(pages[1].PageContainer.activeSelf);

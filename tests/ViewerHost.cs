@@ -146,6 +146,7 @@ public abstract class ViewerHost : TestHost
 
     protected static tk2dUIItem Item(GameObject on, GameObject target, string click)
     {
+        if (on.GetComponent<BoxCollider>() == null) on.AddComponent<BoxCollider>();   // tk2d reaches an item through its collider
         var item = on.AddComponent<tk2dUIItem>();
         item.sendMessageTarget = target;
         item.SendMessageOnClickMethodName = click;
