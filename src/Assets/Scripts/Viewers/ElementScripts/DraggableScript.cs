@@ -82,7 +82,13 @@ public class DraggableScript : ElementScript {
 		this.selected = false;
 		this.stiked = false;
 
-		viewerController = FindObjectOfType<ViewerController>();
+		GameObject SeleccionArrastreControllerObject = GameObject.Find("SeleccionArrastreController");
+
+		if(null == SeleccionArrastreControllerObject){
+			SeleccionArrastreControllerObject = GameObject.Find("LibreController");
+		}
+
+		viewerController = SeleccionArrastreControllerObject.GetComponent<ViewerController>();
 
 		StartCoroutine(loadSound());
 	}
