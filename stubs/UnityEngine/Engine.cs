@@ -9,23 +9,10 @@ namespace UnityEngine
 {
     public class YieldInstruction { }
 
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
-    }
-
     public sealed class WaitForSeconds : YieldInstruction
     {
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
-    }
-    public sealed class WaitForSecondsRealtime : YieldInstruction
-    {
-        internal float seconds;
-        public WaitForSecondsRealtime(float time) { seconds = time; }
     }
 
     /// <summary>Anything a coroutine can wait on until it is done (web requests, scene loads).</summary>
@@ -193,9 +180,7 @@ namespace UnityEngine
                 object y = top.Current;
                 int frame = Time.frameCount;
                 if (y is WaitForSeconds ws) { float until = Time.time + ws.seconds; c.ready = () => Time.time >= until - 1e-5f; }
-                else if (y is WaitForSecondsRealtime wr) { float until = Time.realtimeSinceStartup + wr.seconds; c.ready = () => Time.realtimeSinceStartup >= until - 1e-5f; }
                 else if (y is Coroutine other) { c.ready = () => other.done; }
-                else if (y is CustomYieldInstruction cy) { c.ready = () => !cy.keepWaiting; }
                 else if (y is IEnumerator nested) { c.stack.Push(nested); continue; }
                 else if (y is IDoneWaitable w) { c.ready = () => w.isDone; }
                 else { c.ready = () => Time.frameCount > frame; }
