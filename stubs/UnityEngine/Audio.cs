@@ -60,7 +60,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Keeps clip, play state and position; the position follows simulated (unscaled) time and playback ends at the clip's length.</summary>
+    /// <summary>Keeps clip, play state and position; the position follows simulated time and playback ends at the clip's length.</summary>
     public class AudioSource : Behaviour
     {
         AudioClip current;
@@ -68,7 +68,7 @@ namespace UnityEngine
         float startAt, offset;   // while playing: the position is offset + (now - startAt); otherwise offset is the position
         public bool loop;
 
-        static float Now { get { return Time.unscaledTime; } }
+        static float Now { get { return Time.time; } }
         float Length { get { return current == null ? 0f : current.length; } }
         float Elapsed { get { return offset + Math.Max(0f, Now - startAt); } }
 

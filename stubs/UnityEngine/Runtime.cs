@@ -10,17 +10,13 @@ namespace UnityEngine
     {
         public static float time { get; private set; }
         public static float deltaTime = 1f / 30f;
-        public static float timeScale = 1f;
         public static int frameCount { get; private set; }
-        public static float unscaledTime { get; private set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
         internal static void Advance()
         {
             frameCount++;
-            time += deltaTime * timeScale;
-            unscaledTime += deltaTime;
+            time += deltaTime;
         }
-        internal static void Reset() { time = 0; unscaledTime = 0; frameCount = 0; timeScale = 1f; }
+        internal static void Reset() { time = 0; frameCount = 0; }
     }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -29,10 +25,7 @@ namespace UnityEngine
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
-        public float deltaTime { get; set; }
     }
 
     public static class Input
@@ -50,11 +43,10 @@ namespace UnityEngine
 
         internal static void SetPointer(Vector3 position, TouchPhase phase)
         {
-            Vector3 delta = position - pointer;
             pointer = position;
             if (phase == TouchPhase.Began) { held = true; down = true; }
             if (phase == TouchPhase.Ended) { held = false; up = true; }
-            touch = new Touch { fingerId = 0, position = position, deltaPosition = phase == TouchPhase.Began ? Vector2.zero : (Vector2)delta, phase = phase, tapCount = 1, deltaTime = Time.deltaTime };
+            touch = new Touch { fingerId = 0, position = position, phase = phase };
         }
         internal static void EndFrame()
         {
@@ -63,14 +55,14 @@ namespace UnityEngine
             {
                 Touch t = touch.Value;
                 if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled) touch = null;
-                else { t.phase = TouchPhase.Stationary; t.deltaPosition = Vector2.zero; touch = t; }
+                else { t.phase = TouchPhase.Stationary; touch = t; }
             }
         }
         internal static void Reset() { pointer = Vector3.zero; held = down = up = false; touch = null; }
     }
 
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-    public enum SystemLanguage { English = 10, French = 14, German = 15, Italian = 21, Portuguese = 28, Spanish = 34, Catalan = 3, Basque = 5, Unknown = 43 }
+    public enum NetworkReachability { NotReachable = 0, ReachableViaLocalAreaNetwork = 2 }
+    public enum SystemLanguage { Spanish = 34, Unknown = 43 }
 
     public static class Application
     {
@@ -200,9 +192,7 @@ namespace UnityEngine
 
     public struct RaycastHit
     {
-        public Collider collider { get; internal set; }
         public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
     }
 
     public static class Physics
@@ -227,7 +217,7 @@ namespace UnityEngine
                 }
             }
             if (best == null) return false;
-            hit = new RaycastHit { collider = best, point = new Vector3(ray.origin.x, ray.origin.y, bestZ), distance = bestZ - ray.origin.z };
+            hit = new RaycastHit { point = new Vector3(ray.origin.x, ray.origin.y, bestZ) };
             return true;
         }
     }

@@ -89,7 +89,7 @@ public class iTween : MonoBehaviour
     void Update()
     {
         if (done || args == null) return;
-        elapsed += Time.deltaTime * Time.timeScale;
+        elapsed += Time.deltaTime;
         if (!running)
         {
             if (elapsed < delay - 1e-4f) return;
