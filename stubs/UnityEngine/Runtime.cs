@@ -87,7 +87,11 @@ namespace UnityEngine
         }
         public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/'); } }
         public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
-        public static SystemLanguage systemLanguage = SystemLanguage.Spanish;
+        /// <summary>The language of the machine's UI culture, as a device reports its own; a language not listed reads Unknown.</summary>
+        public static SystemLanguage systemLanguage
+        {
+            get { return System.Globalization.CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "es" ? SystemLanguage.Spanish : SystemLanguage.Unknown; }
+        }
 
         public static NetworkReachability internetReachability
         {
