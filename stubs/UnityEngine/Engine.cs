@@ -32,7 +32,7 @@ namespace UnityEngine
         internal const string DontDestroyScene = "DontDestroyOnLoad";
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        internal static readonly List<KeyValuePair<Object, float>> toDestroy = new List<KeyValuePair<Object, float>>();
+        internal static readonly List<Object> toDestroy = new List<Object>();
         internal static readonly List<SceneLoad> pendingLoads = new List<SceneLoad>();
         internal static readonly List<string> loadedScenes = new List<string>();
         internal static readonly List<Exception> exceptions = new List<Exception>();
@@ -190,7 +190,7 @@ namespace UnityEngine
         }
 
         // ---- Destroy ----
-        internal static void QueueDestroy(Object obj, float time) { toDestroy.Add(new KeyValuePair<Object, float>(obj, time)); }
+        internal static void QueueDestroy(Object obj) { toDestroy.Add(obj); }
 
         internal static void DestroyNow(Object obj)
         {
@@ -262,9 +262,8 @@ namespace UnityEngine
         {
             foreach (var d in toDestroy.ToList())
             {
-                if (d.Value > Time.time + 1e-5f) continue;
                 toDestroy.Remove(d);
-                DestroyNow(d.Key);
+                DestroyNow(d);
             }
             Input.EndFrame();
             var loads = pendingLoads.ToList();

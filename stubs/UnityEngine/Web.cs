@@ -151,7 +151,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Unity's JSON serializer: public (and [SerializeField]) fields, names case-sensitive, unknown keys ignored.</summary>
+    /// <summary>Unity's JSON serializer: public fields, names case-sensitive, unknown keys ignored.</summary>
     public static class JsonUtility
     {
         static readonly JsonSerializerOptions options = new JsonSerializerOptions
@@ -167,14 +167,6 @@ namespace UnityEngine
             {
                 var field = info.Properties[i].AttributeProvider as FieldInfo;
                 if (field == null || field.IsNotSerialized) info.Properties.RemoveAt(i);
-            }
-            foreach (FieldInfo f in info.Type.GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
-            {
-                if (f.GetCustomAttribute<SerializeField>() == null) continue;
-                JsonPropertyInfo p = info.CreateJsonPropertyInfo(f.FieldType, f.Name);
-                p.Get = f.GetValue;
-                p.Set = f.SetValue;
-                info.Properties.Add(p);
             }
         }
 
