@@ -37,24 +37,21 @@ namespace UnityEngine.UI
     public class RawImage : Graphic
     {
         public Texture texture;
-        public Rect uvRect = new Rect(0f, 0f, 1f, 1f);
 
-        /// <summary>Sizes the RectTransform to the texture's pixels (the shown part of it, per uvRect).</summary>
+        /// <summary>Sizes the RectTransform to the texture's pixels.</summary>
         public void SetNativeSize()
         {
             if (texture == null || rectTransform == null) return;
-            rectTransform.sizeDelta = new Vector2(texture.width * uvRect.width, texture.height * uvRect.height);
+            rectTransform.sizeDelta = new Vector2(texture.width, texture.height);
         }
     }
 
     public class Selectable : UIBehaviour
     {
-        public Graphic targetGraphic;
-        /// <summary>The target graphic as an Image; unset, the Graphic on the same object (as the editor assigns it).</summary>
+        /// <summary>The Graphic on the same object as an Image (the target graphic the editor assigns).</summary>
         public Image image
         {
-            get { return (targetGraphic != null ? targetGraphic : GetComponent<Graphic>()) as Image; }
-            set { targetGraphic = value; }
+            get { return GetComponent<Graphic>() as Image; }
         }
     }
 
@@ -71,10 +68,8 @@ namespace UnityEngine.UI
     public class Slider : Selectable
     {
         float sliderValue;
-        public float minValue = 0f;
-        public float maxValue = 1f;
-        /// <summary>Kept within [minValue, maxValue], as Unity's slider keeps it.</summary>
-        public float value { get { return sliderValue; } set { sliderValue = Mathf.Clamp(value, minValue, maxValue); } }
+        /// <summary>Kept within [0, 1], the range of Unity's slider as the scripts leave it.</summary>
+        public float value { get { return sliderValue; } set { sliderValue = Mathf.Clamp01(value); } }
     }
 
     public class ScrollRect : UIBehaviour
