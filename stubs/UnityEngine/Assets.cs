@@ -6,7 +6,6 @@ using StbImageSharp;
 namespace UnityEngine
 {
     public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
-    public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
     public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 
     public class Texture : Object
@@ -15,7 +14,6 @@ namespace UnityEngine
         public virtual int width { get { return w; } }
         public virtual int height { get { return h; } }
         public FilterMode filterMode = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode = TextureWrapMode.Repeat;
         public int anisoLevel = 1;
     }
 
@@ -67,9 +65,9 @@ namespace UnityEngine
             return tex;
         }
 
+        /// <summary>Outside coordinates repeat, as Unity's default wrap mode does.</summary>
         int Wrap(int v, int size)
         {
-            if (wrapMode == TextureWrapMode.Clamp) return Math.Max(0, Math.Min(size - 1, v));
             return ((v % size) + size) % size;
         }
 
