@@ -187,9 +187,7 @@ namespace UnityEngine.Networking
         public string text { get { return call == null ? null : call.Text(); } }
     }
 
-    public sealed class DownloadHandlerBuffer : DownloadHandler { }
-
-    public class UnityWebRequest : IDisposable
+    public class UnityWebRequest
     {
         byte[] payload;
         string contentType;
@@ -204,7 +202,7 @@ namespace UnityEngine.Networking
 
         public static UnityWebRequest Post(string uri, WWWForm formData)
         {
-            return new UnityWebRequest(uri, "POST") { downloadHandler = new DownloadHandlerBuffer(), payload = formData.data, contentType = formData.contentType };
+            return new UnityWebRequest(uri, "POST") { downloadHandler = new DownloadHandler(), payload = formData.data, contentType = formData.contentType };
         }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
@@ -228,8 +226,6 @@ namespace UnityEngine.Networking
                 return call.networkError ?? (call.status >= 400 ? "HTTP/1.1 " + call.status + " " + call.reason : null);
             }
         }
-
-        public void Dispose() { }
     }
 
     /// <summary>Done once the request has its answer (waiting for it: see WebCall); re-implements IDoneWaitable for the coroutine loop.</summary>
