@@ -5,8 +5,8 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public enum AudioType { UNKNOWN = 0, MPEG = 13, OGGVORBIS = 14, WAV = 20 }
-    public enum AudioDataLoadState { Unloaded = 0, Loading = 1, Loaded = 2, Failed = 3 }
+    public enum AudioType { MPEG = 13, OGGVORBIS = 14 }
+    public enum AudioDataLoadState { Unloaded = 0, Loaded = 2, Failed = 3 }
 
     public sealed class AudioClip : Object
     {
