@@ -6,14 +6,9 @@ using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
-    public enum EaseType
-    {
-        easeInQuad, easeOutQuad, easeInOutQuad, easeInCubic, easeOutCubic, easeInOutCubic, easeInQuart, easeOutQuart, easeInOutQuart,
-        easeInQuint, easeOutQuint, easeInOutQuint, easeInSine, easeOutSine, easeInOutSine, easeInExpo, easeOutExpo, easeInOutExpo,
-        easeInCirc, easeOutCirc, easeInOutCirc, linear, spring, easeInBounce, easeOutBounce, easeInOutBounce,
-        easeInBack, easeOutBack, easeInOutBack, easeInElastic, easeOutElastic, easeInOutElastic, punch
-    }
-    public enum LoopType { none, loop, pingPong }
+    /// <summary>The curves the scripts name, and easeOutExpo, iTween's default.</summary>
+    public enum EaseType { easeInSine, easeOutSine, easeOutExpo, linear, easeInElastic, easeOutElastic, easeInOutElastic }
+    public enum LoopType { none, loop }
 
     /// <summary>Key/value pairs into a Hashtable (keys are read case-insensitively by the tweens).</summary>
     public static Hashtable Hash(params object[] args)
@@ -24,13 +19,13 @@ public class iTween : MonoBehaviour
         return h;
     }
 
-    /// <summary>To world "position" or x/y/z (local with "islocal").</summary>
+    /// <summary>To world "position" or x/y/z.</summary>
     public static void MoveTo(GameObject target, Hashtable args) { Launch(target, args, "move", "to"); }
-    /// <summary>By "amount" or x/y/z, in world space (local with "islocal").</summary>
+    /// <summary>By "amount" or x/y/z, in world space.</summary>
     public static void MoveBy(GameObject target, Hashtable args) { Launch(target, args, "move", "by"); }
     /// <summary>localScale to "scale" or x/y/z.</summary>
     public static void ScaleTo(GameObject target, Hashtable args) { Launch(target, args, "scale", "to"); }
-    /// <summary>Euler angles to "rotation" or x/y/z (world; local with "islocal"), the short way round.</summary>
+    /// <summary>World euler angles to "rotation" or x/y/z, the short way round.</summary>
     public static void RotateTo(GameObject target, Hashtable args) { Launch(target, args, "rotate", "to"); }
     /// <summary>Local euler angles by "amount" or x/y/z full turns (times 360 degrees).</summary>
     public static void RotateBy(GameObject target, Hashtable args) { Launch(target, args, "rotate", "by"); }
@@ -49,7 +44,7 @@ public class iTween : MonoBehaviour
 
     string type, method;
     Hashtable args;
-    bool running, done, reverse;
+    bool running, done;
     float elapsed, duration, delay;
     EaseType ease;
     LoopType loop;
@@ -67,21 +62,19 @@ public class iTween : MonoBehaviour
         T parsed;
         return value != null && Enum.TryParse(value.ToString(), true, out parsed) ? parsed : def;
     }
-    bool Local { get { return args["islocal"] is bool b && b; } }
 
     Vector3 Current
     {
         get
         {
             if (type == "scale" || method == "scale") return transform.localScale;
-            if (type == "rotate") return method == "by" || Local ? transform.localEulerAngles : transform.eulerAngles;
-            return Local ? transform.localPosition : transform.position;
+            if (type == "rotate") return method == "by" ? transform.localEulerAngles : transform.eulerAngles;
+            return transform.position;
         }
         set
         {
             if (type == "scale" || method == "scale") transform.localScale = value;
-            else if (type == "rotate") { if (method == "by" || Local) transform.localEulerAngles = value; else transform.eulerAngles = value; }
-            else if (Local) transform.localPosition = value;
+            else if (type == "rotate") { if (method == "by") transform.localEulerAngles = value; else transform.eulerAngles = value; }
             else transform.position = value;
         }
     }
@@ -103,8 +96,8 @@ public class iTween : MonoBehaviour
             else Apply(p, false);
             return;
         }
-        while (p >= 1f && duration > 0f) { p -= 1f; elapsed -= duration; if (loop == LoopType.pingPong) reverse = !reverse; }
-        Apply(reverse ? 1f - p : p, false);
+        while (p >= 1f && duration > 0f) { p -= 1f; elapsed -= duration; }
+        Apply(p, false);
     }
 
     /// <summary>Reads the arguments once the delay is over; a tween of the same kind already running is replaced (or, with the very same arguments, kept and this one dropped).</summary>
@@ -130,7 +123,6 @@ public class iTween : MonoBehaviour
         }
         else if (method == "by") to = from + Vec("amount", Vector3.zero);
         else to = Vec(type == "scale" ? "scale" : "position", from);
-        Call("onstart");
         return true;
     }
 
@@ -169,12 +161,11 @@ public class iTween : MonoBehaviour
         if (target != null) target.SendMessage(methodName, args[callback + "params"], SendMessageOptions.DontRequireReceiver);
     }
 
-    /// <summary>The ease curves by family (Quad, Sine, Expo, Back, Elastic, Bounce...), from each family's ease-in curve; punch runs linear.</summary>
+    /// <summary>The ease curves by family (Sine, Expo, Elastic), from each family's ease-in curve.</summary>
     static float Ease(EaseType type, float p)
     {
         string n = type.ToString();
-        if (type == EaseType.linear || type == EaseType.punch) return p;
-        if (type == EaseType.spring) return (Mathf.Sin(p * Mathf.PI * (0.2f + 2.5f * p * p * p)) * Mathf.Pow(1f - p, 2.2f) + p) * (1f + 1.2f * (1f - p));
+        if (type == EaseType.linear) return p;
         bool inOut = n.StartsWith("easeInOut"), isIn = !inOut && n.StartsWith("easeIn");
         string family = n.Substring(inOut ? 9 : isIn ? 6 : 7);
         if (isIn) return In(family, p);
@@ -186,21 +177,9 @@ public class iTween : MonoBehaviour
     {
         switch (family)
         {
-            case "Quad": return x * x;
-            case "Cubic": return x * x * x;
-            case "Quart": return x * x * x * x;
-            case "Quint": return x * x * x * x * x;
             case "Sine": return 1f - Mathf.Cos(x * Mathf.PI * 0.5f);
             case "Expo": return x <= 0f ? 0f : Mathf.Pow(2f, 10f * (x - 1f));
-            case "Circ": return 1f - Mathf.Sqrt(Math.Max(0f, 1f - x * x));
-            case "Back": return x * x * (2.70158f * x - 1.70158f);
             case "Elastic": return x <= 0f ? 0f : x >= 1f ? 1f : -Mathf.Pow(2f, 10f * (x - 1f)) * Mathf.Sin((x - 1.075f) * 2f * Mathf.PI / 0.3f);
-            case "Bounce":
-                float y = 1f - x;
-                if (y < 1f / 2.75f) return 1f - 7.5625f * y * y;
-                if (y < 2f / 2.75f) { y -= 1.5f / 2.75f; return 1f - (7.5625f * y * y + 0.75f); }
-                if (y < 2.5f / 2.75f) { y -= 2.25f / 2.75f; return 1f - (7.5625f * y * y + 0.9375f); }
-                y -= 2.625f / 2.75f; return 1f - (7.5625f * y * y + 0.984375f);
         }
         return x;
     }
