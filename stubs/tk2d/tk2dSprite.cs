@@ -176,16 +176,12 @@ public abstract class tk2dBaseSprite : MonoBehaviour, IRendererBounds
 
 public class tk2dSprite : tk2dBaseSprite { }
 
-/// <summary>A sprite stretched to `dimensions` (pixels of its collection, centered); the borders are kept.</summary>
+/// <summary>A sprite stretched to `dimensions` (pixels of its collection, centered); its borders change nothing here.</summary>
 public class tk2dSlicedSprite : tk2dBaseSprite
 {
     public Vector2 dimensions = new Vector2(50f, 50f);
-    public float borderLeft = 0.2f, borderRight = 0.2f, borderTop = 0.2f, borderBottom = 0.2f;
 
-    public void SetBorder(float left, float bottom, float right, float top)
-    {
-        borderLeft = left; borderBottom = bottom; borderRight = right; borderTop = top;
-    }
+    public void SetBorder(float left, float bottom, float right, float top) { }
     internal static Bounds Sized(tk2dBaseSprite s, Vector2 dims)
     {
         var d = s.CurrentSprite;

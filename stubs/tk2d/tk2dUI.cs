@@ -4,7 +4,6 @@ using UnityEngine;
 /// <summary>While its tk2dUIItem is held down, moves the object with the finger (keeping z and the grab offset), as tk2d does.</summary>
 public class tk2dUIDragItem : MonoBehaviour
 {
-    public tk2dUIItem uiItem;
     tk2dUIItem hooked;
     bool dragging;
     Vector3 offset;
@@ -20,9 +19,8 @@ public class tk2dUIDragItem : MonoBehaviour
     void Hook()
     {
         if (hooked != null) return;
-        if (uiItem == null) uiItem = GetComponent<tk2dUIItem>();
-        if (uiItem == null) return;
-        hooked = uiItem;
+        hooked = GetComponent<tk2dUIItem>();
+        if (hooked == null) return;
         hooked.OnDown -= ButtonDown; hooked.OnDown += ButtonDown;
         hooked.OnRelease -= ButtonRelease; hooked.OnRelease += ButtonRelease;
     }

@@ -10,7 +10,6 @@ public class tk2dUIItem : MonoBehaviour
     public string SendMessageOnReleaseMethodName = "";
 
     public event Action OnDown;
-    public event Action OnClick;
     public event Action OnRelease;
 
     bool isPressed;
@@ -34,7 +33,6 @@ public class tk2dUIItem : MonoBehaviour
         isPressed = false;
         if (click)
         {
-            OnClick?.Invoke();
             Send(SendMessageOnClickMethodName);
         }
         OnRelease?.Invoke();
