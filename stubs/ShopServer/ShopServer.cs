@@ -18,7 +18,7 @@ using System.Web;
 ///   known user and password -> [{"id_customer":"1"}]; unknown user or wrong password -> []; bad token -> 403.
 /// POST function=getBooksBought (id_customer, token = md5(salt+id_customer)):
 ///   [{"id_product":"1","isbn":"","book":"name","quantity":"1"},...] or [] (none bought unless SetPurchases).
-/// GET /any/path/name.zip -> the file name.zip of the zip folder, or 404. GET / -> 200 "OK".
+/// GET /any/path/name.zip -> the file name.zip of the zip folder, or 404.
 /// </summary>
 public sealed class ShopServer : IDisposable
 {
@@ -116,12 +116,6 @@ public sealed class ShopServer : IDisposable
             if (function == "getUser") GetUser(context.Response, form["user"] ?? "", form["passwd"] ?? "", form["token"] ?? "");
             else if (function == "getBooksBought") GetBooksBought(context.Response, form["id_customer"] ?? "", form["token"] ?? "");
             else Reply(context.Response, 400, "unknown function", "text/plain");
-            return;
-        }
-        if (path == "/")
-        {
-            lock (gate) requests.Add("GET / 200");
-            Reply(context.Response, 200, "OK", "text/plain");
             return;
         }
         string file = Path.Combine(ZipFolder, Path.GetFileName(Uri.UnescapeDataString(path)));
