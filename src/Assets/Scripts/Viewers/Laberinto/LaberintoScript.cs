@@ -61,8 +61,24 @@ public class LaberintoScript : ViewerController
     public void touchMatrixCell(ElementMatrixCell cell, bool down)
     {
         MatrixStrokeScript stroke = currentPage.Matrix.CurrentGroup.CurrentStroke;
-        ElementMatrixCell element = stroke.AllElements.Find(e => e.NumCell == cell.NumCell);
-        if (GameState.Instance.getGamePaused() || element == null || element.Tapped || !(down ? stroke.StartElements.Contains(element) : tracing))
+        ElementMatrixCell element = null;
+        foreach (ElementMatrixCell candidate in stroke.AllElements)
+        {
+            if (candidate.NumCell == cell.NumCell)
+            {
+                element = candidate;
+                break;
+            }
+        }
+        if (GameState.Instance.getGamePaused() || element == null || element.Tapped)
+        {
+            return;
+        }
+        if (down && !stroke.StartElements.Contains(element))
+        {
+            return;
+        }
+        if (!down && !tracing)
         {
             return;
         }
@@ -212,7 +228,25 @@ public class LaberintoScript : ViewerController
         {
             success += page.SuccessCounter;
         }
-        stars = success < maxSuccessFor3Stars ? (success > 0 ? 1 : 0) : (moves <= kNumMoves3Stars ? 3 : 2);
+        if (success < maxSuccessFor3Stars)
+        {
+            if (success > 0)
+            {
+                stars = 1;
+            }
+            else
+            {
+                stars = 0;
+            }
+        }
+        else if (moves <= kNumMoves3Stars)
+        {
+            stars = 3;
+        }
+        else
+        {
+            stars = 2;
+        }
         return stars;
     }
 
