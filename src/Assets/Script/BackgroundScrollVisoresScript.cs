@@ -81,8 +81,14 @@ public class BackgroundScrollVisoresScript : MonoBehaviour {
 
                 if (absDesp > kMinDesp)
                 {
-                    if (desp > 0) mainController.GetComponent<MainViewScript>().nextPage();
-                    else mainController.GetComponent<MainViewScript>().previusPage();
+                    if (desp > 0)
+                    {
+                        mainController.GetComponent<MainViewScript>().nextPage();
+                    }
+                    else
+                    {
+                        mainController.GetComponent<MainViewScript>().previusPage();
+                    }
                 }
 
                 desp = 0;
