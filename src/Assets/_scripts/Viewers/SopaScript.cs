@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections;
 using System.Collections.Generic;
 
 public class SopaScript : ViewerController
@@ -197,11 +196,6 @@ public class SopaScript : ViewerController
 	protected override void showExitoSplash()
 	{
 		StartCoroutine(showExitoSplashWithStarsAndDelay(calculateStars(), 1.5f));
-	}
-
-	public void clickInfoBoxNew()
-	{
-		clickInfoBox(null);
 	}
 
 	public void clickInfoBox(tk2dUIItem item)
