@@ -1,5 +1,3 @@
-using SQLite4Unity3d;
-
 public class Marcadores
 {
 	public int usuario { get; set; }
@@ -9,9 +7,4 @@ public class Marcadores
 	public int level { get; set; }
 	public int unit { get; set; }
 	public string idioma { get; set; }
-
-	public override string ToString ()
-	{
-		return string.Format ("[cuaderno={0}, ficha={1}, puntuacion={2}]", cuaderno, ficha, puntuacion);
-	}
 }

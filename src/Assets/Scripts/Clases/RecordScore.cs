@@ -1,4 +1,3 @@
-
 public class RecordScore
 {
 	public int UserID { get; set; }
