@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 public class Utilities
 {
-	public const string kLocalizedMessagesFile = "LocalizedMessages.plist";
+	private const string kLocalizedMessagesFile = "LocalizedMessages.plist";
 
 	private static List<object> messages;
 
