@@ -9,23 +9,10 @@ namespace UnityEngine
 {
     public class YieldInstruction { }
 
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
-    }
-
     public sealed class WaitForSeconds : YieldInstruction
     {
         internal float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
-    }
-    public sealed class WaitForSecondsRealtime : YieldInstruction
-    {
-        internal float seconds;
-        public WaitForSecondsRealtime(float time) { seconds = time; }
     }
 
     /// <summary>Anything a coroutine can wait on until it is done (web requests, scene loads).</summary>
@@ -45,7 +32,7 @@ namespace UnityEngine
         internal const string DontDestroyScene = "DontDestroyOnLoad";
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        internal static readonly List<KeyValuePair<Object, float>> toDestroy = new List<KeyValuePair<Object, float>>();
+        internal static readonly List<Object> toDestroy = new List<Object>();
         internal static readonly List<SceneLoad> pendingLoads = new List<SceneLoad>();
         internal static readonly List<string> loadedScenes = new List<string>();
         internal static readonly List<Exception> exceptions = new List<Exception>();
@@ -193,9 +180,7 @@ namespace UnityEngine
                 object y = top.Current;
                 int frame = Time.frameCount;
                 if (y is WaitForSeconds ws) { float until = Time.time + ws.seconds; c.ready = () => Time.time >= until - 1e-5f; }
-                else if (y is WaitForSecondsRealtime wr) { float until = Time.realtimeSinceStartup + wr.seconds; c.ready = () => Time.realtimeSinceStartup >= until - 1e-5f; }
                 else if (y is Coroutine other) { c.ready = () => other.done; }
-                else if (y is CustomYieldInstruction cy) { c.ready = () => !cy.keepWaiting; }
                 else if (y is IEnumerator nested) { c.stack.Push(nested); continue; }
                 else if (y is IDoneWaitable w) { c.ready = () => w.isDone; }
                 else { c.ready = () => Time.frameCount > frame; }
@@ -205,7 +190,7 @@ namespace UnityEngine
         }
 
         // ---- Destroy ----
-        internal static void QueueDestroy(Object obj, float time) { toDestroy.Add(new KeyValuePair<Object, float>(obj, time)); }
+        internal static void QueueDestroy(Object obj) { toDestroy.Add(obj); }
 
         internal static void DestroyNow(Object obj)
         {
@@ -277,9 +262,8 @@ namespace UnityEngine
         {
             foreach (var d in toDestroy.ToList())
             {
-                if (d.Value > Time.time + 1e-5f) continue;
                 toDestroy.Remove(d);
-                DestroyNow(d.Key);
+                DestroyNow(d);
             }
             Input.EndFrame();
             var loads = pendingLoads.ToList();

@@ -151,7 +151,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Unity's JSON serializer: public (and [SerializeField]) fields, names case-sensitive, unknown keys ignored.</summary>
+    /// <summary>Unity's JSON serializer: public fields, names case-sensitive, unknown keys ignored.</summary>
     public static class JsonUtility
     {
         static readonly JsonSerializerOptions options = new JsonSerializerOptions
@@ -167,14 +167,6 @@ namespace UnityEngine
             {
                 var field = info.Properties[i].AttributeProvider as FieldInfo;
                 if (field == null || field.IsNotSerialized) info.Properties.RemoveAt(i);
-            }
-            foreach (FieldInfo f in info.Type.GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
-            {
-                if (f.GetCustomAttribute<SerializeField>() == null) continue;
-                JsonPropertyInfo p = info.CreateJsonPropertyInfo(f.FieldType, f.Name);
-                p.Get = f.GetValue;
-                p.Set = f.SetValue;
-                info.Properties.Add(p);
             }
         }
 
@@ -195,9 +187,7 @@ namespace UnityEngine.Networking
         public string text { get { return call == null ? null : call.Text(); } }
     }
 
-    public sealed class DownloadHandlerBuffer : DownloadHandler { }
-
-    public class UnityWebRequest : IDisposable
+    public class UnityWebRequest
     {
         byte[] payload;
         string contentType;
@@ -212,7 +202,7 @@ namespace UnityEngine.Networking
 
         public static UnityWebRequest Post(string uri, WWWForm formData)
         {
-            return new UnityWebRequest(uri, "POST") { downloadHandler = new DownloadHandlerBuffer(), payload = formData.data, contentType = formData.contentType };
+            return new UnityWebRequest(uri, "POST") { downloadHandler = new DownloadHandler(), payload = formData.data, contentType = formData.contentType };
         }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
@@ -236,8 +226,6 @@ namespace UnityEngine.Networking
                 return call.networkError ?? (call.status >= 400 ? "HTTP/1.1 " + call.status + " " + call.reason : null);
             }
         }
-
-        public void Dispose() { }
     }
 
     /// <summary>Done once the request has its answer (waiting for it: see WebCall); re-implements IDoneWaitable for the coroutine loop.</summary>
