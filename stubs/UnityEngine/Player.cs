@@ -61,20 +61,9 @@ namespace UnityEngine
             if (target != null)
             {
                 var item = target.GetComponent<tk2dUIItem>();
-                if (item != null && item.isActiveAndEnabled && Holds(target, position)) item.SimulateDown();
+                if (item != null && item.isActiveAndEnabled && target.GetComponents<Collider>().Any(c => c.HoldsXY(position))) item.SimulateDown();
             }
             Engine.Frame();
-        }
-
-        /// <summary>tk2d finds the item under the finger through its collider: an enabled one on the object, holding the point in x/y.</summary>
-        static bool Holds(GameObject target, Vector3 point)
-        {
-            foreach (var c in target.GetComponents<Collider>())
-            {
-                Bounds b = c.bounds;
-                if (c.enabled && point.x >= b.min.x && point.x <= b.max.x && point.y >= b.min.y && point.y <= b.max.y) return true;
-            }
-            return false;
         }
 
         /// <summary>Moves the held finger (a drag) to a point or onto an object, one frame.</summary>

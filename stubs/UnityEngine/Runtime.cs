@@ -178,6 +178,13 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+
+        /// <summary>Enabled, with the point inside its bounds in x/y: what a ray or a finger along z reaches.</summary>
+        internal bool HoldsXY(Vector3 point)
+        {
+            Bounds b = bounds;
+            return enabled && point.x >= b.min.x && point.x <= b.max.x && point.y >= b.min.y && point.y <= b.max.y;
+        }
     }
 
     public class BoxCollider : Collider
@@ -213,10 +220,8 @@ namespace UnityEngine
                 if (!go.activeInHierarchy) continue;
                 foreach (var c in go.components.OfType<Collider>())
                 {
-                    if (!c.enabled) continue;
+                    if (!c.HoldsXY(ray.origin)) continue;
                     Bounds b = c.bounds;
-                    Vector3 o = ray.origin;
-                    if (o.x < b.min.x || o.x > b.max.x || o.y < b.min.y || o.y > b.max.y) continue;
                     if (b.min.z < bestZ) { bestZ = b.min.z; best = c; }
                 }
             }
