@@ -187,7 +187,7 @@ namespace UnityEngine.Networking
         public string text { get { return call == null ? null : call.Text(); } }
     }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         byte[] payload;
         string contentType;
@@ -226,6 +226,8 @@ namespace UnityEngine.Networking
                 return call.networkError ?? (call.status >= 400 ? "HTTP/1.1 " + call.status + " " + call.reason : null);
             }
         }
+
+        public void Dispose() { }
     }
 
     /// <summary>Done once the request has its answer (waiting for it: see WebCall); re-implements IDoneWaitable for the coroutine loop.</summary>
