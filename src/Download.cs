@@ -71,9 +71,8 @@ public class Download : MonoBehaviour
             var path = System.IO.Path.Combine(Application.persistentDataPath + "/", pack.Cuaderno + ".zip");
 
             var bytes = this.fileDownload.bytes;
-            System.IO.FileStream str = new System.IO.FileStream(path, System.IO.FileMode.Create);
-            str.Write(bytes, 0, bytes.Length);
-            str.Close();
+            using (System.IO.FileStream str = new System.IO.FileStream(path, System.IO.FileMode.Create))
+                str.Write(bytes, 0, bytes.Length);
             Debug.Log("Cache saved: " + path);
 
             string path2 = Application.persistentDataPath + "/" + pack.Cuaderno;
@@ -101,6 +100,7 @@ public class Download : MonoBehaviour
         downloaded = true;
         downloading = false;
 
+        fileDownload.Dispose();
         Destroy(this);
 
     yield return 0;
