@@ -82,7 +82,7 @@ public class Download : MonoBehaviour
             //Eliminamos el fichero comprimido...
             File.Delete(path);
 
-            this.unziped = true;
+            this.unziped = zres == 1;
 
             var lastDownloadPos = "0";
 
@@ -97,7 +97,7 @@ public class Download : MonoBehaviour
             }
         }
 
-        downloaded = true;
+        downloaded = !this.downloadError;
         downloading = false;
 
         fileDownload.Dispose();
