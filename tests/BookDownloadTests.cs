@@ -106,4 +106,20 @@ public class BookDownloadTests : MusicBookHost
         Assert.Empty(Recorded());
         Assert.Empty(Player.Exceptions);
     }
+
+    [Fact]
+    public void CleaningUpEndedDownloadsKeepsTheRunningOne()
+    {
+        Shop();
+        PutZip("2_ES_ES");
+        FirstRun(Ana);
+        LevelScreen();
+        age.goNivel(2);
+        panel.descargar();
+        DownloadsManager.Instance.DeleteEndedDownloads();
+        panel.descargar();
+        Assert.True(Player.RunUntil(() => panel.comprarBtn.text == "Ir", 1f));
+        Assert.Single(shop.Requests, r => r.Contains("2_ES_ES.zip"));
+        Assert.Empty(Player.Exceptions);
+    }
 }

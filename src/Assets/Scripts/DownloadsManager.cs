@@ -42,7 +42,7 @@ public class DownloadsManager
 
     public void DeleteEndedDownloads()
     {
-        ActiveDownloads.Clear();
+        ActiveDownloads.RemoveAll(d => (Download)d == null);
     }
 
     public void AddItem(Download download)
