@@ -48,6 +48,7 @@ public class LoadingSceneScript : MonoBehaviour
 		} else {
 			action(true);
 		}
+		www.Dispose();
 	}
 
 }
