@@ -85,6 +85,7 @@ public class FadeScript : MonoBehaviour
 		{
 			yield break;
 		}
+		moving = true;
 		alpha = 0;
 		beginFade(1);
 		yield return new WaitForSeconds(fadeTime);
