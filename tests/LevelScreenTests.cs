@@ -94,6 +94,7 @@ public class LevelScreenTests : MusicBookHost
         Assert.Equal(bought ? "Sesión iniciada. Ya puedes descargar tus libros" : "Sesión iniciada. No tienes libros comprados", age.textPanelState.text);
         CurrentUser user = new DBManager().getCurrentUser();
         Assert.Equal("ana ana@example.com ES_ES", user.name + " " + user.email + " " + user.version);
+        Assert.DoesNotContain("clave1", user.pass ?? "");
         Assert.Equal("ana", age.userTxt.text);
         Assert.False(age.userPanel.activeSelf);
         Assert.All(age.btnsDemo, b => Assert.False(b.activeSelf));

@@ -329,7 +329,7 @@ public class AgeSelectorScript : MonoBehaviour {
 			CurrentUser user = new CurrentUser ();
 			user.name = userString.Split( new char[]{'@'})[0]; ;
 			user.email = userString; 
-			user.pass = passwordString; 
+			user.pass = ""; 
 			user.version = GameState.Instance.ActiveUserLanguaje;
 			dBManager.saveUser (user);
 
