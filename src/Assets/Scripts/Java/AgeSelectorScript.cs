@@ -263,7 +263,7 @@ public class AgeSelectorScript : MonoBehaviour {
 		form.AddField("function", "getUser");
 		form.AddField("token", token);
 
-		UnityWebRequest www = UnityWebRequest.Post ("http://books.example/garbenor/",form);
+		UnityWebRequest www = UnityWebRequest.Post ("https://books.example/garbenor/",form);
 		www.chunkedTransfer = false;
 		yield return www.SendWebRequest();
 		if(www.isNetworkError || www.isHttpError) {
@@ -293,7 +293,7 @@ public class AgeSelectorScript : MonoBehaviour {
 				form3.AddField("function", "getBooksBought");
 				form3.AddField("token", token2);
 
-				www = UnityWebRequest.Post ("http://books.example/garbenor/",form3);
+				www = UnityWebRequest.Post ("https://books.example/garbenor/",form3);
 				www.chunkedTransfer = false;
 				yield return www.SendWebRequest();
 				if(www.isNetworkError || www.isHttpError) {
