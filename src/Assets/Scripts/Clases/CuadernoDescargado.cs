@@ -2,7 +2,7 @@ using SQLite4Unity3d;
 
 public class CuadernoDescargado
 {
-	[PrimaryKey, AutoIncrement]
+	[PrimaryKey]
 
 	public string cuaderno { get; set; }
 	public string languaje  { get; set; }

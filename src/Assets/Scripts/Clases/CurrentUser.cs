@@ -2,7 +2,7 @@ using SQLite4Unity3d;
 
 public class CurrentUser
 {
-    [PrimaryKey, AutoIncrement]
+    [PrimaryKey]
     public string name { get; set; }
     public string version { get; set; }
     public string email { get; set; }
