@@ -178,7 +178,9 @@ public class DBManager : MonoBehaviour
 			actuser.cara = ver.cara;
 		}
 
-		GameState.Instance.ActiveUserID = actuser.identifier;
+		if (actuser != null) {
+			GameState.Instance.ActiveUserID = actuser.identifier;
+		}
 		return actuser;
 	}
 
