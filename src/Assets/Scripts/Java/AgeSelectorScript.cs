@@ -88,7 +88,7 @@ public class AgeSelectorScript : MonoBehaviour {
 		eligeVer.text = Utilities.getLocalizedMessage ("Titulo_Escoje_Idioma");
 		userTxt.text = Utilities.getLocalizedMessage ("usuario");
 		tituloLogin.text = textoIniciarSesion.text = Utilities.getLocalizedMessage ("conectar");
-		txtSalir.text = textoIniciarSesion.text = Utilities.getLocalizedMessage ("salir");
+		txtSalir.text = Utilities.getLocalizedMessage ("salir");
 
 		idiomTxt2.text = idiomTxt.text = Utilities.getLocalizedMessage ("idioma");
 		btnCancelar.text = Utilities.getLocalizedMessage ("cancelar");
@@ -268,6 +268,7 @@ public class AgeSelectorScript : MonoBehaviour {
 		yield return www.SendWebRequest();
 		if(www.isNetworkError || www.isHttpError) {
 			Debug.Log(www.error);
+			spinnerPanelState.SetActive (false);
 			textPanelState.text = www.error;
 		}else {
 			Debug.Log("POST successful!");
@@ -293,6 +294,7 @@ public class AgeSelectorScript : MonoBehaviour {
 				form3.AddField("function", "getBooksBought");
 				form3.AddField("token", token2);
 
+				www.Dispose ();
 				www = UnityWebRequest.Post ("https://books.example/garbenor/",form3);
 				www.chunkedTransfer = false;
 				yield return www.SendWebRequest();
@@ -319,6 +321,7 @@ public class AgeSelectorScript : MonoBehaviour {
 
 
 		}
+		www.Dispose ();
 
 
 		yield return new WaitForSeconds (4.0f);
