@@ -43,7 +43,7 @@ public class LanguajeSelectorScript : MonoBehaviour {
         {
             espanyol.sprite = btnEsp;
         }
-		if (GameState.Instance.ActiveUserLanguaje.Contains("VAL")) {
+		if (GameState.Instance.ActiveUserLanguaje.StartsWith("VAL")) {
 			valenciano.sprite = btnVal;
 		}
 		if (GameState.Instance.ActiveUserLanguaje.Contains("EN")) {

@@ -47,8 +47,8 @@ public class PanelFade : MonoBehaviour
 	{
 		if (canFade) {
 
-			if (this.gameObject.GetComponentInChildren<RawImage> () != null) {
-				this.gameObject.GetComponentInChildren<RawImage> ().gameObject.SetActive (true);
+			if (this.gameObject.GetComponentInChildren<RawImage> (true) != null) {
+				this.gameObject.GetComponentInChildren<RawImage> (true).gameObject.SetActive (true);
 
 			}
 
