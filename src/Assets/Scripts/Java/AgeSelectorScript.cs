@@ -88,7 +88,7 @@ public class AgeSelectorScript : MonoBehaviour {
 		eligeVer.text = Utilities.getLocalizedMessage ("Titulo_Escoje_Idioma");
 		userTxt.text = Utilities.getLocalizedMessage ("usuario");
 		tituloLogin.text = textoIniciarSesion.text = Utilities.getLocalizedMessage ("conectar");
-		txtSalir.text = textoIniciarSesion.text = Utilities.getLocalizedMessage ("salir");
+		txtSalir.text = Utilities.getLocalizedMessage ("salir");
 
 		idiomTxt2.text = idiomTxt.text = Utilities.getLocalizedMessage ("idioma");
 		btnCancelar.text = Utilities.getLocalizedMessage ("cancelar");
@@ -263,11 +263,12 @@ public class AgeSelectorScript : MonoBehaviour {
 		form.AddField("function", "getUser");
 		form.AddField("token", token);
 
-		UnityWebRequest www = UnityWebRequest.Post ("http://books.example/garbenor/",form);
+		UnityWebRequest www = UnityWebRequest.Post ("https://books.example/garbenor/",form);
 		www.chunkedTransfer = false;
 		yield return www.SendWebRequest();
 		if(www.isNetworkError || www.isHttpError) {
 			Debug.Log(www.error);
+			spinnerPanelState.SetActive (false);
 			textPanelState.text = www.error;
 		}else {
 			Debug.Log("POST successful!");
@@ -293,7 +294,8 @@ public class AgeSelectorScript : MonoBehaviour {
 				form3.AddField("function", "getBooksBought");
 				form3.AddField("token", token2);
 
-				www = UnityWebRequest.Post ("http://books.example/garbenor/",form3);
+				www.Dispose ();
+				www = UnityWebRequest.Post ("https://books.example/garbenor/",form3);
 				www.chunkedTransfer = false;
 				yield return www.SendWebRequest();
 				if(www.isNetworkError || www.isHttpError) {
@@ -319,6 +321,7 @@ public class AgeSelectorScript : MonoBehaviour {
 
 
 		}
+		www.Dispose ();
 
 
 		yield return new WaitForSeconds (4.0f);
@@ -329,7 +332,7 @@ public class AgeSelectorScript : MonoBehaviour {
 			CurrentUser user = new CurrentUser ();
 			user.name = userString.Split( new char[]{'@'})[0]; ;
 			user.email = userString; 
-			user.pass = passwordString; 
+			user.pass = ""; 
 			user.version = GameState.Instance.ActiveUserLanguaje;
 			dBManager.saveUser (user);
 
