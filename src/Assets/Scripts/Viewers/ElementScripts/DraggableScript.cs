@@ -286,6 +286,7 @@ public class DraggableScript : ElementScript {
 				}
 				
 				this.audioSourceSound.clip = request.GetAudioClip(false);
+				request.Dispose();
 			}
 		}
 	}
@@ -306,6 +307,7 @@ public class DraggableScript : ElementScript {
 			}
 			
 			this.audioSourceSound.clip = request.GetAudioClip(false);
+			request.Dispose();
 			this.audioSourceSound.Play();
 		}
 	}
