@@ -146,6 +146,7 @@ public class ObjectiveScript : ElementScript
 				audioSourceNarration.Play ();
 				yield return 0;
 			}
+			www.Dispose();
 
 		}
 	}
