@@ -85,6 +85,7 @@ public class ObjetivoSeleccionScript : MonoBehaviour {
 				yield return null;
 			
 			audioSourceNarration.clip = www.GetAudioClip (false);
+			www.Dispose();
 		}
 	}
 
@@ -103,6 +104,7 @@ public class ObjetivoSeleccionScript : MonoBehaviour {
 				yield return null;
 			
 			audioSourceNarration.clip = www.GetAudioClip(false);
+			www.Dispose();
 			audioSourceNarration.Play();
 
 		}
