@@ -353,6 +353,7 @@ public class StaticScript : ElementScript {
 
 
             this.audioSourceStatic.clip = www.GetAudioClip(false);
+            www.Dispose();
         }
 
 
@@ -383,6 +384,7 @@ public class StaticScript : ElementScript {
 
 
             this.audioSourceStatic.clip = www.GetAudioClip(false);
+            www.Dispose();
             this.audioSourceStatic.Play();
         }
 
