@@ -119,7 +119,7 @@ public class SeleccionArrastreScript : ViewerController
                 createDraggale(itemDraggale);
                 itemDraggale.SetActive(false);
             }
-            index = Random.Range(0, currentPage.ListDraggablesPrefabs.Count - 1);
+            index = Random.Range(0, currentPage.ListDraggablesPrefabs.Count);
             currentPage.ListDraggablesPrefabs[index].SetActive(true);
             return;
         }
