@@ -225,7 +225,7 @@ public class SeleccionArrastreScript : ViewerController
         draggable.gameObject.GetComponent<tk2dSprite>().SetSprite(UtilitiesViewers.stringWithoutExtension((draggable.GetComponent<DraggableScript>().Draggable.ImageName)));
 
         Vector3 iniPos = new Vector3(draggable.GetComponent<DraggableScript>().Draggable.PosInitialX, draggable.GetComponent<DraggableScript>().Draggable.PosInitialY, 0);
-        draggable.transform.position = iniPos;
+        draggable.transform.localPosition = iniPos;
         draggable.GetComponent<tk2dUIDragItem>().enabled = true; // Habilitamos el script del drag
 
     }

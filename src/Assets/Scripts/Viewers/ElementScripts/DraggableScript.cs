@@ -255,7 +255,7 @@ public class DraggableScript : ElementScript {
 					this.gameObject.GetComponent<DraggableScript>().Draggable.PosInitialY,
 					0
 					);
-				this.gameObject.transform.position = finalPosition;
+				this.gameObject.transform.localPosition = finalPosition;
 			}
 
 		}
@@ -452,7 +452,7 @@ public class DraggableScript : ElementScript {
 				this.gameObject.GetComponent<DraggableScript>().Draggable.PosInitialY,
 				0
 				);
-			this.gameObject.transform.position = finalPosition;
+			this.gameObject.transform.localPosition = finalPosition;
 			this.gameObject.transform.localScale = new Vector3(1,1,1);
 
 			this.gameObject.GetComponent<tk2dUIDragItem>().enabled = true;
