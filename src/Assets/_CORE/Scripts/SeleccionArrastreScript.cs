@@ -40,7 +40,7 @@ public class SeleccionArrastreScript : ViewerController
 	{
 		int ngoals = 0;
 		if (card.Type.Equals("Puzzle")) {
-			ngoals = currentPage.ListContainersPrefabs.Count;
+			ngoals = itemPagina.ListContainersPrefabs.Count;
 		}
 		if (card.Type.Equals("Arrastre"))
         {

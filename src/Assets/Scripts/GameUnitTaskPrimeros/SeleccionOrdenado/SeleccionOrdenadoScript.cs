@@ -45,7 +45,7 @@ public class SeleccionOrdenadoScript : ViewerController
 	public int getNumGoals(Page itemPagina){
 		var numGoals = 0;
 		if(card.Type.Equals("Puzzle")){
-			numGoals = currentPage.ListContainersPrefabs.Count;
+			numGoals = itemPagina.ListContainersPrefabs.Count;
 		}
 		if(card.Type.Equals("Arrastre")){
 			if(card.DraggablesConsumibles){
