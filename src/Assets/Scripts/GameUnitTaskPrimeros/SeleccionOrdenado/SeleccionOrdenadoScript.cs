@@ -171,7 +171,7 @@ public class SeleccionOrdenadoScript : ViewerController
 		var maxFails=0;
 		foreach (var item in listPages) {
 			maxFails=(int)(item.SuccessGoals*0.2f);
-			if(maxFails == 0 && item.ListDraggablesPrefabs.Count > 3){
+			if(maxFails == 0 && item.ListTouchablesPrefabs.Count > 3){
 				maxFails=1;
 			}
 			maxFailsFor3Stars +=maxFails;
