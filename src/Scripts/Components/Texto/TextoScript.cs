@@ -87,14 +87,14 @@ public class TextoScript : ViewerController {
                 this.currentPage.SuccessCounter++;
                 fails = true; 
             }
+        }
 
-            if (fails)
-            {
-                this.playAudioFail();
-            }
-            else {
-                this.playAudioSuccess();
-            }
+        if (fails)
+        {
+            this.playAudioFail();
+        }
+        else {
+            this.playAudioSuccess();
         }
 
     }
