@@ -69,6 +69,8 @@ public class DragSheetTests : ActivityHost
         var page = v.getListAvalaiblePages()[0];
         GameObject cat = page.ListDraggablesPrefabs[0], dog = page.ListDraggablesPrefabs[1];
         GameObject next = Element(page.ListButtonsPrefabs, "next"), prev = Element(page.ListButtonsPrefabs, "prev");
+        Assert.True(cat.activeSelf != dog.activeSelf);
+        if (dog.activeSelf) Player.Tap(next); // the carousel starts at any of its pieces
         Assert.True(cat.activeSelf);
         Assert.False(dog.activeSelf);
         Player.Tap(next);
