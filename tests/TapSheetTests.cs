@@ -71,7 +71,7 @@ public class TapSheetTests : ActivityHost
             Assert.False(words[right].GetComponent<BoxCollider>().enabled);
         }
         Assert.True(words["the"].transform.position.x < words["cat"].transform.position.x && words["cat"].transform.position.x < words["runs"].transform.position.x);
-        AssertSplash("PUEDES MEJORAR.", 0);
+        AssertSplash("¡BIEN HECHO!", 2); // four words grant one fail for three stars, and two fails are within twice that
     }
 
     [Fact]
