@@ -40,7 +40,7 @@ public class SeleccionArrastreScript : ViewerController
 	{
 		int ngoals = 0;
 		if (card.Type.Equals("Puzzle")) {
-			ngoals = currentPage.ListContainersPrefabs.Count;
+			ngoals = itemPagina.ListContainersPrefabs.Count;
 		}
 		if (card.Type.Equals("Arrastre"))
         {
@@ -119,7 +119,7 @@ public class SeleccionArrastreScript : ViewerController
                 createDraggale(itemDraggale);
                 itemDraggale.SetActive(false);
             }
-            index = Random.Range(0, currentPage.ListDraggablesPrefabs.Count - 1);
+            index = Random.Range(0, currentPage.ListDraggablesPrefabs.Count);
             currentPage.ListDraggablesPrefabs[index].SetActive(true);
             return;
         }
@@ -225,7 +225,7 @@ public class SeleccionArrastreScript : ViewerController
         draggable.gameObject.GetComponent<tk2dSprite>().SetSprite(UtilitiesViewers.stringWithoutExtension((draggable.GetComponent<DraggableScript>().Draggable.ImageName)));
 
         Vector3 iniPos = new Vector3(draggable.GetComponent<DraggableScript>().Draggable.PosInitialX, draggable.GetComponent<DraggableScript>().Draggable.PosInitialY, 0);
-        draggable.transform.position = iniPos;
+        draggable.transform.localPosition = iniPos;
         draggable.GetComponent<tk2dUIDragItem>().enabled = true; // Habilitamos el script del drag
 
     }
