@@ -244,6 +244,8 @@ public class WordGamesTests : ViewerHost
         Assert.Equal(1, page.SuccessCounter);
         Assert.All(stroke.AllElements.Where(e => e.NumCell != 3 && e.NumCell != 4), e => Assert.True(e.Tapped));
         Assert.NotSame(stroke, page.Matrix.CurrentGroup.CurrentStroke);
+        trace(new[] { 5, 4, 8 });   // cell 4 is off the second stroke: a wall
+        Assert.Equal(4, page.Fails);
         trace(new[] { 5, 8 });
         Player.Run(2.5f);
         Assert.True(GameState.Instance.getGameOver());

@@ -70,6 +70,10 @@ public class LaberintoScript : ViewerController
                 break;
             }
         }
+        if (!GameState.Instance.getGamePaused() && element == null)
+        {
+            clearStroke();
+        }
         if (GameState.Instance.getGamePaused() || element == null || element.Tapped)
         {
             return;
