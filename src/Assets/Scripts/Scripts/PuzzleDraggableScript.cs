@@ -71,7 +71,7 @@ public class PuzzleDraggableScript : MonoBehaviour {
 			var done = false;
 			var errorEnabled = false;
 
-			var containers = new List<GameObject>();
+			var containers = viewerController.getCurrentPage().ListContainersPrefabs;
 
 			
 			foreach (GameObject containerPrefab in containers) {
