@@ -360,7 +360,7 @@ public class PintarSeleccionScript : ViewerController
 
         foreach(GameObject prefab in currentPage.ListTouchablesPrefabs)
         {
-            nextPosition = UnityEngine.Random.Range(0, (listAvailablePositions.Count-1));
+            nextPosition = UnityEngine.Random.Range(0, listAvailablePositions.Count);
             
             prefab.transform.position = new Vector3(listAvailablePositions[nextPosition].x, listAvailablePositions[nextPosition].y, listAvailablePositions[nextPosition].z);
             listAvailablePositions.RemoveAt(nextPosition);
