@@ -377,7 +377,7 @@ public class TouchableScript : ElementScript
         int y = (int)tappedPosition.y - height;
 
 
-        int alpha = (int)tem.GetPixel(x, y).a;
+        float alpha = tem.GetPixel(x, y).a;
 
         if (alpha == 0)
             return false;
