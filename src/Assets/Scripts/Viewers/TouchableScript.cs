@@ -613,7 +613,7 @@ public class TouchableScript : ElementScript
     {
         if (audioSourceShowHint.clip) {
             Debug.Log("Ya hay audio...");
-            yield return null;
+            yield break;
         }
         var pathToSound = eTouchable.getSoundForLanguage(GameState.Instance.ActiveUserLanguaje);
         Debug.Log("Hay audio..." + pathToSound);
