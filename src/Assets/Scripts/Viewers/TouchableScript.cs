@@ -626,6 +626,7 @@ public class TouchableScript : ElementScript
                 yield return null;
             }
             audioSourceShowHint.clip = www.GetAudioClip(false);
+            www.Dispose();
         }
 
     }
