@@ -270,9 +270,9 @@ public class ButtonScript : ElementScript
         if (audioSourceClick == null)
         {
             audioSourceClick = gameObject.AddComponent<AudioSource>();
-            AudioClip clip = Resources.Load(audioClipClick) as AudioClip;
-            audioSourceClick.clip = clip;
         }
+        AudioClip clip = Resources.Load(audioClipClick) as AudioClip;
+        audioSourceClick.clip = clip;
 
         audioSourceClick.Play();
     }
@@ -283,9 +283,9 @@ public class ButtonScript : ElementScript
         if (audioSourceClick == null)
         {
             audioSourceClick = gameObject.AddComponent<AudioSource>();
-            AudioClip clip = Resources.Load(soundName) as AudioClip;
-            audioSourceClick.clip = clip;
         }
+        AudioClip clip = Resources.Load(soundName) as AudioClip;
+        audioSourceClick.clip = clip;
 
         audioSourceClick.Play();
     }
