@@ -377,7 +377,7 @@ public class TouchableScript : ElementScript
         int y = (int)tappedPosition.y - height;
 
 
-        int alpha = (int)tem.GetPixel(x, y).a;
+        float alpha = tem.GetPixel(x, y).a;
 
         if (alpha == 0)
             return false;
@@ -613,7 +613,7 @@ public class TouchableScript : ElementScript
     {
         if (audioSourceShowHint.clip) {
             Debug.Log("Ya hay audio...");
-            yield return null;
+            yield break;
         }
         var pathToSound = eTouchable.getSoundForLanguage(GameState.Instance.ActiveUserLanguaje);
         Debug.Log("Hay audio..." + pathToSound);
@@ -626,6 +626,7 @@ public class TouchableScript : ElementScript
                 yield return null;
             }
             audioSourceShowHint.clip = www.GetAudioClip(false);
+            www.Dispose();
         }
 
     }
