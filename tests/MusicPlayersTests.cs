@@ -47,6 +47,23 @@ public class MusicPlayersTests : MusicHost
     }
 
     [Fact]
+    public void PlayersWithNoSlideshowImagesStillLoadTheirTracks()
+    {
+        Png("f0.png"); Wav("violin.wav", 4); Wav("voz.wav", 2);
+        var orq = Open<OrquestaScript>("""{"tipo":"3","titulo":"","subTitulo":"","totes":"Todos","fondo":"f0.png","fondos":{}, "pistas":{"violin.png":"violin.wav"},"nombres":{"violin.png":"Violín"}}""");
+        var img = Open<ImagenPentagramaScript>("""{"tipo":"4","titulo":"","subTitulo":"","fondos":{},"pistas":{"Voz":"voz.wav"}}""");
+        Player.Frame();
+        var tabs = orq.GetComponentsInChildren<PestanyaOrquestaScript>();
+        Assert.Equal(new[] { "Todos", "violin.png" }, tabs.Select(t => t.tituloPestanya.text));
+        tabs[1].loadThisSong();
+        orq.tooglePlay();
+        Player.Run(1f);
+        Assert.True(tabs[1].audioSrc.isPlaying);
+        Assert.Equal(2f, img.audio.clip.length);
+        Assert.Empty(Player.Exceptions);
+    }
+
+    [Fact]
     public void VideoStaffPlayerPlaysTheTappedTabsVideo()
     {
         File.WriteAllBytes(Path.Combine(book, "lento.ogv"), new byte[16]);

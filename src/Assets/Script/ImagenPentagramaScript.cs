@@ -53,7 +53,7 @@ public class ImagenPentagramaScript : MonoBehaviour
         {
             imagenes.Add("999999", "urlfondos");
         }
-        string current = ((string)imagenes["0"]).ToString();
+        string current = imagenes.ContainsKey("0") ? imagenes["0"] : "";
         if(System.IO.File.Exists(current))
         {
             Texture2D tex = null;
@@ -220,7 +220,7 @@ public class ImagenPentagramaScript : MonoBehaviour
     void loadNewImage(string key)
     {
         Texture2D tex = null;
-        string current = ((string)imagenes[key]).ToString();
+        string current = imagenes.ContainsKey(key) ? imagenes[key] : "";
         if(System.IO.File.Exists(current))
         {
             byte[] fileData;

@@ -87,7 +87,7 @@ public class OrquestaScript : MonoBehaviour
                 this.imagenes.Add("999999", "urlfondos");
             }
             
-            if (System.IO.File.Exists(@imagenes["0"]))
+            if (imagenes.ContainsKey("0") && System.IO.File.Exists(@imagenes["0"]))
             {
                 Texture2D pngTextureActual = null;
 
