@@ -47,6 +47,26 @@ public class BookTests : BookHost
     }
 
     [Fact]
+    public void AnOddPageCountEndsOnItsLastPageAloneInTheBookAndTheIndex()
+    {
+        Book(25);
+        Scene();
+        main.goToPage(22);
+        main.nextPage();
+        Assert.Equal(("26", 24), (main.p1.text, Page));
+        Assert.Null(main.page2.texture);   // no page 25 to draw
+        Assert.False(main.nextGo.activeSelf);
+
+        bar.touchedIndex(bar.minis[12].gameObject);
+        Player.Run(2.5f);
+        var thumbs = main.index.GetComponentsInChildren<IndexPlaceholderScript>();
+        Assert.Equal(13, thumbs.Length);
+        Assert.Equal(89, thumbs[12].page1.texture.width);
+        Assert.Null(thumbs[12].page2.texture);
+        Assert.Empty(Player.Exceptions);
+    }
+
+    [Fact]
     public void ABookUnder20PagesIsTheDemoAndKeepsUnits2To11Locked()
     {
         Book(10);

@@ -61,6 +61,10 @@ public class IndexPlaceholderScript : MonoBehaviour {
 
         page1.texture = texturePage;
 
+        if (page + 1 >= pdfDocument.GetPageCount())
+        {
+            yield break;
+        }
         Texture2D texturePage2 = PDFRenderer.RenderPageToTexture(pdfDocument.GetPage(page+1), 89, 128);
         texturePage2.filterMode = FilterMode.Trilinear;
         texturePage2.anisoLevel = 0;

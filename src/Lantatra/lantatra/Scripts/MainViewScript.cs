@@ -95,11 +95,15 @@ public class MainViewScript : MonoBehaviour
 		tex.anisoLevel = 7;
         page1.texture = tex;
         paitExercicesForPage(GameState.Instance.CurrentPageBookSelected, page1.gameObject);
-		tex2 = renderer.RenderPageToTexture(pdfDocument.GetPage(GameState.Instance.CurrentPageBookSelected + 1),
-			990,
-			   1306);
-		tex2.filterMode = FilterMode.Bilinear;
-		tex2.anisoLevel = 7;
+		tex2 = null;
+		if (GameState.Instance.CurrentPageBookSelected + 1 < pdfDocument.GetPageCount())
+		{
+			tex2 = renderer.RenderPageToTexture(pdfDocument.GetPage(GameState.Instance.CurrentPageBookSelected + 1),
+				990,
+				   1306);
+			tex2.filterMode = FilterMode.Bilinear;
+			tex2.anisoLevel = 7;
+		}
 		page2.texture = tex2;
 
         paitExercicesForPage(GameState.Instance.CurrentPageBookSelected+1, page2.gameObject);
