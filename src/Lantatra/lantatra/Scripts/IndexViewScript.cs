@@ -78,7 +78,7 @@ public class IndexViewScript : MonoBehaviour
                 i.texto.color = new Color((float)0 / 255, (float)0 / 255, (float)0 / 255, 1);
             }
         }
-        SnapTo(targetRectTransform);
+        if (targetRectTransform != null) SnapTo(targetRectTransform);
     }
     public void SnapTo(RectTransform target)
     {
