@@ -227,6 +227,7 @@ public class ImagenPentagramaScript : MonoBehaviour
             fileData = System.IO.File.ReadAllBytes(imagenes[key]);
             tex = new Texture2D(2,2);
             tex.LoadImage(fileData);
+            Destroy(fondoImagen.texture);
             fondoImagen.texture=tex;
             fondoImagen.texture.name = key;
 

@@ -182,6 +182,7 @@ public class VideoPentagramaScript : MonoBehaviour
 			tex = new Texture2D(2,2);
 			tex.LoadImage(fileData);
         
+            Destroy(placeholder.texture);
             placeholder.texture=tex;
 
             Vector2 newSize = new Vector2(1820, 1056);

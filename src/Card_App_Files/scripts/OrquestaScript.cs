@@ -284,6 +284,7 @@ public class OrquestaScript : MonoBehaviour
             var bytes = System.IO.File.ReadAllBytes(@imagenes[key]);
             pngTextureActual = new Texture2D(2, 2);
             pngTextureActual.LoadImage(bytes);
+            Destroy(this.fondoImagen.texture);
             this.fondoImagen.texture = pngTextureActual;
             this.fondoImagen.texture.name = key;
             Vector2 widhtHeight = new Vector2(1936, 856);
