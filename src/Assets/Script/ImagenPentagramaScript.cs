@@ -125,10 +125,12 @@ public class ImagenPentagramaScript : MonoBehaviour
         if (www.error != null)
         {
             Debug.Log("Error: Can't laod movie! - " + www.error);
+            www.Dispose();
             yield break;
         }
 
         audio.clip = www.GetAudioClip();
+        www.Dispose();
         
         audioTool.SetActive(true);
     }

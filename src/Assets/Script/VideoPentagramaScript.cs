@@ -109,11 +109,13 @@ public class VideoPentagramaScript : MonoBehaviour
         if (www.error != null)
         {
             Debug.Log("Error: Can't laod movie! - " + www.error);
+            www.Dispose();
             yield break;
         }
 
         // assign texture
         movie=www.GetMovieTexture();
+        www.Dispose();
         imgVideo.texture = movie;
         audio.clip = movie.audioClip;
         loadImage(urlImage);

@@ -44,10 +44,12 @@ public class PestanyaOrquestaScript : MonoBehaviour
         if (www.error != null)
         {
             Debug.Log("Error: Can't laod movie! - " + www.error);
+            www.Dispose();
             yield break;
         }
 
         audioSrc.clip = www.GetAudioClip();
+        www.Dispose();
     }
 
     public void loadThisSong()
