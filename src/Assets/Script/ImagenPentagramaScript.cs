@@ -53,7 +53,7 @@ public class ImagenPentagramaScript : MonoBehaviour
         {
             imagenes.Add("999999", "urlfondos");
         }
-        string current = ((string)imagenes["0"]).ToString();
+        string current = imagenes.ContainsKey("0") ? imagenes["0"] : "";
         if(System.IO.File.Exists(current))
         {
             Texture2D tex = null;
@@ -125,10 +125,12 @@ public class ImagenPentagramaScript : MonoBehaviour
         if (www.error != null)
         {
             Debug.Log("Error: Can't laod movie! - " + www.error);
+            www.Dispose();
             yield break;
         }
 
         audio.clip = www.GetAudioClip();
+        www.Dispose();
         
         audioTool.SetActive(true);
     }
@@ -220,13 +222,14 @@ public class ImagenPentagramaScript : MonoBehaviour
     void loadNewImage(string key)
     {
         Texture2D tex = null;
-        string current = ((string)imagenes[key]).ToString();
+        string current = imagenes.ContainsKey(key) ? imagenes[key] : "";
         if(System.IO.File.Exists(current))
         {
             byte[] fileData;
             fileData = System.IO.File.ReadAllBytes(imagenes[key]);
             tex = new Texture2D(2,2);
             tex.LoadImage(fileData);
+            Destroy(fondoImagen.texture);
             fondoImagen.texture=tex;
             fondoImagen.texture.name = key;
 

@@ -109,11 +109,13 @@ public class VideoPentagramaScript : MonoBehaviour
         if (www.error != null)
         {
             Debug.Log("Error: Can't laod movie! - " + www.error);
+            www.Dispose();
             yield break;
         }
 
         // assign texture
         movie=www.GetMovieTexture();
+        www.Dispose();
         imgVideo.texture = movie;
         audio.clip = movie.audioClip;
         loadImage(urlImage);
@@ -182,6 +184,7 @@ public class VideoPentagramaScript : MonoBehaviour
 			tex = new Texture2D(2,2);
 			tex.LoadImage(fileData);
         
+            Destroy(placeholder.texture);
             placeholder.texture=tex;
 
             Vector2 newSize = new Vector2(1820, 1056);
