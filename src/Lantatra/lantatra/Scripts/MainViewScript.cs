@@ -98,11 +98,11 @@ public class MainViewScript : MonoBehaviour
 		tex2 = null;
 		if (GameState.Instance.CurrentPageBookSelected + 1 < pdfDocument.GetPageCount())
 		{
-			tex2 = renderer.RenderPageToTexture(pdfDocument.GetPage(GameState.Instance.CurrentPageBookSelected + 1),
-				990,
-				   1306);
-			tex2.filterMode = FilterMode.Bilinear;
-			tex2.anisoLevel = 7;
+		tex2 = renderer.RenderPageToTexture(pdfDocument.GetPage(GameState.Instance.CurrentPageBookSelected + 1),
+			990,
+			   1306);
+		tex2.filterMode = FilterMode.Bilinear;
+		tex2.anisoLevel = 7;
 		}
 		page2.texture = tex2;
 
