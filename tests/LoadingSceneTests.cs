@@ -22,4 +22,19 @@ public class LoadingSceneTests : TestHost
         Assert.Equal("Cargando...", script.loadingTxt.text);
         Assert.Empty(Player.Exceptions);
     }
+
+    [Fact]
+    public void LoadingScreenStartsWhenTheActiveUserRowIsMissing()
+    {
+        var db = new DBManager();
+        var create = db.CreateDatabase();
+        while (create.MoveNext()) { }
+        new SQLite4Unity3d.SQLiteConnection(Path.Combine(dataPath, "tempDatabase.db"), SQLite4Unity3d.SQLiteOpenFlags.ReadWrite).Execute("DELETE FROM ActiveUser;");
+        var script = Make<LoadingSceneScript>("LoadingScene");
+        script.loadingTxt = Make<UnityEngine.UI.Text>("loadingTxt", script.gameObject);
+        script.spinner = new GameObject("spinner");
+
+        Assert.True(Player.RunUntil(() => Player.Scene == "AgeSelectorScene", 10f));
+        Assert.Empty(Player.Exceptions);
+    }
 }

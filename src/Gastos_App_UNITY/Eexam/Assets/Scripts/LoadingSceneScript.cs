@@ -21,7 +21,7 @@ public class LoadingSceneScript : MonoBehaviour
 		GameState.Instance.ActiveUserAge = 3;
 		GameState.Instance.HasInternet = false;
 		GameState.Instance.ActiveUserLanguaje = managerDB.getLanguaje();
-		GameState.Instance.ActiveUserID =  managerDB.GetActiveUserFromBD().identifier;
+		managerDB.GetActiveUserFromBD();
 		
 		GameState.Instance.SaveStars = true;
 		GameState.Instance.ShowStars = true;
