@@ -32,6 +32,8 @@ public class SheetViewerTests : ViewerHost
         Assert.False(pages[1].PageContainer.activeSelf);
         var dots = v.pagesIndicator.GetComponent<PagesIndicatorScript>().listIndicators;
         Assert.Equal(new[] { 8, 9 }, dots.Select(d => d.GetComponent<tk2dSprite>().spriteId));
+        v.pagesIndicator.GetComponent<PagesIndicatorScript>().enablePreviousIndicator(true);   // on the first dot: it stays there
+        Assert.Equal(new[] { 8, 9 }, dots.Select(d => d.GetComponent<tk2dSprite>().spriteId));
         Assert.Equal("cat", Touchable(v, 0, "t1").GetComponent<tk2dSprite>().CurrentSprite.name);
 
         Player.Tap(Touchable(v, 0, "t1"));

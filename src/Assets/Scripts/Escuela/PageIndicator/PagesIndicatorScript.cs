@@ -47,7 +47,7 @@ public class PagesIndicatorScript : MonoBehaviour {
 
 	public void enablePreviousIndicator(bool disableCurrent){
 		currentIndicator--;
-		if (listIndicators.Count > 1) {
+		if (currentIndicator >= 0) {
 			enableIndicator(currentIndicator);
 			if (disableCurrent) {
 				disableIndicator (currentIndicator+1);
