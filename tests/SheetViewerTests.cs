@@ -103,6 +103,25 @@ public class SheetViewerTests : ViewerHost
     }
 
     [Fact]
+    public void TheInfoBoxHidesOnItsOwnClickAfterAnEarlyOneAndWhenShownAgain()
+    {
+        Sheet("C00001F01", "Seleccion", TwoPages);
+        var v = Viewer<SeleccionObjetivosScript>();
+        var item = v.infoBoxPrefab.GetComponent<tk2dUIItem>();
+        item.sendMessageTarget = v.infoBoxPrefab;
+        item.SendMessageOnClickMethodName = "click";
+        Player.Run(0.2f);
+        Player.Tap(v.infoBoxPrefab);   // still coming out: the box stays
+        CloseInfoBox(v);
+        Assert.False(v.infoBoxPrefab.activeSelf);
+        v.clickPauseButton();
+        CloseInfoBox(v);
+        Assert.False(v.infoBoxPrefab.activeSelf);
+        Assert.False(GameState.Instance.getGamePaused());
+        Assert.Empty(Player.Exceptions);
+    }
+
+    [Fact]
     public void TheBackButtonFadesToTheMainView()
     {
         Sheet("C00001F01", "Seleccion", TwoPages);

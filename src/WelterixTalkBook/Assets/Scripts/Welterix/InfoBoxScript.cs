@@ -90,6 +90,7 @@ public class InfoBoxScript : MonoBehaviour
 			gameObject.SetActive(false);
 		}
 
+		clicked = false;
 		yield return 0;
 	}
 
