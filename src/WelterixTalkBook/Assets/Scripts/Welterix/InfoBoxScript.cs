@@ -34,13 +34,13 @@ public class InfoBoxScript : MonoBehaviour
 		txtTitle.text = text.ToUpper();
 	}
 
-    public void setTitleNarration(string text)
+    public IEnumerator setTitleNarration(string text)
     {
         Debug.Log("setTitleNarration: " + text);
 
 		if (text.Equals(""))
 		{
-			return;
+			yield break;
 		}
 
 		string auidioPath = text.Replace(" ", "%20");
@@ -53,11 +53,12 @@ public class InfoBoxScript : MonoBehaviour
 
 		if (audioInstruccionesFicha.clip == null)
         {
-			return;
+			yield break;
         }
 
         do
         {
+			yield return null;
 		}while(audioInstruccionesFicha.clip.loadState == AudioDataLoadState.Unloaded);
     }
 

@@ -294,7 +294,7 @@ public class ViewerController : MonoBehaviour {
 		}
 		infoBoxPrefab.GetComponent<InfoBoxScript>().setTitle(getCardTitle());
 		infoBoxPrefab.GetComponent<InfoBoxScript>().setDescription(getCardDescription());
-        infoBoxPrefab.GetComponent<InfoBoxScript>().setTitleNarration(getCardTitleNarration());
+        StartCoroutine(infoBoxPrefab.GetComponent<InfoBoxScript>().setTitleNarration(getCardTitleNarration()));
 		
 		StartCoroutine(infoBoxPrefab.GetComponent<InfoBoxScript>().show());
 	}
