@@ -41,4 +41,15 @@ public class WorkbookTests : ViewerHost
         Assert.Equal(Notebook, GameState.Instance.CurrentNotebookFolder);
         Assert.Empty(Player.Exceptions);
     }
+
+    [Fact]
+    public void TheAndroidCardListSkipsMissingSheetsAndReadsTwoDigitOnes()
+    {
+        Sheet("C00001F01", "Seleccion", "{}");
+        Sheet("C00001F10", "Vocabulary", "{}");
+        User();
+        var cards = NotebooksController.notebooksInWorkbooksAndroid(NotebooksController.getNotebookByID(Code));
+        Assert.Equal(new[] { "C00001F01", "C00001F10" }, cards.Select(c => c.FolderName));
+        Assert.Equal(new[] { "Seleccion", "Vocabulary" }, cards.Select(c => c.Type));
+    }
 }

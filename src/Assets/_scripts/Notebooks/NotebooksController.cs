@@ -794,7 +794,7 @@ public class NotebooksController {
 		string notebookFolderLocation = workbook.FolderLocation;
 		
 		for (int iter = 1; iter <= kNumFichasPorCuaderno; iter++) {
-			string notebookFolderName = workbook.NotebookID + "F0" + iter.ToString();
+			string notebookFolderName = workbook.NotebookID + "F" + iter.ToString("00");
 			
 			string notebookPlistFile = notebookFolderLocation + "/" + notebookFolderName + "/" + notebookFolderName + ".plist";
 			
@@ -805,6 +805,9 @@ public class NotebooksController {
 
 			//Error en carga plist
 			Debug.Log ("Generando ficha: " + wwwCuaderno.error);			
+			if (wwwCuaderno.error != null) {
+				continue;
+			}
 
 			Card card = new Card ();
 			
