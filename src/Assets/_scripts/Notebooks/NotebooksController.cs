@@ -806,6 +806,7 @@ public class NotebooksController {
 			//Error en carga plist
 			Debug.Log ("Generando ficha: " + wwwCuaderno.error);			
 			if (wwwCuaderno.error != null) {
+				wwwCuaderno.Dispose ();
 				continue;
 			}
 
@@ -817,6 +818,7 @@ public class NotebooksController {
 			
 			PList notebookPList = new PList(); 
 			notebookPList.PListFromString (wwwCuaderno.text);
+			wwwCuaderno.Dispose ();
 			
 			PList workbookBasicParams = (PList)notebookPList["Cabecera"];
 			
