@@ -56,7 +56,7 @@ public class NotebooksController {
 				
 				//Version
 				if (notebookPList.ContainsKey ("version")) {
-					double version = float.Parse (notebookPList ["version"].ToString().Replace(",", "."));
+					double version = float.Parse (notebookPList ["version"].ToString().Replace(",", "."), System.Globalization.CultureInfo.InvariantCulture);
 				}
 				
 				notebookList.Add (notebook);
@@ -240,7 +240,7 @@ public class NotebooksController {
 					}
 	
 					if (notebookPList.ContainsKey("txtPlaceholder")) {
-						card.CreatePlaceholderDraggableElements = float.Parse((string)notebookPList["txtPlaceholder"]);
+						card.CreatePlaceholderDraggableElements = float.Parse((string)notebookPList["txtPlaceholder"], System.Globalization.CultureInfo.InvariantCulture);
 					} else {
 						card.CreatePlaceholderDraggableElements = 0.0f;
 					}			
@@ -308,7 +308,7 @@ public class NotebooksController {
 				} else if (card.Type.Equals ("Arrastre")) {
 
 					if (notebookPList.ContainsKey("txtPlaceholder")) {
-						card.CreatePlaceholderDraggableElements = float.Parse((string)notebookPList["txtPlaceholder"]);
+						card.CreatePlaceholderDraggableElements = float.Parse((string)notebookPList["txtPlaceholder"], System.Globalization.CultureInfo.InvariantCulture);
 					} else {
 						card.CreatePlaceholderDraggableElements = 0.0f;
 					}			
@@ -593,7 +593,7 @@ public class NotebooksController {
 
 				if (notebookPList.ContainsKey("txtPlaceholder"))
 				{
-					card.CreatePlaceholderDraggableElements = float.Parse((string)notebookPList["txtPlaceholder"]);
+					card.CreatePlaceholderDraggableElements = float.Parse((string)notebookPList["txtPlaceholder"], System.Globalization.CultureInfo.InvariantCulture);
 				}
 				else
 				{
@@ -696,7 +696,7 @@ public class NotebooksController {
 
 				if (notebookPList.ContainsKey("txtPlaceholder"))
 				{
-					card.CreatePlaceholderDraggableElements = float.Parse((string)notebookPList["txtPlaceholder"]);
+					card.CreatePlaceholderDraggableElements = float.Parse((string)notebookPList["txtPlaceholder"], System.Globalization.CultureInfo.InvariantCulture);
 				}
 				else
 				{
@@ -914,7 +914,7 @@ public class NotebooksController {
 
 			Debug.Log ("createPlaceholderDraggableElements Android");
 			if (notebookPList.ContainsKey("txtPlaceholder")) {
-				card.CreatePlaceholderDraggableElements = float.Parse((string)notebookPList["txtPlaceholder"]);
+				card.CreatePlaceholderDraggableElements = float.Parse((string)notebookPList["txtPlaceholder"], System.Globalization.CultureInfo.InvariantCulture);
 			} else {
 				card.CreatePlaceholderDraggableElements = 0.0f;
 			}			
