@@ -173,8 +173,9 @@ public class UtilitiesViewers{
 		bool estamosEnnavidad = false;
 		
 		string patternDate = "yyyy##MM##dd HH*mm*ss";
-		string dataInicio = DateTime.Now.Year+"##" + "12##" + "01 00*00*00";
-		string dataFin = (DateTime.Now.Year+1) + "##" + "01##" + "07 00*00*00";
+		int anyoInicio = DateTime.Now.Month == 1 ? DateTime.Now.Year - 1 : DateTime.Now.Year;
+		string dataInicio = anyoInicio+"##" + "12##" + "01 00*00*00";
+		string dataFin = (anyoInicio+1) + "##" + "01##" + "07 00*00*00";
 		
 		// Creamos un calendario con la fecha exacta y para comparar que está dentro del rango está en navidad
 		DateTime inicio = DateTime.ParseExact(dataInicio, patternDate, null);
