@@ -229,7 +229,7 @@ public class UtilitiesViewers{
      ***************************************************************************************************/
 	public static string getStreamingAssetsPath()
 	{
-		string path = "jar:file:/" + Application.dataPath + "!/assets/Resources";
+		string path = "jar:file://" + Application.dataPath + "!/assets/Resources";
 
 		Debug.Log("RutaLocal: " + path);
 
