@@ -266,7 +266,7 @@ public class UtilitiesViewers{
 	public static IEnumerator LoadAudioFromPath(string audioPath, AudioSource audio) 
 	{
 		if (audioPath.Equals ("")) {
-			yield return 0;
+			yield break;
 		}
 
 		//No funciona con mp3 en Android
