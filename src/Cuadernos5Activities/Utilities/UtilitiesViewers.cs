@@ -688,7 +688,7 @@ public class UtilitiesViewers{
 		
 		String cachedAssetBundle = Path.Combine (Application.persistentDataPath, name);
 		
-		if(!hasNotebook(name))
+		if(!hasNotebook(Path.GetFileNameWithoutExtension(name)))
 		{
 			WWW www = new WWW (filePath);
 			yield return www;
