@@ -905,7 +905,7 @@ public class UtilitiesViewers{
 		
 		while (sprite.color.a>0) {
 
-			colora = colora - speed;
+			colora = colora - 0.1f;
 
 			c = new Color(sprite.color.r, sprite.color.g, sprite.color.b, colora);
 			sprite.color = c;
