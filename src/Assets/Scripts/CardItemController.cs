@@ -54,6 +54,7 @@ public class CardItemController : MonoBehaviour {
             WWW www = new WWW("file://" + notebook.FolderLocation + "/" + notebook.ImageLocation);
             yield return www;
             cardSprite.SetSprite(tk2dRuntime.SpriteCollectionGenerator.CreateFromTexture(www.texture, tk2dSpriteCollectionSize.ForTk2dCamera(), new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(www.texture.width * 0.5f, www.texture.height * 0.5f)), 0);
+            www.Dispose();
         }
 
 
