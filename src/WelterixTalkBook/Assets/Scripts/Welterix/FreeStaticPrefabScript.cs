@@ -147,6 +147,7 @@ public class FreeStaticPrefabScript : MonoBehaviour
 				yield return null;
 			}
 			audioSourceStatic.clip = www.GetAudioClip(false);
+			www.Dispose();
 		}
     }
 
@@ -166,6 +167,7 @@ public class FreeStaticPrefabScript : MonoBehaviour
 				yield return null;
 			}
 			audioSourceStatic.clip = www.GetAudioClip(false);
+			www.Dispose();
 			audioSourceStatic.Play();
 		}
     }
