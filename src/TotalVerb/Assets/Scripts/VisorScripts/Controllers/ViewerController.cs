@@ -1623,6 +1623,7 @@ public class ViewerController : MonoBehaviour {
 				audioSourceMulti.clip = www.GetAudioClip (false);
 				Debug.Log ("Es distinto o nuevo: audioclip: " + audioSourceMulti.clip.name.ToString()+", www:" + strAudio);
 			}
+			www.Dispose ();
 
 			audioSourceMulti.Play ();
 			Debug.Log ("reproduce el audio..." + strAudio);
