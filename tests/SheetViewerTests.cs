@@ -32,6 +32,8 @@ public class SheetViewerTests : ViewerHost
         Assert.False(pages[1].PageContainer.activeSelf);
         var dots = v.pagesIndicator.GetComponent<PagesIndicatorScript>().listIndicators;
         Assert.Equal(new[] { 8, 9 }, dots.Select(d => d.GetComponent<tk2dSprite>().spriteId));
+        v.pagesIndicator.GetComponent<PagesIndicatorScript>().enablePreviousIndicator(true);   // on the first dot: it stays there
+        Assert.Equal(new[] { 8, 9 }, dots.Select(d => d.GetComponent<tk2dSprite>().spriteId));
         Assert.Equal("cat", Touchable(v, 0, "t1").GetComponent<tk2dSprite>().CurrentSprite.name);
 
         Player.Tap(Touchable(v, 0, "t1"));
@@ -97,6 +99,25 @@ public class SheetViewerTests : ViewerHost
         Player.Run(2.5f);
         Assert.Equal("¡BIEN HECHO!", Object.FindObjectOfType<ExitoScript>().texto.text);
         Assert.Equal(3, new DBManager().getScore(Code, "C00001F01").Stars);
+        Assert.Empty(Player.Exceptions);
+    }
+
+    [Fact]
+    public void TheInfoBoxHidesOnItsOwnClickAfterAnEarlyOneAndWhenShownAgain()
+    {
+        Sheet("C00001F01", "Seleccion", TwoPages);
+        var v = Viewer<SeleccionObjetivosScript>();
+        var item = v.infoBoxPrefab.GetComponent<tk2dUIItem>();
+        item.sendMessageTarget = v.infoBoxPrefab;
+        item.SendMessageOnClickMethodName = "click";
+        Player.Run(0.2f);
+        Player.Tap(v.infoBoxPrefab);   // still coming out: the box stays
+        CloseInfoBox(v);
+        Assert.False(v.infoBoxPrefab.activeSelf);
+        v.clickPauseButton();
+        CloseInfoBox(v);
+        Assert.False(v.infoBoxPrefab.activeSelf);
+        Assert.False(GameState.Instance.getGamePaused());
         Assert.Empty(Player.Exceptions);
     }
 

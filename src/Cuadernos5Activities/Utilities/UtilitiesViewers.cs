@@ -173,8 +173,9 @@ public class UtilitiesViewers{
 		bool estamosEnnavidad = false;
 		
 		string patternDate = "yyyy##MM##dd HH*mm*ss";
-		string dataInicio = DateTime.Now.Year+"##" + "12##" + "01 00*00*00";
-		string dataFin = (DateTime.Now.Year+1) + "##" + "01##" + "07 00*00*00";
+		int anyoInicio = DateTime.Now.Month == 1 ? DateTime.Now.Year - 1 : DateTime.Now.Year;
+		string dataInicio = anyoInicio+"##" + "12##" + "01 00*00*00";
+		string dataFin = (anyoInicio+1) + "##" + "01##" + "07 00*00*00";
 		
 		// Creamos un calendario con la fecha exacta y para comparar que está dentro del rango está en navidad
 		DateTime inicio = DateTime.ParseExact(dataInicio, patternDate, null);
@@ -228,7 +229,7 @@ public class UtilitiesViewers{
      ***************************************************************************************************/
 	public static string getStreamingAssetsPath()
 	{
-		string path = "jar:file:/" + Application.dataPath + "!/assets/Resources";
+		string path = "jar:file://" + Application.dataPath + "!/assets/Resources";
 
 		Debug.Log("RutaLocal: " + path);
 
@@ -265,7 +266,7 @@ public class UtilitiesViewers{
 	public static IEnumerator LoadAudioFromPath(string audioPath, AudioSource audio) 
 	{
 		if (audioPath.Equals ("")) {
-			yield return 0;
+			yield break;
 		}
 
 		//No funciona con mp3 en Android
@@ -687,7 +688,7 @@ public class UtilitiesViewers{
 		
 		String cachedAssetBundle = Path.Combine (Application.persistentDataPath, name);
 		
-		if(!hasNotebook(name))
+		if(!hasNotebook(Path.GetFileNameWithoutExtension(name)))
 		{
 			WWW www = new WWW (filePath);
 			yield return www;
@@ -904,7 +905,7 @@ public class UtilitiesViewers{
 		
 		while (sprite.color.a>0) {
 
-			colora = colora - speed;
+			colora = colora - 0.1f;
 
 			c = new Color(sprite.color.r, sprite.color.g, sprite.color.b, colora);
 			sprite.color = c;

@@ -56,7 +56,7 @@ public class NotebooksController {
 				
 				//Version
 				if (notebookPList.ContainsKey ("version")) {
-					double version = float.Parse (notebookPList ["version"].ToString().Replace(",", "."));
+					double version = float.Parse (notebookPList ["version"].ToString().Replace(",", "."), System.Globalization.CultureInfo.InvariantCulture);
 				}
 				
 				notebookList.Add (notebook);
@@ -240,7 +240,7 @@ public class NotebooksController {
 					}
 	
 					if (notebookPList.ContainsKey("txtPlaceholder")) {
-						card.CreatePlaceholderDraggableElements = float.Parse((string)notebookPList["txtPlaceholder"]);
+						card.CreatePlaceholderDraggableElements = float.Parse((string)notebookPList["txtPlaceholder"], System.Globalization.CultureInfo.InvariantCulture);
 					} else {
 						card.CreatePlaceholderDraggableElements = 0.0f;
 					}			
@@ -308,7 +308,7 @@ public class NotebooksController {
 				} else if (card.Type.Equals ("Arrastre")) {
 
 					if (notebookPList.ContainsKey("txtPlaceholder")) {
-						card.CreatePlaceholderDraggableElements = float.Parse((string)notebookPList["txtPlaceholder"]);
+						card.CreatePlaceholderDraggableElements = float.Parse((string)notebookPList["txtPlaceholder"], System.Globalization.CultureInfo.InvariantCulture);
 					} else {
 						card.CreatePlaceholderDraggableElements = 0.0f;
 					}			
@@ -593,7 +593,7 @@ public class NotebooksController {
 
 				if (notebookPList.ContainsKey("txtPlaceholder"))
 				{
-					card.CreatePlaceholderDraggableElements = float.Parse((string)notebookPList["txtPlaceholder"]);
+					card.CreatePlaceholderDraggableElements = float.Parse((string)notebookPList["txtPlaceholder"], System.Globalization.CultureInfo.InvariantCulture);
 				}
 				else
 				{
@@ -696,7 +696,7 @@ public class NotebooksController {
 
 				if (notebookPList.ContainsKey("txtPlaceholder"))
 				{
-					card.CreatePlaceholderDraggableElements = float.Parse((string)notebookPList["txtPlaceholder"]);
+					card.CreatePlaceholderDraggableElements = float.Parse((string)notebookPList["txtPlaceholder"], System.Globalization.CultureInfo.InvariantCulture);
 				}
 				else
 				{
@@ -794,7 +794,7 @@ public class NotebooksController {
 		string notebookFolderLocation = workbook.FolderLocation;
 		
 		for (int iter = 1; iter <= kNumFichasPorCuaderno; iter++) {
-			string notebookFolderName = workbook.NotebookID + "F0" + iter.ToString();
+			string notebookFolderName = workbook.NotebookID + "F" + iter.ToString("00");
 			
 			string notebookPlistFile = notebookFolderLocation + "/" + notebookFolderName + "/" + notebookFolderName + ".plist";
 			
@@ -805,6 +805,10 @@ public class NotebooksController {
 
 			//Error en carga plist
 			Debug.Log ("Generando ficha: " + wwwCuaderno.error);			
+			if (wwwCuaderno.error != null) {
+				wwwCuaderno.Dispose ();
+				continue;
+			}
 
 			Card card = new Card ();
 			
@@ -814,6 +818,7 @@ public class NotebooksController {
 			
 			PList notebookPList = new PList(); 
 			notebookPList.PListFromString (wwwCuaderno.text);
+			wwwCuaderno.Dispose ();
 			
 			PList workbookBasicParams = (PList)notebookPList["Cabecera"];
 			
@@ -909,7 +914,7 @@ public class NotebooksController {
 
 			Debug.Log ("createPlaceholderDraggableElements Android");
 			if (notebookPList.ContainsKey("txtPlaceholder")) {
-				card.CreatePlaceholderDraggableElements = float.Parse((string)notebookPList["txtPlaceholder"]);
+				card.CreatePlaceholderDraggableElements = float.Parse((string)notebookPList["txtPlaceholder"], System.Globalization.CultureInfo.InvariantCulture);
 			} else {
 				card.CreatePlaceholderDraggableElements = 0.0f;
 			}			
