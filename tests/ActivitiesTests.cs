@@ -162,21 +162,27 @@ public class ActivitiesTests : ViewerHost
         Ends(1, "C00001F03");
     }
 
-    [Fact]
-    public void VocabularyShowsEachWordWithItsPhoneticsAndTranslationAndPlaysItsSound()
+    // The vocabulary sheet (cat, dog) and vocabulary.plist with the notebook's entry holding these words; the words shown, left to right.
+    VocabularyPrefabScript[] Vocabulary(string words, out VocabularyScript v)
     {
         Lesson = 2;
         Sheet("C00001F07", "Vocabulary", "{Pages:{1:{StaticElements:[{imageName:'cat.png',touchSound:{ES:'cat.wav'},initialX:100,initialY:200},{imageName:'dog.png',initialX:300,initialY:200}]}}}");
         for (int i = 6; i <= 10; i++) Directory.CreateDirectory(Path.Combine(Notebook, Code + "F" + i.ToString("00")));
         File.WriteAllBytes(Path.Combine(Notebook, "C00001F07", "cat.wav"), Wav());
-        string words = "<key>Fonetica</key><array><dict><key>ES_ES</key><string>/kat/</string></dict><dict><key>ES_ES</key><string>/dog/</string></dict></array>"
-            + "<key>Traduccion</key><array><dict><key>ES_ES</key><string>gato</string></dict><dict><key>EN_GB</key><string>x</string><key>ES_ES</key><string>perro</string></dict></array>";
         File.WriteAllText(Path.Combine(dataPath, "vocabulary.plist"), "<plist><dict><key>Cuadernos</key><array><dict><key>ID</key><string>C00002</string></dict><dict><key>ID</key><string>C00001</string>" + words + "</dict></array></dict></plist>");
-        var v = Viewer<VocabularyScript>();
+        v = Viewer<VocabularyScript>();
         Counter(v);
         Player.Run(0.5f);
+        return Object.FindObjectsOfType<VocabularyPrefabScript>().OrderBy(w => w.Static.PosInitialX).ToArray();
+    }
+
+    [Fact]
+    public void VocabularyShowsEachWordWithItsPhoneticsAndTranslationAndPlaysItsSound()
+    {
+        string words = "<key>Fonetica</key><array><dict><key>ES_ES</key><string>/kat/</string></dict><dict><key>ES_ES</key><string>/dog/</string></dict></array>"
+            + "<key>Traduccion</key><array><dict><key>ES_ES</key><string>gato</string></dict><dict><key>EN_GB</key><string>x</string><key>ES_ES</key><string>perro</string></dict></array>";
+        var shown = Vocabulary(words, out VocabularyScript v);
         Assert.Equal("Notebook", v.txtTitulo.text);
-        var shown = Object.FindObjectsOfType<VocabularyPrefabScript>().OrderBy(w => w.Static.PosInitialX).ToArray();
         Assert.Equal(new[] { "cat", "dog" }, shown.Select(w => w.sprImagen.CurrentSprite.name));
         Assert.Equal(new[] { "/kat/", "/dog/" }, shown.Select(w => w.txtFonetica.text));
         Assert.Equal(new[] { "gato", "perro" }, shown.Select(w => w.txtTraduccion.text));
@@ -186,6 +192,18 @@ public class ActivitiesTests : ViewerHost
         Player.Frame();
         Assert.True(shown[0].audioSourceStatic.isPlaying);
         Assert.Equal("cat", shown[0].audioSourceStatic.clip.name);
+        Assert.Empty(Player.Exceptions);
+    }
+
+    [Fact]
+    public void VocabularyKeepsEachTextWithItsWordWhenSomeLackTheLanguageOrAreMissing()
+    {
+        string words = "<key>Fonetica</key><array><dict><key>EN_GB</key><string>/cat/</string></dict><dict><key>ES_ES</key><string>/dog/</string></dict></array>"
+            + "<key>Traduccion</key><array><dict><key>ES_ES</key><string>gato</string></dict></array>";
+        var shown = Vocabulary(words, out VocabularyScript v);
+        Assert.Equal(new[] { "cat", "dog" }, shown.Select(w => w.sprImagen.CurrentSprite.name));
+        Assert.Equal(new[] { "", "/dog/" }, shown.Select(w => w.txtFonetica.text));
+        Assert.Equal(new[] { "gato", "" }, shown.Select(w => w.txtTraduccion.text));
         Assert.Empty(Player.Exceptions);
     }
 

@@ -96,6 +96,10 @@ public class VocabularyScript : GeneralControllerScript
                         string fonetica = (string)itemEleFonetica[GameState.Instance.ActiveUserLanguaje];
                         listFonetics.Add(fonetica);
                     }
+                    else
+                    {
+                        listFonetics.Add("");
+                    }
                 }
 
                 foreach(Dictionary<object, object> itemEleTrad in itemListTraduccion)
@@ -104,6 +108,10 @@ public class VocabularyScript : GeneralControllerScript
                     {
                         string traduccion = (string)itemEleTrad[GameState.Instance.ActiveUserLanguaje];
                         listTranslations.Add(traduccion);
+                    }
+                    else
+                    {
+                        listTranslations.Add("");
                     }
                 }
             }
@@ -192,8 +200,8 @@ public class VocabularyScript : GeneralControllerScript
                     staticVocabularioPrefab.transform.parent = freeStatic.transform.parent;
                     listVocabularioPrefabs.Add(staticVocabularioPrefab);
 
-                    staticVocabularioPrefab.transform.Find("Controller").GetComponent<VocabularyPrefabScript>().txtFonetica.text = listFonetics[indexPrefabs];
-                    staticVocabularioPrefab.transform.Find("Controller").GetComponent<VocabularyPrefabScript>().txtTraduccion.text = listTranslations[indexPrefabs];
+                    staticVocabularioPrefab.transform.Find("Controller").GetComponent<VocabularyPrefabScript>().txtFonetica.text = indexPrefabs < listFonetics.Count ? listFonetics[indexPrefabs] : "";
+                    staticVocabularioPrefab.transform.Find("Controller").GetComponent<VocabularyPrefabScript>().txtTraduccion.text = indexPrefabs < listTranslations.Count ? listTranslations[indexPrefabs] : "";
                     indexPrefabs++;
                     
                     //Destruimos el prefab del estático original
