@@ -303,7 +303,7 @@ public class MemoryObjectiveScript : ViewerController {
 
         while (page.ListTouchablesPrefabs.Count > couples)
         {
-            int indexToDelete = UnityEngine.Random.Range(0, page.ListTouchablesPrefabs.Count - 1);
+            int indexToDelete = UnityEngine.Random.Range(0, page.ListTouchablesPrefabs.Count);
             Debug.Log("indexToDelete: " + indexToDelete + ", page.ListTouchables.: " + page.ListTouchablesPrefabs.Count);
 
             page.ListTouchablesPrefabs.RemoveAt(indexToDelete);

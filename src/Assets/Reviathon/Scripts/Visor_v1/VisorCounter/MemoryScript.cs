@@ -304,7 +304,7 @@ public class MemoryScript : GeneralControllerScript {
 
         while (page.ListTouchablesPrefabs.Count > couples)
         {
-            int indexToDelete = Random.Range(0, page.ListTouchablesPrefabs.Count - 1);
+            int indexToDelete = Random.Range(0, page.ListTouchablesPrefabs.Count);
 
             page.ListTouchablesPrefabs.RemoveAt(indexToDelete);
         }
