@@ -345,6 +345,7 @@ public class MemoryScript : GeneralControllerScript {
 
     private void playSoundReverseCards(float delay)
     {
+        audioSourceShowCards.clip = audioClioReverseCards;
         audioSourceShowCards.PlayDelayed(delay);
     }
 
