@@ -66,7 +66,7 @@ public class WordGamesTests : ViewerHost
     AhorcadoScript Hangman(string words)
     {
         Sheet("C00001F01", "Ahorcado", "{txtWordsToResolve:" + words.Split(',').Length + ",Pages:{1:{CellElements:[{imageName:'cell.png'}],ObjectiveElements:["
-            + string.Join(",", (words + ",x").Split(',').Select((w, i) => "{imageName:'pic" + i + ".png',solution:{ES_ES:'" + w + "'}}")) + "]}}}");
+            + string.Join(",", words.Split(',').Select((w, i) => "{imageName:'pic" + i + ".png',solution:{ES_ES:'" + w + "'}}")) + "]}}}");
         var v = Viewer<AhorcadoScript>();
         foreach (char c in "PINÑOSLZBCDFGHJ")
         {
@@ -91,6 +91,14 @@ public class WordGamesTests : ViewerHost
     {
         var v = Hangman("Piñón,sol");
         var pics = v.getListAvalaiblePages()[0].ListObjectivesPrefabs;
+        bool solFirst = pics[1].activeSelf;   // the words come in a random order
+        if (solFirst)
+        {
+            Assert.Equal("___", Word());
+            Keys(v, "ZSOL");
+            Player.Run(1.5f);
+            Assert.False(pics[1].activeSelf);
+        }
         Assert.Equal("_____", Word());
         Assert.True(pics[0].activeSelf);
         Assert.Equal("pic0", pics[0].GetComponent<tk2dSprite>().CurrentSprite.name);
@@ -104,13 +112,16 @@ public class WordGamesTests : ViewerHost
         Assert.False(Shown(2));
         Keys(v, "ÑIO");
         Assert.Equal("PIÑÓN", Word());
-        Player.Run(1.5f);
-        Assert.Equal("___", Word());
-        Assert.False(Shown(1));
-        Assert.Equal(1f, n.GetComponent<tk2dSprite>().color.a);
-        Assert.False(pics[0].activeSelf);
-        Assert.True(pics[1].activeSelf);
-        Keys(v, "SOL");
+        if (!solFirst)
+        {
+            Player.Run(1.5f);
+            Assert.Equal("___", Word());
+            Assert.False(Shown(1));
+            Assert.Equal(1f, n.GetComponent<tk2dSprite>().color.a);
+            Assert.False(pics[0].activeSelf);
+            Assert.True(pics[1].activeSelf);
+            Keys(v, "SOL");
+        }
         Player.Run(2.5f);
         Assert.True(Object.FindObjectOfType<ExitoScript>().estrella3.activeSelf);
         Assert.Equal(3, new DBManager().getScore(Code, "C00001F01").Stars);

@@ -118,7 +118,7 @@ public class AhorcadoScript : ViewerController
 
     override protected void showElements()
     {
-        int index = Random.Range(0, currentPage.ListObjectivesPrefabs.Count - wordsToShowAhorcado - 1);
+        int index = Random.Range(0, currentPage.ListObjectivesPrefabs.Count - wordsToShowAhorcado + 1);
         randomList = currentPage.ListObjectivesPrefabs.GetRange(index,wordsToShowAhorcado);
 
         celda = currentPage.ElementCellDefault;
@@ -130,7 +130,7 @@ public class AhorcadoScript : ViewerController
 
         resetAhoracado();
 
-        int index = Random.Range(0, randomList.Count -1);
+        int index = Random.Range(0, randomList.Count);
         objetivo = randomList[index];
 
         objetivo.transform.position = new Vector3(
