@@ -212,6 +212,11 @@ public class AhorcadoScript : ViewerController
 
     public void letterPressed(tk2dUIItem item)
     {
+        if (SuccessSplashShowing)
+        {
+            return;
+        }
+
         item.gameObject.GetComponent<tk2dSprite>().color = new Color(1f, 1f, 1f, .5f);
         item.enabled = false;
         string letter = item.gameObject.transform.Find("TextMesh").gameObject.GetComponent<tk2dTextMesh>().text;
