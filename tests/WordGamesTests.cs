@@ -95,7 +95,7 @@ public class WordGamesTests : ViewerHost
         if (solFirst)
         {
             Assert.Equal("___", Word());
-            Keys(v, "ZSOL");
+            Keys(v, "ZSOLJ");   // a wrong letter while the next word comes changes nothing
             Player.Run(1.5f);
             Assert.False(pics[1].activeSelf);
         }
@@ -110,7 +110,7 @@ public class WordGamesTests : ViewerHost
         Keys(v, "Z");
         Assert.True(Shown(1));
         Assert.False(Shown(2));
-        Keys(v, "ÑIO");
+        Keys(v, "ÑIOJ");
         Assert.Equal("PIÑÓN", Word());
         if (!solFirst)
         {

@@ -212,7 +212,7 @@ public class AhorcadoScript : ViewerController
 
     public void letterPressed(tk2dUIItem item)
     {
-        if (SuccessSplashShowing)
+        if (SuccessSplashShowing || aciertos == solution.Length)
         {
             return;
         }
