@@ -93,7 +93,7 @@ public class VocabularyPrefabScript : MonoBehaviour
 	public IEnumerator loadSound(){
 		
 		if(audioSourceStatic.clip){
-			yield return null;
+			yield break;
 		}
 		
 		string sound = eStatic.getSoundForLanguage(GameState.Instance.ActiveUserLanguaje);
