@@ -105,7 +105,10 @@ public class VocabularyPrefabScript : MonoBehaviour
 				yield return null;
 			}
 			
-			audioSourceStatic.clip = www.GetAudioClip(false);
+			if(www.error == null){
+				audioSourceStatic.clip = www.GetAudioClip(false);
+			}
+			www.Dispose();
 		}
 	}
 
@@ -124,7 +127,10 @@ public class VocabularyPrefabScript : MonoBehaviour
 				yield return null;
 			}
 			
-			audioSourceStatic.clip = www.GetAudioClip(false);
+			if(www.error == null){
+				audioSourceStatic.clip = www.GetAudioClip(false);
+			}
+			www.Dispose();
 			
 			audioSourceStatic.Play();
 		}
