@@ -42,6 +42,11 @@ public class InsertImageScript : MonoBehaviour
 			}
 			tk2dSpriteCollectionSize spriteCollectionSize = tk2dSpriteCollectionSize.ForTk2dCamera();
 			
+			if (spriteData != null)
+			{
+				Destroy(spriteData.spriteDefinitions[0].material.mainTexture);
+				Destroy(spriteData.gameObject);
+			}
 			spriteData = tk2dRuntime.SpriteCollectionGenerator.CreateFromTexture(tmpTexture, spriteCollectionSize, new Rect(0,0, tmpTexture.width,tmpTexture.height), new Vector2(tmpTexture.width * 0.5f, tmpTexture.height * 0.5f));
 			
 			imagen.SetSprite(spriteData, 0);
