@@ -339,6 +339,7 @@ public class MemoryScript : GeneralControllerScript {
 
     private void playSoundShowCards(float delay)
     {
+        audioSourceShowCards.clip = audioClipShowCards;
         audioSourceShowCards.PlayDelayed(delay);
 
     }
