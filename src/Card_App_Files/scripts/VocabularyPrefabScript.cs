@@ -93,7 +93,7 @@ public class VocabularyPrefabScript : MonoBehaviour
 	public IEnumerator loadSound(){
 		
 		if(audioSourceStatic.clip){
-			yield return null;
+			yield break;
 		}
 		
 		string sound = eStatic.getSoundForLanguage(GameState.Instance.ActiveUserLanguaje);
@@ -105,7 +105,10 @@ public class VocabularyPrefabScript : MonoBehaviour
 				yield return null;
 			}
 			
-			audioSourceStatic.clip = www.GetAudioClip(false);
+			if(www.error == null){
+				audioSourceStatic.clip = www.GetAudioClip(false);
+			}
+			www.Dispose();
 		}
 	}
 
@@ -124,7 +127,10 @@ public class VocabularyPrefabScript : MonoBehaviour
 				yield return null;
 			}
 			
-			audioSourceStatic.clip = www.GetAudioClip(false);
+			if(www.error == null){
+				audioSourceStatic.clip = www.GetAudioClip(false);
+			}
+			www.Dispose();
 			
 			audioSourceStatic.Play();
 		}

@@ -304,7 +304,7 @@ public class MemoryScript : GeneralControllerScript {
 
         while (page.ListTouchablesPrefabs.Count > couples)
         {
-            int indexToDelete = Random.Range(0, page.ListTouchablesPrefabs.Count - 1);
+            int indexToDelete = Random.Range(0, page.ListTouchablesPrefabs.Count);
 
             page.ListTouchablesPrefabs.RemoveAt(indexToDelete);
         }
@@ -339,12 +339,14 @@ public class MemoryScript : GeneralControllerScript {
 
     private void playSoundShowCards(float delay)
     {
+        audioSourceShowCards.clip = audioClipShowCards;
         audioSourceShowCards.PlayDelayed(delay);
 
     }
 
     private void playSoundReverseCards(float delay)
     {
+        audioSourceShowCards.clip = audioClioReverseCards;
         audioSourceShowCards.PlayDelayed(delay);
     }
 
