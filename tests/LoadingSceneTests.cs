@@ -4,12 +4,19 @@ using Xunit;
 
 public class LoadingSceneTests : TestHost
 {
-    [Fact]
-    public void LoadingScreenCreatesTheDatabaseAndLoadsTheLevelScreen()
+    // The loading scene as the host builds it: the script with its text and spinner.
+    static LoadingSceneScript LoadingScene()
     {
         var script = Make<LoadingSceneScript>("LoadingScene");
         script.loadingTxt = Make<UnityEngine.UI.Text>("loadingTxt", script.gameObject);
         script.spinner = new GameObject("spinner");
+        return script;
+    }
+
+    [Fact]
+    public void LoadingScreenCreatesTheDatabaseAndLoadsTheLevelScreen()
+    {
+        var script = LoadingScene();
 
         Assert.True(Player.RunUntil(() => Player.Scene == "AgeSelectorScene", 10f));
 
@@ -30,9 +37,7 @@ public class LoadingSceneTests : TestHost
         var create = db.CreateDatabase();
         while (create.MoveNext()) { }
         new SQLite4Unity3d.SQLiteConnection(Path.Combine(dataPath, "tempDatabase.db"), SQLite4Unity3d.SQLiteOpenFlags.ReadWrite).Execute("DELETE FROM ActiveUser;");
-        var script = Make<LoadingSceneScript>("LoadingScene");
-        script.loadingTxt = Make<UnityEngine.UI.Text>("loadingTxt", script.gameObject);
-        script.spinner = new GameObject("spinner");
+        LoadingScene();
 
         Assert.True(Player.RunUntil(() => Player.Scene == "AgeSelectorScene", 10f));
         Assert.Empty(Player.Exceptions);
