@@ -330,7 +330,7 @@ public class AgeSelectorScript : MonoBehaviour {
 		if (todoOk) {
 
 			CurrentUser user = new CurrentUser ();
-			user.name = userString.Split( new char[]{'@'})[0]; ;
+			user.name = userString.Split( new char[]{'@'})[0];
 			user.email = userString; 
 			user.pass = ""; 
 			user.version = GameState.Instance.ActiveUserLanguaje;
