@@ -199,12 +199,12 @@ public class panelDescargasScript : MonoBehaviour {
 
 		gameObjectLogin.SetActive (false);
 
-		Download d = null;
+		Download download = null;
 		if (itemDescarga != null) {
-			d = DownloadsManager.Instance.isDownloadingPack (itemDescarga);
+			download = DownloadsManager.Instance.isDownloadingPack (itemDescarga);
 		}
-		if(d != null){
-			if(d.pack.Cuaderno == itemDescarga.Cuaderno && Mathf.Floor (d.DownloadProgress) >= 0){
+		if(download != null){
+			if(download.pack.Cuaderno == itemDescarga.Cuaderno && Mathf.Floor (download.DownloadProgress) >= 0){
 
 				if (Application.internetReachability == NetworkReachability.NotReachable) {
 					descarga.SetActive (false);
@@ -217,12 +217,12 @@ public class panelDescargasScript : MonoBehaviour {
 				panelNoIternet.SetActive (false);
 
 				descarga.SetActive (true);
-				percentTxt.text = Mathf.Floor (d.DownloadProgress*100) + " %";
+				percentTxt.text = Mathf.Floor (download.DownloadProgress*100) + " %";
 				percentTxt.gameObject.SetActive (true);
 				panelDescargando.SetActive (true);
 
 			} else {
-				if (d.DownloadProgress == -1 || d.downloadError) {
+				if (download.DownloadProgress == -1 || download.downloadError) {
 					descarga.SetActive (false);
 					panelNoIternet.SetActive (true);
 					panelNoIternetTxt.text = Utilities.getLocalizedMessage ("err_descarga");
