@@ -16,7 +16,7 @@ public class Download : MonoBehaviour
     private int numFiles = 1;
     private int currentIndexFileDownloading = -1;
     private int[] progress = new int[1];
-    private int[] progress2 = new int[1];
+    private int[] bytesProgress = new int[1];
 
     void Update()
     {
@@ -75,8 +75,8 @@ public class Download : MonoBehaviour
                 str.Write(bytes, 0, bytes.Length);
             Debug.Log("Cache saved: " + path);
 
-            string path2 = Application.persistentDataPath + "/" + pack.Cuaderno;
-            int zres = lzip.decompress_File((path), (path2), progress, null, progress2, null);
+            string bookFolder = Application.persistentDataPath + "/" + pack.Cuaderno;
+            int zres = lzip.decompress_File(path, bookFolder, progress, null, bytesProgress, null);
             Debug.Log("zres: " + zres);
 
             //Eliminamos el fichero comprimido...
@@ -90,7 +90,7 @@ public class Download : MonoBehaviour
             if (zres == 1) dbManager.cuadernoDescargado(pack.Cuaderno,int.Parse(lastDownloadPos));
             else
             {
-                if (Directory.Exists(path2)) Directory.Delete(path2, true);
+                if (Directory.Exists(bookFolder)) Directory.Delete(bookFolder, true);
                 this.downloadError = true;
                 DownloadProgress = -1;
                 yield return 0;
