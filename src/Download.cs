@@ -84,10 +84,8 @@ public class Download : MonoBehaviour
 
             this.unziped = zres == 1;
 
-            var lastDownloadPos = "0";
-
             DBManager dbManager = new DBManager();
-            if (zres == 1) dbManager.cuadernoDescargado(pack.Cuaderno,int.Parse(lastDownloadPos));
+            if (zres == 1) dbManager.cuadernoDescargado(pack.Cuaderno,0);
             else
             {
                 if (Directory.Exists(bookFolder)) Directory.Delete(bookFolder, true);
