@@ -21,9 +21,8 @@ public class DBManager : MonoBehaviour
 			Debug.Log ("Database not in Persistent path");	
 			Debug.Log("Database written");
         }
-        string realPath2 = filepath;
-        _connection = new SQLiteConnection(realPath2, SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create, false);
-        Debug.Log("Final PATH: " + realPath2);
+        _connection = new SQLiteConnection(filepath, SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create, false);
+        Debug.Log("Final PATH: " + filepath);
     }
 
     private static String GetDatabaseName()
