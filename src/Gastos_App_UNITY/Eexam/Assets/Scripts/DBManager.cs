@@ -67,11 +67,11 @@ public class DBManager : MonoBehaviour
 
 	public CurrentUser getCurrentUser()
 	{
-		string queryGetVersion = "SELECT * FROM CurrentUser;";
+		string queryGetCurrentUser = "SELECT * FROM CurrentUser;";
 		CurrentUser currentUser = null;
-		foreach (CurrentUser ver in _connection.Query<CurrentUser>(queryGetVersion))
+		foreach (CurrentUser user in _connection.Query<CurrentUser>(queryGetCurrentUser))
 		{
-			currentUser = ver;
+			currentUser = user;
 		}
 		return currentUser;
 	}
@@ -167,14 +167,14 @@ public class DBManager : MonoBehaviour
 	public ActiveUser GetActiveUserFromBD()
 	{
 		GetDatabaseName();
-		string queryGetVersion = "SELECT * FROM ActiveUser;";
+		string queryGetActiveUser = "SELECT * FROM ActiveUser;";
 		ActiveUser actuser= null;
 		
-		foreach(ActiveUser ver in _connection.Query<ActiveUser>(queryGetVersion)) {
+		foreach(ActiveUser user in _connection.Query<ActiveUser>(queryGetActiveUser)) {
 			actuser = new ActiveUser();
-			actuser.name = ver.name;
-			actuser.identifier = ver.identifier;
-			actuser.cara = ver.cara;
+			actuser.name = user.name;
+			actuser.identifier = user.identifier;
+			actuser.cara = user.cara;
 		}
 
 		if (actuser != null) {
@@ -185,10 +185,10 @@ public class DBManager : MonoBehaviour
 
 	public IEnumerable<ActiveUser> GetUsersFromBD()
 	{
-		string queryGetVersion = "SELECT * FROM Users;";
-		int count = _connection.Query<ActiveUser>(queryGetVersion).Count;
+		string queryGetUsers = "SELECT * FROM Users;";
+		int count = _connection.Query<ActiveUser>(queryGetUsers).Count;
 		if (count> 0) {
-			return _connection.Query<ActiveUser>(queryGetVersion);
+			return _connection.Query<ActiveUser>(queryGetUsers);
 		} else {
 			return null;
 		}
@@ -228,10 +228,10 @@ public class DBManager : MonoBehaviour
 		}
 
 
-		string queryactiveUser = "INSERT INTO CuadernoDescargado (cuaderno,version) VALUES"+
+		string queryInsert = "INSERT INTO CuadernoDescargado (cuaderno,version) VALUES"+
 			" (?,?);";
 		
-		_connection.Execute (queryactiveUser, cuaderno, version.ToString());
+		_connection.Execute (queryInsert, cuaderno, version.ToString());
 	}
 
 	public bool shouldUpdateCuaderno(String cuaderno, int version)
