@@ -233,7 +233,7 @@ public class AgeSelectorScript : MonoBehaviour {
 
 	private string salt = "SALT_PLACEHOLDER";
 
-	public IEnumerator metodo4() {
+	public IEnumerator loginRequest() {
 
 
 		bool todoOk = false;
@@ -356,7 +356,7 @@ public class AgeSelectorScript : MonoBehaviour {
 
 	public void login(){
 
-		StartCoroutine (metodo4());
+		StartCoroutine (loginRequest());
 
 	}
 
