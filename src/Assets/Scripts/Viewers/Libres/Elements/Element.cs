@@ -6,7 +6,7 @@ using UnityEngine.UI;
 public class Element {
 
 	protected string imageName;
-	protected string gt;
+	protected string imageSustitucionName;
 	protected float posInitialX;
 	protected float posInitialY;
 	protected int posInitialZ;
@@ -30,8 +30,8 @@ public class Element {
 	}
 
 	public string ImageSustitucionName {
-		get { return this.gt; }
-		set { this.gt = value; }
+		get { return this.imageSustitucionName; }
+		set { this.imageSustitucionName = value; }
 	}
 
 	public float PosInitialX {
