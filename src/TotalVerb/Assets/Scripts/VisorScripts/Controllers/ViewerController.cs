@@ -312,8 +312,7 @@ public class ViewerController : MonoBehaviour {
 		}
 		Dictionary<object, object> dict = new System.Collections.Generic.Dictionary<object, object>();
 		dict = card.Title;
-        string _user = GameState.Instance.ActiveUserLanguaje;
-        if (dict.ContainsKey(_user))
+        if (dict.ContainsKey(GameState.Instance.ActiveUserLanguaje))
         { 
 			return dict[GameState.Instance.ActiveUserLanguaje].ToString();
 		}
@@ -667,9 +666,9 @@ public class ViewerController : MonoBehaviour {
 
 				ElementObjective _ElementObjective = new ElementObjective ();
 				if (dict.ContainsKey ("touchableIds")) {
-					List<System.Object> list1 = (List<System.Object>)dict ["touchableIds"];
-					for (int index = 0; index < list1.Count; index++) {
-						_ElementObjective.ListTouchablesIds.Add ((string)list1 [index]);
+					List<System.Object> touchableIds = (List<System.Object>)dict ["touchableIds"];
+					for (int index = 0; index < touchableIds.Count; index++) {
+						_ElementObjective.ListTouchablesIds.Add ((string)touchableIds [index]);
 					}
 				}
 				if (dict.ContainsKey ("imageName")) {
@@ -714,16 +713,16 @@ public class ViewerController : MonoBehaviour {
 
                 if (dict.ContainsKey("autoSound"))
                 {
-                    Dictionary<object, object> IDict = new System.Collections.Generic.Dictionary<object, object>();
-                    IDict = (Dictionary<object, object>)dict["autoSound"];
-                    _ElementObjective.AutoSound = IDict;
+                    Dictionary<object, object> dictAutoSound = new System.Collections.Generic.Dictionary<object, object>();
+                    dictAutoSound = (Dictionary<object, object>)dict["autoSound"];
+                    _ElementObjective.AutoSound = dictAutoSound;
                 }
 
                 if (dict.ContainsKey("solution"))
                 {
-                    Dictionary<object, object> IDict = new System.Collections.Generic.Dictionary<object, object>();
-                    IDict = (Dictionary<object, object>)dict["solution"];
-                    _ElementObjective.DictSolution = IDict;
+                    Dictionary<object, object> dictSolution = new System.Collections.Generic.Dictionary<object, object>();
+                    dictSolution = (Dictionary<object, object>)dict["solution"];
+                    _ElementObjective.DictSolution = dictSolution;
                 }
                 
                 if (dict.ContainsKey("valueTag"))
@@ -851,9 +850,9 @@ public class ViewerController : MonoBehaviour {
 					_ElementButton.DictSound = dictSound;
 				}
 				if (dict.ContainsKey ("autoSound")) {
-					Dictionary<object,object> IDict = new System.Collections.Generic.Dictionary<object,object>();
-					IDict = (Dictionary<object,object>)dict["autoSound"];
-					_ElementButton.AutoSound = IDict;
+					Dictionary<object,object> dictAutoSound = new System.Collections.Generic.Dictionary<object,object>();
+					dictAutoSound = (Dictionary<object,object>)dict["autoSound"];
+					_ElementButton.AutoSound = dictAutoSound;
 				}
 				if (dict.ContainsKey ("actionsButton")) {
 					List<System.Object> lAction = (List<System.Object>)dict ["actionsButton"];
@@ -998,9 +997,9 @@ public class ViewerController : MonoBehaviour {
                 }
 
                 if (dict.ContainsKey("labelText")) {
-                    Dictionary<object, object> dictSound = new System.Collections.Generic.Dictionary<object, object>();
-                    dictSound = (Dictionary<object, object>)dict["labelText"];
-                    _ElementStatic.Label = dictSound;
+                    Dictionary<object, object> dictLabel = new System.Collections.Generic.Dictionary<object, object>();
+                    dictLabel = (Dictionary<object, object>)dict["labelText"];
+                    _ElementStatic.Label = dictLabel;
                     GarbenorDebug.Log("GUARDADO EL LABEL");
                 }
 
@@ -1056,9 +1055,9 @@ public class ViewerController : MonoBehaviour {
 
 				ElementDraggable _ElementDraggable = new ElementDraggable ();
 				if (dict.ContainsKey ("containerIds")) {
-					List<System.Object> list1 = (List<System.Object>)dict ["containerIds"];
-					for (int index = 0; index < list1.Count; index++) {
-						_ElementDraggable.ListContainersIds.Add((string)list1[index]);
+					List<System.Object> containerIds = (List<System.Object>)dict ["containerIds"];
+					for (int index = 0; index < containerIds.Count; index++) {
+						_ElementDraggable.ListContainersIds.Add((string)containerIds[index]);
 					}
 				}
 				if (dict.ContainsKey ("failImageName")) {
@@ -1092,9 +1091,9 @@ public class ViewerController : MonoBehaviour {
                 if (dict.ContainsKey("labelText"))
                 {
                     
-                    Dictionary<object, object> dictSound = new System.Collections.Generic.Dictionary<object, object>();
-                    dictSound = (Dictionary<object, object>)dict["labelText"];
-                    _ElementDraggable.Label = dictSound;
+                    Dictionary<object, object> dictLabel = new System.Collections.Generic.Dictionary<object, object>();
+                    dictLabel = (Dictionary<object, object>)dict["labelText"];
+                    _ElementDraggable.Label = dictLabel;
                 }
 
                 if (dict.ContainsKey("touchSound"))
@@ -1274,8 +1273,7 @@ public class ViewerController : MonoBehaviour {
 	}
 
 	private Dictionary<object,object> readPages(PList plist){
-		Dictionary<object,object> dict = (Dictionary<object,object>)plist ["Pages"];
-		return dict;
+		return (Dictionary<object,object>)plist ["Pages"];
 	}
 
 	private void loadGeneralCard (){
