@@ -17,11 +17,11 @@ public class Utilities
 		}
 		for (int i=0; i<messages.Count; i++)
 		{
-			Dictionary<object, object> variablesVariables = (Dictionary<object, object>) messages[i];
-			if (variablesVariables.ContainsKey("key") && ((string)variablesVariables["key"]).Equals(keyBuscada))
+			Dictionary<object, object> message = (Dictionary<object, object>) messages[i];
+			if (message.ContainsKey("key") && ((string)message["key"]).Equals(keyBuscada))
 			{
-				if (GameState.Instance.ActiveUserLanguaje != null && variablesVariables.ContainsKey(GameState.Instance.ActiveUserLanguaje))
-					return (string)variablesVariables[GameState.Instance.ActiveUserLanguaje];
+				if (GameState.Instance.ActiveUserLanguaje != null && message.ContainsKey(GameState.Instance.ActiveUserLanguaje))
+					return (string)message[GameState.Instance.ActiveUserLanguaje];
 				return "";
 			}
 		}

@@ -769,16 +769,16 @@ public class UtilitiesViewers{
 		PList lector = new PList(rutaCompleta);		
 		
 		// Sacamos la informacion del encabezado y la retornamos
-		List<object> variablesItemcoleccion = (List<object>) lector ["Messages"];
-		for (int i=0; i<variablesItemcoleccion.Count; i++)
+		List<object> messages = (List<object>) lector ["Messages"];
+		for (int i=0; i<messages.Count; i++)
 		{
 			// Cogemos y guardamos la variable del canal en una nueva variable temporal
-			Dictionary<object, object> variablesVariables = (Dictionary<object, object>) variablesItemcoleccion[i];
+			Dictionary<object, object> message = (Dictionary<object, object>) messages[i];
 			
-			if (variablesVariables.ContainsKey("key") && ((string)variablesVariables["key"]).Equals(keyBuscada))
+			if (message.ContainsKey("key") && ((string)message["key"]).Equals(keyBuscada))
 			{
-				if(variablesVariables.ContainsKey(GameState.Instance.ActiveUserLanguaje))
-					return (string)variablesVariables[GameState.Instance.ActiveUserLanguaje];
+				if(message.ContainsKey(GameState.Instance.ActiveUserLanguaje))
+					return (string)message[GameState.Instance.ActiveUserLanguaje];
 				else
 				{
 					Debug.Log ("ATENCION!!! Esto es un error: No existe el mensaje con key " + keyBuscada + " localizado al idioma actual.");
@@ -804,16 +804,16 @@ public class UtilitiesViewers{
 		lector.PListFromString(wwwParser.text);		
 		
 		// Sacamos la informacion del encabezado y la retornamos
-		List<object> variablesItemcoleccion = (List<object>) lector ["Messages"];
-		for (int i=0; i<variablesItemcoleccion.Count; i++)
+		List<object> messages = (List<object>) lector ["Messages"];
+		for (int i=0; i<messages.Count; i++)
 		{
 			// Cogemos y guardamos la variable del canal en una nueva variable temporal
-			Dictionary<object, object> variablesVariables = (Dictionary<object, object>) variablesItemcoleccion[i];
+			Dictionary<object, object> message = (Dictionary<object, object>) messages[i];
 			
-			if (variablesVariables.ContainsKey("key") && ((string)variablesVariables["key"]).Equals(keyBuscada))
+			if (message.ContainsKey("key") && ((string)message["key"]).Equals(keyBuscada))
 			{
-				if(variablesVariables.ContainsKey(GameState.Instance.ActiveUserLanguaje))
-					return (string)variablesVariables[GameState.Instance.ActiveUserLanguaje];
+				if(message.ContainsKey(GameState.Instance.ActiveUserLanguaje))
+					return (string)message[GameState.Instance.ActiveUserLanguaje];
 				else
 				{
 					Debug.Log ("ATENCION!!! Esto es un error: No existe el mensaje con key " + keyBuscada + " localizado al idioma actual.");
