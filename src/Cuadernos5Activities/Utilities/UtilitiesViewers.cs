@@ -536,11 +536,11 @@ public class UtilitiesViewers{
 	 * *************************************************************************************/
 	public static float getDesignResolutionHeight(){
 
-		return (float)(tk2dCamera.Instance.ScreenExtents.yMax);
+		return tk2dCamera.Instance.ScreenExtents.yMax;
 	}
 
 	public static float getDesignResolutionWidth(){
-		return (float)(tk2dCamera.Instance.ScreenExtents.xMax);
+		return tk2dCamera.Instance.ScreenExtents.xMax;
 	}
 
 	/** *************************************************************************************************
@@ -635,7 +635,7 @@ public class UtilitiesViewers{
 			a = byte.Parse(hex.Substring(6,2), System.Globalization.NumberStyles.HexNumber);
 		}
 
-		return (Color)new Color32(r,g,b,a);
+		return new Color32(r,g,b,a);
 	}
 
 	/// <summary>
@@ -695,7 +695,7 @@ public class UtilitiesViewers{
 			Debug.Log ("*****COPIAMOS   " + filePath + ", a " + cachedAssetBundle);
 			FileStream fs = new FileStream (cachedAssetBundle, FileMode.Create);
 			Debug.Log ("*****HEMOS COPIADO   " + www.bytes.Length + " bytes");
-			fs.Write(www.bytes, 0, (int)www.bytes.Length);
+			fs.Write(www.bytes, 0, www.bytes.Length);
 			fs.Close();
 			
 			if(name.Contains(".zip")){
@@ -726,7 +726,7 @@ public class UtilitiesViewers{
 			Debug.Log ("*****COPIAMOS   " + filePath + ", a " + cachedAssetBundle);
 			FileStream fs = new FileStream (cachedAssetBundle, FileMode.Create);
 			Debug.Log ("*****HEMOS COPIADO   " + www.bytes.Length + " bytes");
-			fs.Write(www.bytes, 0, (int)www.bytes.Length);
+			fs.Write(www.bytes, 0, www.bytes.Length);
 			fs.Close();
 			
 			ZipUtil.Unzip (cachedAssetBundle, Application.persistentDataPath);
