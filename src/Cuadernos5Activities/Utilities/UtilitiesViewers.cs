@@ -273,15 +273,15 @@ public class UtilitiesViewers{
 		audioPath = audioPath.Replace (".mp3", ".ogg");
 		audioPath = audioPath.Replace (".MP3", ".ogg");
 
-		WWW audioF = new WWW (audioPath);
-		yield return audioF;
+		WWW audioRequest = new WWW (audioPath);
+		yield return audioRequest;
 
 		UnityEngine.AudioType type = AudioType.MPEG;
 		type = AudioType.OGGVORBIS;
 
-		AudioClip yourAudioClip = audioF.GetAudioClip(false, false, type);
+		AudioClip audioClip = audioRequest.GetAudioClip(false, false, type);
 
-		if(yourAudioClip.isReadyToPlay)
+		if(audioClip.isReadyToPlay)
 		{
 			if(audio.isPlaying)
 			{
@@ -290,7 +290,7 @@ public class UtilitiesViewers{
 
 			Debug.Log (">>>>>> Cargando audio: " + audioPath);
 
-			audio.clip = yourAudioClip;
+			audio.clip = audioClip;
 			audio.Play();
 		}
 		else
@@ -503,12 +503,12 @@ public class UtilitiesViewers{
 		WWW www = new WWW (atlasAddressData);
 		while(!www.isDone){} //Espera a que termine de cargar
 
-		WWW wwwB = new WWW (atlasAddressTexture);
-		while(!wwwB.isDone){ //Espera a que termine de cargar
+		WWW wwwTexture = new WWW (atlasAddressTexture);
+		while(!wwwTexture.isDone){ //Espera a que termine de cargar
 		}
 
 		byte[] itemData = www.bytes;
-		Texture2D itemTex = wwwB.texture;
+		Texture2D itemTex = wwwTexture.texture;
 		itemTex.filterMode = FilterMode.Bilinear;
 
 		string itemMetaData = www.text;
@@ -763,9 +763,9 @@ public class UtilitiesViewers{
 	{
 		string path = getPathToCuadernos();
 		
-		FileInfo strF = new FileInfo(kLocalizedMessagesFile);
+		FileInfo messagesFile = new FileInfo(kLocalizedMessagesFile);
 		
-		string rutaCompleta = path + "/" + strF.Name;
+		string rutaCompleta = path + "/" + messagesFile.Name;
 		PList lector = new PList(rutaCompleta);		
 		
 		// Sacamos la informacion del encabezado y la retornamos
@@ -795,9 +795,9 @@ public class UtilitiesViewers{
 	{
 		string path = getPathToCuadernos();
 		
-		FileInfo strF = new FileInfo(kLocalizedMessagesFile);
+		FileInfo messagesFile = new FileInfo(kLocalizedMessagesFile);
 		
-		string rutaCompleta = path + "/" + strF.Name;
+		string rutaCompleta = path + "/" + messagesFile.Name;
 		WWW wwwParser = new WWW (rutaCompleta);
 		while(!wwwParser.isDone){}
 		PList lector = new PList();
@@ -917,10 +917,10 @@ public class UtilitiesViewers{
 	/// INTERNET CONNECTION CHECK
 	/// *************************************************************************************************
 	public static bool checkInternetConnection() {
-		string HtmlText = "http://google.com";
+		string url = "http://google.com";
 		string htmlCode = string.Empty;
 
-		HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(HtmlText);
+		HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(url);
 
 		try
 		{
