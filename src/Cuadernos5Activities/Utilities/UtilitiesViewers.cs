@@ -259,8 +259,7 @@ public class UtilitiesViewers{
 		int numletras = FileName.Length;
 		string extension = FileName.Substring(numletras-4,4);
 		string nombre = FileName.Substring(0,numletras-4);
-		string HD = "@2x";
-		return nombre + HD + extension;
+		return nombre + "@2x" + extension;
 	}
 
 	public static IEnumerator LoadAudioFromPath(string audioPath, AudioSource audio) 
@@ -580,9 +579,7 @@ public class UtilitiesViewers{
 	{
 		Debug.Log ("Creando lista de fichas para el cuaderno: " + notebook.NotebookID);
 		
-		List<Card> resultado = new List<Card>();
-
-		resultado = NotebooksController.agileNotebooksInWorkbooks(notebook);
+		List<Card> resultado = NotebooksController.agileNotebooksInWorkbooks(notebook);
 
 		
 		foreach(Card card in resultado)
@@ -597,9 +594,7 @@ public class UtilitiesViewers{
 	{
 		Debug.Log ("Creando lista de fichas para el cuaderno: " + notebook.NotebookID);
 		
-		List<Card> resultado = new List<Card>();
-
-		resultado = NotebooksController.notebooksInWorkbooks(notebook);
+		List<Card> resultado = NotebooksController.notebooksInWorkbooks(notebook);
 
 		
 		foreach(Card card in resultado)
