@@ -38,8 +38,7 @@ public class NotebooksController {
 
 				// Miniatura
 				if (notebookPList ["Miniatura"] != null) {
-					string thumbnailFilename = (string)notebookPList ["Miniatura"];
-					notebook.ImageLocation = thumbnailFilename;
+					notebook.ImageLocation = (string)notebookPList ["Miniatura"];
 				}
 
 				// Titulo
@@ -50,8 +49,7 @@ public class NotebooksController {
 				}
 				
 				if (notebookPList.ContainsKey ("thumbnailBGFilename")) {
-					string imageBackground 					= (string)notebookPList ["thumbnailBGFilename"];
-					notebook.ImageBackgroundLocation 		= imageBackground;
+					notebook.ImageBackgroundLocation 		= (string)notebookPList ["thumbnailBGFilename"];
 				}
 				
 				//Version
@@ -85,8 +83,7 @@ public class NotebooksController {
 				
 				string notebookPlistFileCompletePath = cardFolderLocation + "/" + notebookPlistFile.Name;
 				
-				PList notebookPList = new PList();
-				notebookPList = new PList(notebookPlistFileCompletePath);
+				PList notebookPList = new PList(notebookPlistFileCompletePath);
 				
 				PList workbookBasicParams = (PList)notebookPList["Cabecera"];
 				
@@ -100,8 +97,7 @@ public class NotebooksController {
 				if (workbookBasicParams.ContainsKey ("Miniatura")) {
 					string thumbnailFilename = (string)workbookBasicParams ["Miniatura"];
 					if (thumbnailFilename.Length > 0) {
-						string thumbnailLocation = thumbnailFilename;
-						card.ImageLocation 	= thumbnailLocation;
+						card.ImageLocation 	= thumbnailFilename;
 						card.Image 			= thumbnailFilename;
 					}
 				}
@@ -109,15 +105,13 @@ public class NotebooksController {
 				if (workbookBasicParams.ContainsKey ("Fondo")) {
 					string backgroundFilename = (string)workbookBasicParams ["Fondo"];
 					if (backgroundFilename.Length > 0) {
-						string backgroundLocation = "file://" + cardFolderLocation + "/" + backgroundFilename;
-						card.ImageBackgroundLocation 	= backgroundLocation;
+						card.ImageBackgroundLocation 	= "file://" + cardFolderLocation + "/" + backgroundFilename;
 						card.ImageBackGround 			= backgroundFilename;
 					}
 				}
 
 				if (workbookBasicParams.ContainsKey ("Tipo")) {
-					string type = (string)workbookBasicParams ["Tipo"];
-					card.Type = type;
+					card.Type = (string)workbookBasicParams ["Tipo"];
 				}
 
 				if (workbookBasicParams.ContainsKey ("NumPages")) {
@@ -396,8 +390,7 @@ public class NotebooksController {
 
 			string notebookPlistFileCompletePath = cardFolderLocation + "/" + notebookPlistFile.Name;
 
-			PList notebookPList = new PList();
-			notebookPList = new PList(notebookPlistFileCompletePath);
+			PList notebookPList = new PList(notebookPlistFileCompletePath);
 
 			PList workbookBasicParams = (PList)notebookPList["Cabecera"];
 
@@ -413,8 +406,7 @@ public class NotebooksController {
 				string thumbnailFilename = (string)workbookBasicParams["Miniatura"];
 				if (thumbnailFilename.Length > 0)
 				{
-					string thumbnailLocation = thumbnailFilename;
-					card.ImageLocation = thumbnailLocation;
+					card.ImageLocation = thumbnailFilename;
 					card.Image = thumbnailFilename;
 				}
 			}
@@ -424,16 +416,14 @@ public class NotebooksController {
 				string backgroundFilename = (string)workbookBasicParams["Fondo"];
 				if (backgroundFilename.Length > 0)
 				{
-					string backgroundLocation = "file://" + cardFolderLocation + "/" + backgroundFilename;
-					card.ImageBackgroundLocation = backgroundLocation;
+					card.ImageBackgroundLocation = "file://" + cardFolderLocation + "/" + backgroundFilename;
 					card.ImageBackGround = backgroundFilename;
 				}
 			}
 
 			if (workbookBasicParams.ContainsKey("Tipo"))
 			{
-				string type = (string)workbookBasicParams["Tipo"];
-				card.Type = type;
+				card.Type = (string)workbookBasicParams["Tipo"];
 			}
 
 			if (workbookBasicParams.ContainsKey("NumPages"))
@@ -825,8 +815,7 @@ public class NotebooksController {
 			if (workbookBasicParams.ContainsKey ("Miniatura")) {
 				string thumbnailFilename = (string)workbookBasicParams ["Miniatura"];
 				if (thumbnailFilename.Length > 0) {
-					string thumbnailLocation = thumbnailFilename;
-					card.ImageLocation 	= thumbnailLocation;
+					card.ImageLocation 	= thumbnailFilename;
 					card.Image 			= thumbnailFilename;
 				}
 			}
@@ -834,15 +823,13 @@ public class NotebooksController {
 			if (workbookBasicParams.ContainsKey ("Fondo")) {
 				string backgroundFilename = (string)workbookBasicParams ["Fondo"];
 				if (backgroundFilename.Length > 0) {
-					string backgroundLocation = notebookFolderLocation  + "/"+ notebookFolderName + "/" + backgroundFilename;
-					card.ImageBackgroundLocation 	= backgroundLocation;
+					card.ImageBackgroundLocation 	= notebookFolderLocation  + "/"+ notebookFolderName + "/" + backgroundFilename;
 					card.ImageBackGround 			= backgroundFilename;
 				}
 			}
 			
 			if (workbookBasicParams.ContainsKey ("Tipo")) {
-				string type = (string)workbookBasicParams ["Tipo"];
-				card.Type = type;
+				card.Type = (string)workbookBasicParams ["Tipo"];
 			}
 			
 			if (workbookBasicParams.ContainsKey ("NumPages")) {
