@@ -67,30 +67,30 @@ public class NotebooksController {
 	//Obtiene los cuadernos
 	public static List<Card> notebooksInWorkbooks(Notebook workbook) {
 		
-		List<Card> workbookNotebooksList = new List<Card> ();
+		List<Card> cards = new List<Card> ();
 		
 		string notebookFolderLocation = workbook.FolderLocation;
 		
 		for (int iter = 1; iter <= 5; iter++) {
-			string notebookFolderName = string.Format("C{00000:00000}", GameState.Instance.ActiveUserUnit) + string.Format("F{00:00}", (GameState.Instance.ActiveUserLesson - 1) * 5 + iter);
+			string cardFolderName = string.Format("C{00000:00000}", GameState.Instance.ActiveUserUnit) + string.Format("F{00:00}", (GameState.Instance.ActiveUserLesson - 1) * 5 + iter);
 
-			Debug.Log ("Recorriendo ficha: " + notebookFolderName);
-			string cardFolderLocation = notebookFolderLocation + "/" + notebookFolderName;
+			Debug.Log ("Recorriendo ficha: " + cardFolderName);
+			string cardFolderLocation = notebookFolderLocation + "/" + cardFolderName;
 			
 			// Let's find in each folder '.plist' files
 			DirectoryInfo directoryInfo = new DirectoryInfo(cardFolderLocation);
-			foreach (FileInfo notebookPlistFile in directoryInfo.GetFiles(notebookFolderName + ".plist")) {
+			foreach (FileInfo cardPlistFile in directoryInfo.GetFiles(cardFolderName + ".plist")) {
 				
-				string notebookPlistFileCompletePath = cardFolderLocation + "/" + notebookPlistFile.Name;
+				string cardPlistPath = cardFolderLocation + "/" + cardPlistFile.Name;
 				
-				PList notebookPList = new PList(notebookPlistFileCompletePath);
+				PList notebookPList = new PList(cardPlistPath);
 				
 				PList workbookBasicParams = (PList)notebookPList["Cabecera"];
 				
 				Card card = new Card ();
 				
 				//reseteamos resultados
-				card.FolderName 	    = notebookFolderName;	
+				card.FolderName 	    = cardFolderName;	
 				card.FolderLocation 	= cardFolderLocation;
 				
 				
@@ -364,40 +364,40 @@ public class NotebooksController {
 				
 				}		
 
-				workbookNotebooksList.Add (card);
+				cards.Add (card);
 			}
 		}
 		
-		return workbookNotebooksList;
+		return cards;
 	}	
 
 	public static List<Card> agileNotebooksInWorkbooks(Notebook workbook)
 	{
-		List<Card> workbookNotebooksList = new List<Card> ();
+		List<Card> cards = new List<Card> ();
 
 		string notebookFolderLocation = workbook.FolderLocation;
 
-		string notebookFolderName = GameState.Instance.CurrentSheetCode;
+		string cardFolderName = GameState.Instance.CurrentSheetCode;
 
-		Debug.Log("Recorriendo ficha: " + notebookFolderName);
+		Debug.Log("Recorriendo ficha: " + cardFolderName);
 
-		string cardFolderLocation = notebookFolderLocation + "/" + notebookFolderName;
+		string cardFolderLocation = notebookFolderLocation + "/" + cardFolderName;
 
 		// Let's find in each folder '.plist' files
 		DirectoryInfo directoryInfo = new DirectoryInfo(cardFolderLocation);
-		foreach (FileInfo notebookPlistFile in directoryInfo.GetFiles(notebookFolderName + ".plist"))
+		foreach (FileInfo cardPlistFile in directoryInfo.GetFiles(cardFolderName + ".plist"))
 		{
 
-			string notebookPlistFileCompletePath = cardFolderLocation + "/" + notebookPlistFile.Name;
+			string cardPlistPath = cardFolderLocation + "/" + cardPlistFile.Name;
 
-			PList notebookPList = new PList(notebookPlistFileCompletePath);
+			PList notebookPList = new PList(cardPlistPath);
 
 			PList workbookBasicParams = (PList)notebookPList["Cabecera"];
 
 			Card card = new Card();
 
 			//reseteamos resultados
-			card.FolderName = notebookFolderName;
+			card.FolderName = cardFolderName;
 			card.FolderLocation = cardFolderLocation;
 
 
@@ -768,29 +768,29 @@ public class NotebooksController {
 				}
 			}
 			
-			workbookNotebooksList.Add(card);
+			cards.Add(card);
 		}
 
 
-		return workbookNotebooksList;
+		return cards;
 	}
 
 
 	//Obtiene los cuadernos
 	public static List<Card> notebooksInWorkbooksAndroid(Notebook workbook) {		
 		Debug.Log ("notebooksInWorkbooksAndroid");
-		List<Card> workbookNotebooksList = new List<Card> ();
+		List<Card> cards = new List<Card> ();
 		
 		string notebookFolderLocation = workbook.FolderLocation;
 		
 		for (int iter = 1; iter <= kNumFichasPorCuaderno; iter++) {
-			string notebookFolderName = workbook.NotebookID + "F" + iter.ToString("00");
+			string cardFolderName = workbook.NotebookID + "F" + iter.ToString("00");
 			
-			string notebookPlistFile = notebookFolderLocation + "/" + notebookFolderName + "/" + notebookFolderName + ".plist";
+			string cardPlistPath = notebookFolderLocation + "/" + cardFolderName + "/" + cardFolderName + ".plist";
 			
-			Debug.Log ("rutaPlist: " + notebookPlistFile);
+			Debug.Log ("rutaPlist: " + cardPlistPath);
 
-			WWW wwwCuaderno = new WWW (notebookPlistFile);
+			WWW wwwCuaderno = new WWW (cardPlistPath);
 			do {} while (!wwwCuaderno.isDone);
 
 			//Error en carga plist
@@ -803,8 +803,8 @@ public class NotebooksController {
 			Card card = new Card ();
 			
 			//reseteamos resultados
-			card.FolderName 	    = notebookFolderName;	
-			card.FolderLocation 	= notebookFolderLocation + "/" + notebookFolderName;
+			card.FolderName 	    = cardFolderName;	
+			card.FolderLocation 	= notebookFolderLocation + "/" + cardFolderName;
 			
 			PList notebookPList = new PList(); 
 			notebookPList.PListFromString (wwwCuaderno.text);
@@ -823,7 +823,7 @@ public class NotebooksController {
 			if (workbookBasicParams.ContainsKey ("Fondo")) {
 				string backgroundFilename = (string)workbookBasicParams ["Fondo"];
 				if (backgroundFilename.Length > 0) {
-					card.ImageBackgroundLocation 	= notebookFolderLocation  + "/"+ notebookFolderName + "/" + backgroundFilename;
+					card.ImageBackgroundLocation 	= notebookFolderLocation  + "/"+ cardFolderName + "/" + backgroundFilename;
 					card.ImageBackGround 			= backgroundFilename;
 				}
 			}
@@ -859,7 +859,7 @@ public class NotebooksController {
 			if (workbookBasicParams.ContainsKey ("backgroundSound")) {
 				string backgroundSound = (string)workbookBasicParams ["backgroundSound"];
 				if (backgroundSound.Length > 0) {
-					string backgroundSoundLocation = notebookFolderLocation + "/" + notebookFolderName + "/" + backgroundSound;
+					string backgroundSoundLocation = notebookFolderLocation + "/" + cardFolderName + "/" + backgroundSound;
 					card.BackgroundSound 			= backgroundSound;
 				}
 			}
@@ -967,11 +967,11 @@ public class NotebooksController {
 			} else {
 				card.isFree = false;
 			}	
-			workbookNotebooksList.Add (card);
+			cards.Add (card);
 
         }
 		
-		return workbookNotebooksList;
+		return cards;
 	}
 	
 	//Obtiene el cuaderno con este id
