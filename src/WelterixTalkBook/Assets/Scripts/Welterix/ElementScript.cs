@@ -22,7 +22,7 @@ public class ElementScript : MonoBehaviour
 
 	public void showLabel(Element element)
 	{
-		tk2dSprite p = prefab.GetComponent<tk2dSprite>();
+		tk2dSprite sprite = prefab.GetComponent<tk2dSprite>();
 
 		txtLabel.SortingOrder = 9;
 		string labelAlign = element.LabelAlign;
@@ -54,19 +54,19 @@ public class ElementScript : MonoBehaviour
 			if(labelAlign.ToUpper().Equals( "CENTRO" ))
 			{
 				txtLabel.anchor = TextAnchor.MiddleCenter;
-				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x, p.transform.localPosition.y + prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
+				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x, sprite.transform.localPosition.y + prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
 			}
 
 			if( labelAlign.ToUpper().Equals( kLabelAlignLeft ))
 			{
 				txtLabel.anchor = TextAnchor.MiddleLeft;
-				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x + prefab.GetComponent<BoxCollider>().size.x * -0.5f, p.transform.localPosition.y + prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
+				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x + prefab.GetComponent<BoxCollider>().size.x * -0.5f, sprite.transform.localPosition.y + prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
 			}
 
 			if( labelAlign.ToUpper().Equals( kLabelAlignRight ))
 			{
 				txtLabel.anchor = TextAnchor.MiddleRight;
-				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x+prefab.GetComponent<BoxCollider>().size.x * 0.5f, p.transform.localPosition.y + prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
+				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x+prefab.GetComponent<BoxCollider>().size.x * 0.5f, sprite.transform.localPosition.y + prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
 			}
 		}
 
@@ -75,19 +75,19 @@ public class ElementScript : MonoBehaviour
 			if(labelAlign.ToUpper().Equals( "CENTRO" ))
 			{
 				txtLabel.anchor = TextAnchor.MiddleCenter;
-				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x, p.transform.localPosition.y - prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
+				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x, sprite.transform.localPosition.y - prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
 			}
 
 			if( labelAlign.ToUpper().Equals( kLabelAlignLeft ))
 			{
 				txtLabel.anchor = TextAnchor.MiddleLeft;
-				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x + prefab.GetComponent<BoxCollider>().size.x * -0.5f, p.transform.localPosition.y - prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
+				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x + prefab.GetComponent<BoxCollider>().size.x * -0.5f, sprite.transform.localPosition.y - prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
 			}
 
 			if( labelAlign.ToUpper().Equals( kLabelAlignRight ))
 			{
 				txtLabel.anchor = TextAnchor.MiddleRight;
-				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x + prefab.GetComponent<BoxCollider>().size.x * 0.5f, p.transform.localPosition.y - prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
+				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x + prefab.GetComponent<BoxCollider>().size.x * 0.5f, sprite.transform.localPosition.y - prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
 			}
 		}
 
@@ -96,7 +96,7 @@ public class ElementScript : MonoBehaviour
 
 	public void showLabelText(Element element)
 	{
-		tk2dSprite p = prefab.GetComponent<tk2dSprite>();
+		tk2dSprite sprite = prefab.GetComponent<tk2dSprite>();
 
 		txtLabel.SortingOrder = 9;
 		string labelAlign = element.LabelAlign;
@@ -128,19 +128,19 @@ public class ElementScript : MonoBehaviour
 			if(labelAlign.ToUpper().Equals( "CENTRO" ))
 			{
 				txtLabel.anchor = TextAnchor.MiddleCenter;
-				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x, p.transform.localPosition.y + prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
+				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x, sprite.transform.localPosition.y + prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
 			}
 
 			if( labelAlign.ToUpper().Equals( kLabelAlignLeft ))
 			{
 				txtLabel.anchor = TextAnchor.MiddleLeft;
-				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x + prefab.GetComponent<BoxCollider>().size.x * -0.5f, p.transform.localPosition.y + prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
+				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x + prefab.GetComponent<BoxCollider>().size.x * -0.5f, sprite.transform.localPosition.y + prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
 			}
 
 			if( labelAlign.ToUpper().Equals( kLabelAlignRight ))
 			{
 				txtLabel.anchor = TextAnchor.MiddleRight;
-				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x + prefab.GetComponent<BoxCollider>().size.x * 0.5f, p.transform.localPosition.y + prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
+				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x + prefab.GetComponent<BoxCollider>().size.x * 0.5f, sprite.transform.localPosition.y + prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
 			}
 		}
 
@@ -149,19 +149,19 @@ public class ElementScript : MonoBehaviour
 			if(labelAlign.ToUpper().Equals( "CENTRO" ))
 			{
 				txtLabel.anchor = TextAnchor.MiddleCenter;
-				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x, p.transform.localPosition.y - prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
+				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x, sprite.transform.localPosition.y - prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
 			}
 
 			if( labelAlign.ToUpper().Equals( kLabelAlignLeft ))
 			{
 				txtLabel.anchor = TextAnchor.MiddleLeft;
-				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x + prefab.GetComponent<BoxCollider>().size.x * -0.5f, p.transform.localPosition.y - prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
+				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x + prefab.GetComponent<BoxCollider>().size.x * -0.5f, sprite.transform.localPosition.y - prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
 			}
 
 			if( labelAlign.ToUpper().Equals( kLabelAlignRight ))
 			{
 				txtLabel.anchor = TextAnchor.MiddleRight;
-				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x + prefab.GetComponent<BoxCollider>().size.x * 0.5f, p.transform.localPosition.y - prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
+				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x + prefab.GetComponent<BoxCollider>().size.x * 0.5f, sprite.transform.localPosition.y - prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
 			}
 		}
 
