@@ -29,20 +29,20 @@ public class FreeStaticPrefabScript : MonoBehaviour
 
 	public void showStatics()
 	{
-		tk2dSprite p = prefab.GetComponent<tk2dSprite>();
+		tk2dSprite sprite = prefab.GetComponent<tk2dSprite>();
 		
-		p.SortingOrder = eStatic.PosInitialZ * -1;
-		p.scale = new Vector3(1f,1f,1f);
+		sprite.SortingOrder = eStatic.PosInitialZ * -1;
+		sprite.scale = new Vector3(1f,1f,1f);
 		prefab.transform.localPosition = new Vector3(eStatic.PosInitialX, eStatic.PosInitialY,0);
 		
 	}
 
 	public void showStaticAtPosition(Vector3 position)
 	{
-		tk2dSprite p = prefab.GetComponent<tk2dSprite>();
+		tk2dSprite sprite = prefab.GetComponent<tk2dSprite>();
 		
-		p.SortingOrder = eStatic.PosInitialZ * -1;
-		p.scale = new Vector3(1f,1f,1f);
+		sprite.SortingOrder = eStatic.PosInitialZ * -1;
+		sprite.scale = new Vector3(1f,1f,1f);
 		prefab.transform.localPosition = new Vector3(position.x, position.y, 0);
 		
 	}
