@@ -28,9 +28,9 @@ public class ElementScript : MonoBehaviour
 		string labelAlign = element.LabelAlign;
 		string labelPosition = element.LabelPosition;
 
-		if( labelPosition.ToUpper().Equals( "CENTRO" ) || labelPosition.ToUpper().Equals(kLabelPositionNONE)){
+		if( labelPosition.ToUpper().Equals( kLabelPositionCenter ) || labelPosition.ToUpper().Equals(kLabelPositionNONE)){
 		
-			if(labelAlign.ToUpper().Equals( "CENTRO" ))
+			if(labelAlign.ToUpper().Equals( kLabelAlignCenter ))
 			{
 				txtLabel.anchor = TextAnchor.MiddleCenter;
 				txtLabel.transform.localPosition = new Vector3(0f, 0f, txtLabel.transform.localPosition.z);
@@ -51,7 +51,7 @@ public class ElementScript : MonoBehaviour
 
 		if( labelPosition.ToUpper().Equals( kLabelPositionUp ))
 		{
-			if(labelAlign.ToUpper().Equals( "CENTRO" ))
+			if(labelAlign.ToUpper().Equals( kLabelAlignCenter ))
 			{
 				txtLabel.anchor = TextAnchor.MiddleCenter;
 				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x, sprite.transform.localPosition.y + prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
@@ -72,7 +72,7 @@ public class ElementScript : MonoBehaviour
 
 		if( labelPosition.ToUpper().Equals( kLabelPositionDown ))
 		{
-			if(labelAlign.ToUpper().Equals( "CENTRO" ))
+			if(labelAlign.ToUpper().Equals( kLabelAlignCenter ))
 			{
 				txtLabel.anchor = TextAnchor.MiddleCenter;
 				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x, sprite.transform.localPosition.y - prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
@@ -102,9 +102,9 @@ public class ElementScript : MonoBehaviour
 		string labelAlign = element.LabelAlign;
 		string labelPosition = element.LabelPosition;
 
-		if( labelPosition.ToUpper().Equals("CENTRO") || labelPosition.ToUpper().Equals(kLabelPositionNONE) ){
+		if( labelPosition.ToUpper().Equals(kLabelPositionCenter) || labelPosition.ToUpper().Equals(kLabelPositionNONE) ){
 		
-			if(labelAlign.ToUpper().Equals( "CENTRO" ))
+			if(labelAlign.ToUpper().Equals( kLabelAlignCenter ))
 			{
 				txtLabel.anchor = TextAnchor.MiddleCenter;
 				txtLabel.transform.localPosition = new Vector3(0f, 0f, txtLabel.transform.localPosition.z);
@@ -125,7 +125,7 @@ public class ElementScript : MonoBehaviour
 
 		if( labelPosition.ToUpper().Equals( kLabelPositionUp ))
 		{
-			if(labelAlign.ToUpper().Equals( "CENTRO" ))
+			if(labelAlign.ToUpper().Equals( kLabelAlignCenter ))
 			{
 				txtLabel.anchor = TextAnchor.MiddleCenter;
 				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x, sprite.transform.localPosition.y + prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
@@ -146,7 +146,7 @@ public class ElementScript : MonoBehaviour
 
 		if( labelPosition.ToUpper().Equals( kLabelPositionDown ))
 		{
-			if(labelAlign.ToUpper().Equals( "CENTRO" ))
+			if(labelAlign.ToUpper().Equals( kLabelAlignCenter ))
 			{
 				txtLabel.anchor = TextAnchor.MiddleCenter;
 				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x, sprite.transform.localPosition.y - prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
