@@ -25,9 +25,9 @@ public class CardsController : MonoBehaviour {
     {
 
 
-        var AtlasCardsLevel = GameObject.Find("SpriteCollection");
+        var spriteCollection = GameObject.Find("SpriteCollection");
 
-        if (AtlasCardsLevel != null)
+        if (spriteCollection != null)
         {
             Destroy(GameObject.Find("SpriteCollection"));
         }
@@ -51,9 +51,9 @@ public class CardsController : MonoBehaviour {
         {
 
             var newObject = Instantiate(Resources.Load("Prefabs/Cards/CardPrefab", typeof(GameObject))) as GameObject;
-            var masterCard = newObject.transform.Find("sprBackground").GetComponent<tk2dSprite>();
-            masterCard.SetSprite(spriteCollectionData, UtilitiesViewers.stringWithoutExtension(cardCurrent.Image));
-            masterCard.GetComponent<BoxCollider>().size = new Vector3(masterCard.GetBounds().size.x, masterCard.GetBounds().size.y, masterCard.GetBounds().size.z);
+            var cardSprite = newObject.transform.Find("sprBackground").GetComponent<tk2dSprite>();
+            cardSprite.SetSprite(spriteCollectionData, UtilitiesViewers.stringWithoutExtension(cardCurrent.Image));
+            cardSprite.GetComponent<BoxCollider>().size = new Vector3(cardSprite.GetBounds().size.x, cardSprite.GetBounds().size.y, cardSprite.GetBounds().size.z);
             newObject.transform.localScale = new Vector2(0, 0);//Para lanzar el efecto...
             iTween.ScaleTo(newObject, iTween.Hash("x", 1f, "y", 1f, "z", 1f, "time", 0.5f));
             listCardsPrefabs.Add(newObject);
