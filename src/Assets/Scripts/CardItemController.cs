@@ -32,8 +32,7 @@ public class CardItemController : MonoBehaviour {
             return "";
         }
 
-        Dictionary<object, object> dict = new Dictionary<object, object>();
-        dict = notebook.Title;
+        Dictionary<object, object> dict = notebook.Title;
 
 
         if (dict.ContainsKey(GameState.Instance.ActiveUserLanguaje))

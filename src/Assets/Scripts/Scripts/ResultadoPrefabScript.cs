@@ -42,9 +42,8 @@ public class ResultadoPrefabScript : MonoBehaviour {
 
 		if(ocupied && resultPass) contarController.currentPage.SuccessCounter--;
 		resultPass = result;
-		string numero = number.ToString ();
 
-		numeroGmaeObject.GetComponent <tk2dSprite>().SetSprite (numero);
+		numeroGmaeObject.GetComponent <tk2dSprite>().SetSprite (number.ToString ());
 		numeroGmaeObject.SetActive (true);
 
 		ocupied = true;

@@ -310,8 +310,7 @@ public class ViewerController : MonoBehaviour {
             GarbenorDebug.Log("***ESTO ES UN ERROR *** No se encuentra la card para extraer el titulo del infobox.");
 			return "";
 		}
-		Dictionary<object, object> dict = new System.Collections.Generic.Dictionary<object, object>();
-		dict = card.Title;
+		Dictionary<object, object> dict = card.Title;
         if (dict.ContainsKey(GameState.Instance.ActiveUserLanguaje))
         { 
 			return dict[GameState.Instance.ActiveUserLanguaje].ToString();
@@ -324,8 +323,7 @@ public class ViewerController : MonoBehaviour {
         {
             return "";
         }
-        Dictionary<object, object> _dict = new System.Collections.Generic.Dictionary<object, object>();
-        _dict = card.Narration;
+        Dictionary<object, object> _dict = card.Narration;
 
         if (_dict.ContainsKey(GameState.Instance.ActiveUserLanguaje))
         {
@@ -355,8 +353,7 @@ public class ViewerController : MonoBehaviour {
 		if (card == null) {
             return "";
         }
-		Dictionary<object, object> dict = new System.Collections.Generic.Dictionary<object, object>();
-		dict = card.Description;
+		Dictionary<object, object> dict = card.Description;
 		string index = "ES";
 		if (GameState.Instance.ActiveUserLanguaje.Contains("EN"))
 		{
