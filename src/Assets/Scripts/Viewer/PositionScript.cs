@@ -23,7 +23,7 @@ public class PositionScript : MonoBehaviour
 
         tkSprite.scale = new Vector2(1,1);
 
-        prefab.transform.localPosition = new Vector3(this.ePosition.PosInitialX, this.ePosition.PosInitialY, 00f);
+        prefab.transform.localPosition = new Vector3(this.ePosition.PosInitialX, this.ePosition.PosInitialY, 0f);
     }
     
     public GameObject Prefab
