@@ -482,18 +482,17 @@ public class ViewerController : MonoBehaviour {
 	
 	private void createCellPrefabsMemory(){
 		foreach (Page item in listPages) {
-			Page currentPage = item;
-			GameObject pageGO = item.PageContainer;
+			GameObject pageContainer = item.PageContainer;
 			item.ListCellsPrefabs.Clear ();
 			for (int i = 1; i <= card.NumCells; i++) {
 				GameObject _prefab = Instantiate(Resources.Load ("Prefabs/Viewer/CeldaMemoryPrefab", typeof(GameObject))) as GameObject;
 
 				tk2dSprite spriteFirst = _prefab.transform.Find("sprBackgroundUnSelected").GetComponent<tk2dSprite> ();
-				if (currentPage.ElementCellDefault.ImageName.Length > 0) {
-					spriteFirst.SetSprite (spriteCollectionData, UtilitiesViewers.stringWithoutExtension (currentPage.ElementCellDefault.ImageName));
+				if (item.ElementCellDefault.ImageName.Length > 0) {
+					spriteFirst.SetSprite (spriteCollectionData, UtilitiesViewers.stringWithoutExtension (item.ElementCellDefault.ImageName));
 					spriteFirst.SortingOrder = 2;
 				} else {
-					GarbenorDebug.Log ("FALTA IMAGEN -> : " + currentPage.ElementCellDefault.ImageSustitucionName);
+					GarbenorDebug.Log ("FALTA IMAGEN -> : " + item.ElementCellDefault.ImageSustitucionName);
 
 				}
 
@@ -502,17 +501,17 @@ public class ViewerController : MonoBehaviour {
 
 				ElementCelda _ElementCelda = new ElementCelda ();
 				_ElementCelda.HasSolutionLetter = false;
-				_ElementCelda.ContainterId = currentPage.ElementCellDefault.ContainterId;
+				_ElementCelda.ContainterId = item.ElementCellDefault.ContainterId;
 
-				_ElementCelda.ImageName = currentPage.ElementCellDefault.ImageName;
-				_ElementCelda.Result =  currentPage.ElementCellDefault.Result;
-				_ElementCelda.PosInitialX =  currentPage.ElementCellDefault.PosInitialX;
-				_ElementCelda.PosInitialY = currentPage.ElementCellDefault.PosInitialY;
-				_ElementCelda.PosInitialZ = currentPage.ElementCellDefault.PosInitialZ;
+				_ElementCelda.ImageName = item.ElementCellDefault.ImageName;
+				_ElementCelda.Result =  item.ElementCellDefault.Result;
+				_ElementCelda.PosInitialX =  item.ElementCellDefault.PosInitialX;
+				_ElementCelda.PosInitialY = item.ElementCellDefault.PosInitialY;
+				_ElementCelda.PosInitialZ = item.ElementCellDefault.PosInitialZ;
 
 				_prefab.GetComponent<CeldaMemoryScript> ().ElementCelda = _ElementCelda;
 
-				_prefab.transform.parent = pageGO.transform;
+				_prefab.transform.parent = pageContainer.transform;
 
 
 				_prefab.SetActive (false);
@@ -561,44 +560,43 @@ public class ViewerController : MonoBehaviour {
 
     private void createCellPrefabsWordsearch(){
 		foreach (Page item in listPages) {
-			Page currentPage = item;
-			GameObject pageGO = item.PageContainer;
+			GameObject pageContainer = item.PageContainer;
 			item.ListCellsPrefabs.Clear ();
 			for (int i = 1; i <= card.NumCells; i++) {
 				GameObject _prefab = Instantiate(Resources.Load ("Prefabs/Viewer/CeldaSopaPrefab", typeof(GameObject))) as GameObject;
                 //image name
 				tk2dSprite spriteFirst = _prefab.transform.Find("sprBackgroundUnSelected").GetComponent<tk2dSprite> ();
-				if (currentPage.ElementCellDefault.ImageName.Length > 0) {
-					spriteFirst.SetSprite (spriteCollectionData, UtilitiesViewers.stringWithoutExtension (currentPage.ElementCellDefault.ImageName));
+				if (item.ElementCellDefault.ImageName.Length > 0) {
+					spriteFirst.SetSprite (spriteCollectionData, UtilitiesViewers.stringWithoutExtension (item.ElementCellDefault.ImageName));
 					spriteFirst.SortingOrder = 2;
 				} else {
-					GarbenorDebug.Log ("FALTA IMAGEN -> : " + currentPage.ElementCellDefault.ImageSustitucionName);
+					GarbenorDebug.Log ("FALTA IMAGEN -> : " + item.ElementCellDefault.ImageSustitucionName);
 
 				}
                 //imagen de sustitucion
                 tk2dSprite spriteSecond = _prefab.transform.Find ("sprBackgroundSelected").GetComponent<tk2dSprite> ();
-				if (currentPage.ElementCellDefault.ImageSustitucionName.Length > 0) {
-					spriteSecond.SetSprite (spriteCollectionData, UtilitiesViewers.stringWithoutExtension (currentPage.ElementCellDefault.ImageSustitucionName));
+				if (item.ElementCellDefault.ImageSustitucionName.Length > 0) {
+					spriteSecond.SetSprite (spriteCollectionData, UtilitiesViewers.stringWithoutExtension (item.ElementCellDefault.ImageSustitucionName));
 					spriteSecond.SortingOrder = 2;
 				} else {
-					GarbenorDebug.Log ("FALTA IMAGEN DE SUSTITUCION -> : " + currentPage.ElementCellDefault.ImageSustitucionName);
+					GarbenorDebug.Log ("FALTA IMAGEN DE SUSTITUCION -> : " + item.ElementCellDefault.ImageSustitucionName);
 
 				}
 
 				_prefab.GetComponent<BoxCollider> ().size = new Vector3 (spriteFirst.GetBounds ().size.x, spriteFirst.GetBounds ().size.y, spriteFirst.GetBounds ().size.z);
 				ElementCelda _ElementCelda = new ElementCelda ();
 				_ElementCelda.HasSolutionLetter = false;
-				_ElementCelda.ContainterId = currentPage.ElementCellDefault.ContainterId;
+				_ElementCelda.ContainterId = item.ElementCellDefault.ContainterId;
 
-				_ElementCelda.ImageName = currentPage.ElementCellDefault.ImageName;
-				_ElementCelda.Result =  currentPage.ElementCellDefault.Result;
-				_ElementCelda.PosInitialX =  currentPage.ElementCellDefault.PosInitialX;
-				_ElementCelda.PosInitialY = currentPage.ElementCellDefault.PosInitialY;
-				_ElementCelda.PosInitialZ = currentPage.ElementCellDefault.PosInitialZ;
-				_ElementCelda.ImageSustitucionName = currentPage.ElementCellDefault.ImageSustitucionName;
+				_ElementCelda.ImageName = item.ElementCellDefault.ImageName;
+				_ElementCelda.Result =  item.ElementCellDefault.Result;
+				_ElementCelda.PosInitialX =  item.ElementCellDefault.PosInitialX;
+				_ElementCelda.PosInitialY = item.ElementCellDefault.PosInitialY;
+				_ElementCelda.PosInitialZ = item.ElementCellDefault.PosInitialZ;
+				_ElementCelda.ImageSustitucionName = item.ElementCellDefault.ImageSustitucionName;
 				_prefab.GetComponent<CeldaScript> ().ElementCelda = _ElementCelda;
 
-				_prefab.transform.parent = pageGO.transform;
+				_prefab.transform.parent = pageContainer.transform;
 
 				_prefab.SetActive (true);
 
