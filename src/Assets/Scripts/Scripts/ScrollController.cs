@@ -45,21 +45,21 @@ public class ScrollController : MonoBehaviour {
 
 			if (gameObject.GetComponent<BoxCollider> ().size.x > UtilitiesViewers.getDesignResolutionWidth () && gameObject.GetComponent<BoxCollider> ().enabled == true) {
 				
-				float dis = 0;
+				float distance = 0;
 				
 				if (previusPos == Vector2.zero) {
-					dis = fingerStartPos.x - touch.x;
+					distance = fingerStartPos.x - touch.x;
 				} else {
-					dis = previusPos.x - touch.x;
+					distance = previusPos.x - touch.x;
 				}
 				
-				if (Mathf.Abs(dis) < 5) {
+				if (Mathf.Abs(distance) < 5) {
 					return;
 				}
 				
-				if ((gameObject.transform.position.x - dis) > 5 && (gameObject.transform.position.x - dis) < UtilitiesViewers.getDesignResolutionWidth () - 5 ) {
+				if ((gameObject.transform.position.x - distance) > 5 && (gameObject.transform.position.x - distance) < UtilitiesViewers.getDesignResolutionWidth () - 5 ) {
 					
-					gameObject.transform.position = new Vector3 (gameObject.transform.position.x - dis, gameObject.transform.position.y, gameObject.transform.position.z);
+					gameObject.transform.position = new Vector3 (gameObject.transform.position.x - distance, gameObject.transform.position.y, gameObject.transform.position.z);
 
 					
 					previusPos = touch;
