@@ -219,19 +219,19 @@ public class ViewerController : MonoBehaviour {
 	}
 
 	protected bool checkCompletedPage(Page page){ 
-		bool out_ = false;
+		bool completed = false;
         if(currentPage.SuccessCounter > 0 && currentPage.SuccessGoals == currentPage.SuccessCounter){
-            out_ = true;
+            completed = true;
         }
-        return out_;
+        return completed;
     }
 
     protected bool checkCompletedCard(){
-        bool out_ = false;
+        bool completed = false;
         if(currentPage.NumPage >= listPages.Count){
-            out_ = true;
+            completed = true;
 		}
-		return out_;
+		return completed;
 	}
 
     protected virtual void showExitoSplashDelayed(){
@@ -850,9 +850,9 @@ public class ViewerController : MonoBehaviour {
 					_ElementButton.AutoSound = dictAutoSound;
 				}
 				if (dict.ContainsKey ("actionsButton")) {
-					List<System.Object> lAction = (List<System.Object>)dict ["actionsButton"];
-					if (lAction.Count > 0) {
-						_ElementButton.Action = (string)lAction [0];
+					List<System.Object> actions = (List<System.Object>)dict ["actionsButton"];
+					if (actions.Count > 0) {
+						_ElementButton.Action = (string)actions [0];
 					}
 				}
 				if (dict.ContainsKey ("txtActionValue")) {
@@ -933,9 +933,9 @@ public class ViewerController : MonoBehaviour {
 			_prefab.GetComponent<ContainerScript> ().sprImage = sprite;
 
 			if (_ElementContainer.ImageSustitucionName.Length > 0) {
-				tk2dSprite spriteS = _prefab.transform.Find ("sprImageSustitucion").GetComponent<tk2dSprite> ();
-				spriteS.SetSprite (spriteCollectionData, UtilitiesViewers.stringWithoutExtension (_ElementContainer.ImageSustitucionName));
-				_prefab.GetComponent<ContainerScript> ().sprSusticionImage = spriteS;
+				tk2dSprite spriteSustitucion = _prefab.transform.Find ("sprImageSustitucion").GetComponent<tk2dSprite> ();
+				spriteSustitucion.SetSprite (spriteCollectionData, UtilitiesViewers.stringWithoutExtension (_ElementContainer.ImageSustitucionName));
+				_prefab.GetComponent<ContainerScript> ().sprSusticionImage = spriteSustitucion;
 			} else {
 				_prefab.GetComponent<ContainerScript> ().sprSusticionImage = null;
 			}
@@ -1212,8 +1212,8 @@ public class ViewerController : MonoBehaviour {
                     _prefab = Instantiate(Resources.Load("Prefabs/Viewer/TouchableTextPrefab", typeof(GameObject))) as GameObject;
 
 
-                    tk2dSlicedSprite tSprite = _prefab.GetComponent<tk2dSlicedSprite>();
-                    tSprite.SetSprite(spriteCollectionData, UtilitiesViewers.stringWithoutExtension(_ElementTouchable.ImageName));
+                    tk2dSlicedSprite slicedSprite = _prefab.GetComponent<tk2dSlicedSprite>();
+                    slicedSprite.SetSprite(spriteCollectionData, UtilitiesViewers.stringWithoutExtension(_ElementTouchable.ImageName));
 
 
                     _prefab.GetComponent<TouchableScript>().Prefab = _prefab;
