@@ -355,10 +355,10 @@ public class UtilitiesViewers{
 		int heightInt = Mathf.RoundToInt(height);
 		
 		
-		Color[] c = sourceTex.GetPixels(xMiniInt, yMiniInt, widthInt, heightInt);
+		Color[] pixels = sourceTex.GetPixels(xMiniInt, yMiniInt, widthInt, heightInt);
 		
 		Texture2D newTexture = new Texture2D(widthInt, heightInt);
-		newTexture.SetPixels(c);
+		newTexture.SetPixels(pixels);
 		newTexture.Apply();
 		
 		return newTexture;
@@ -393,10 +393,10 @@ public class UtilitiesViewers{
 		int widthInt = Mathf.RoundToInt(width);
 		int heightInt = Mathf.RoundToInt(height);
 		
-		Color[] c = sourceTex.GetPixels(xMiniInt, yMiniInt, widthInt, heightInt);
+		Color[] pixels = sourceTex.GetPixels(xMiniInt, yMiniInt, widthInt, heightInt);
 		
 		Texture2D newTexture = new Texture2D(widthInt, heightInt);
-		newTexture.SetPixels(c);
+		newTexture.SetPixels(pixels);
 		newTexture.Apply();
 		
 		Debug.Log ("ha pintado ");
@@ -896,13 +896,13 @@ public class UtilitiesViewers{
 		
 		float speed = time/10;
 		Color c = sprite.color;
-		float colora = sprite.color.a;
+		float alpha = sprite.color.a;
 		
 		while (sprite.color.a>0) {
 
-			colora = colora - 0.1f;
+			alpha = alpha - 0.1f;
 
-			c = new Color(sprite.color.r, sprite.color.g, sprite.color.b, colora);
+			c = new Color(sprite.color.r, sprite.color.g, sprite.color.b, alpha);
 			sprite.color = c;
 			yield return new WaitForSeconds(speed);
 		}
