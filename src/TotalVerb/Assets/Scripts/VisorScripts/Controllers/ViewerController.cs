@@ -269,7 +269,7 @@ public class ViewerController : MonoBehaviour {
         backgroundLayer.GetComponent<tk2dUIItem>().sendMessageTarget = gameObject;
         exitoSplashPrefab.SetActive(false);
 
-        //añadido: estrellas
+        //estrellas
         exitoSplashPrefab.GetComponent<ExitoScript>().starts = stars;
         
 
