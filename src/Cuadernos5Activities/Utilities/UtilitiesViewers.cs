@@ -259,8 +259,7 @@ public class UtilitiesViewers{
 		int numletras = FileName.Length;
 		string extension = FileName.Substring(numletras-4,4);
 		string nombre = FileName.Substring(0,numletras-4);
-		string HD = "@2x";
-		return nombre + HD + extension;
+		return nombre + "@2x" + extension;
 	}
 
 	public static IEnumerator LoadAudioFromPath(string audioPath, AudioSource audio) 
@@ -273,15 +272,15 @@ public class UtilitiesViewers{
 		audioPath = audioPath.Replace (".mp3", ".ogg");
 		audioPath = audioPath.Replace (".MP3", ".ogg");
 
-		WWW audioF = new WWW (audioPath);
-		yield return audioF;
+		WWW audioRequest = new WWW (audioPath);
+		yield return audioRequest;
 
 		UnityEngine.AudioType type = AudioType.MPEG;
 		type = AudioType.OGGVORBIS;
 
-		AudioClip yourAudioClip = audioF.GetAudioClip(false, false, type);
+		AudioClip audioClip = audioRequest.GetAudioClip(false, false, type);
 
-		if(yourAudioClip.isReadyToPlay)
+		if(audioClip.isReadyToPlay)
 		{
 			if(audio.isPlaying)
 			{
@@ -290,7 +289,7 @@ public class UtilitiesViewers{
 
 			Debug.Log (">>>>>> Cargando audio: " + audioPath);
 
-			audio.clip = yourAudioClip;
+			audio.clip = audioClip;
 			audio.Play();
 		}
 		else
@@ -356,10 +355,10 @@ public class UtilitiesViewers{
 		int heightInt = Mathf.RoundToInt(height);
 		
 		
-		Color[] c = sourceTex.GetPixels(xMiniInt, yMiniInt, widthInt, heightInt);
+		Color[] pixels = sourceTex.GetPixels(xMiniInt, yMiniInt, widthInt, heightInt);
 		
 		Texture2D newTexture = new Texture2D(widthInt, heightInt);
-		newTexture.SetPixels(c);
+		newTexture.SetPixels(pixels);
 		newTexture.Apply();
 		
 		return newTexture;
@@ -394,10 +393,10 @@ public class UtilitiesViewers{
 		int widthInt = Mathf.RoundToInt(width);
 		int heightInt = Mathf.RoundToInt(height);
 		
-		Color[] c = sourceTex.GetPixels(xMiniInt, yMiniInt, widthInt, heightInt);
+		Color[] pixels = sourceTex.GetPixels(xMiniInt, yMiniInt, widthInt, heightInt);
 		
 		Texture2D newTexture = new Texture2D(widthInt, heightInt);
-		newTexture.SetPixels(c);
+		newTexture.SetPixels(pixels);
 		newTexture.Apply();
 		
 		Debug.Log ("ha pintado ");
@@ -503,12 +502,12 @@ public class UtilitiesViewers{
 		WWW www = new WWW (atlasAddressData);
 		while(!www.isDone){} //Espera a que termine de cargar
 
-		WWW wwwB = new WWW (atlasAddressTexture);
-		while(!wwwB.isDone){ //Espera a que termine de cargar
+		WWW wwwTexture = new WWW (atlasAddressTexture);
+		while(!wwwTexture.isDone){ //Espera a que termine de cargar
 		}
 
 		byte[] itemData = www.bytes;
-		Texture2D itemTex = wwwB.texture;
+		Texture2D itemTex = wwwTexture.texture;
 		itemTex.filterMode = FilterMode.Bilinear;
 
 		string itemMetaData = www.text;
@@ -536,11 +535,11 @@ public class UtilitiesViewers{
 	 * *************************************************************************************/
 	public static float getDesignResolutionHeight(){
 
-		return (float)(tk2dCamera.Instance.ScreenExtents.yMax);
+		return tk2dCamera.Instance.ScreenExtents.yMax;
 	}
 
 	public static float getDesignResolutionWidth(){
-		return (float)(tk2dCamera.Instance.ScreenExtents.xMax);
+		return tk2dCamera.Instance.ScreenExtents.xMax;
 	}
 
 	/** *************************************************************************************************
@@ -580,9 +579,7 @@ public class UtilitiesViewers{
 	{
 		Debug.Log ("Creando lista de fichas para el cuaderno: " + notebook.NotebookID);
 		
-		List<Card> resultado = new List<Card>();
-
-		resultado = NotebooksController.agileNotebooksInWorkbooks(notebook);
+		List<Card> resultado = NotebooksController.agileNotebooksInWorkbooks(notebook);
 
 		
 		foreach(Card card in resultado)
@@ -597,9 +594,7 @@ public class UtilitiesViewers{
 	{
 		Debug.Log ("Creando lista de fichas para el cuaderno: " + notebook.NotebookID);
 		
-		List<Card> resultado = new List<Card>();
-
-		resultado = NotebooksController.notebooksInWorkbooks(notebook);
+		List<Card> resultado = NotebooksController.notebooksInWorkbooks(notebook);
 
 		
 		foreach(Card card in resultado)
@@ -635,7 +630,7 @@ public class UtilitiesViewers{
 			a = byte.Parse(hex.Substring(6,2), System.Globalization.NumberStyles.HexNumber);
 		}
 
-		return (Color)new Color32(r,g,b,a);
+		return new Color32(r,g,b,a);
 	}
 
 	/// <summary>
@@ -695,7 +690,7 @@ public class UtilitiesViewers{
 			Debug.Log ("*****COPIAMOS   " + filePath + ", a " + cachedAssetBundle);
 			FileStream fs = new FileStream (cachedAssetBundle, FileMode.Create);
 			Debug.Log ("*****HEMOS COPIADO   " + www.bytes.Length + " bytes");
-			fs.Write(www.bytes, 0, (int)www.bytes.Length);
+			fs.Write(www.bytes, 0, www.bytes.Length);
 			fs.Close();
 			
 			if(name.Contains(".zip")){
@@ -726,7 +721,7 @@ public class UtilitiesViewers{
 			Debug.Log ("*****COPIAMOS   " + filePath + ", a " + cachedAssetBundle);
 			FileStream fs = new FileStream (cachedAssetBundle, FileMode.Create);
 			Debug.Log ("*****HEMOS COPIADO   " + www.bytes.Length + " bytes");
-			fs.Write(www.bytes, 0, (int)www.bytes.Length);
+			fs.Write(www.bytes, 0, www.bytes.Length);
 			fs.Close();
 			
 			ZipUtil.Unzip (cachedAssetBundle, Application.persistentDataPath);
@@ -763,22 +758,22 @@ public class UtilitiesViewers{
 	{
 		string path = getPathToCuadernos();
 		
-		FileInfo strF = new FileInfo(kLocalizedMessagesFile);
+		FileInfo messagesFile = new FileInfo(kLocalizedMessagesFile);
 		
-		string rutaCompleta = path + "/" + strF.Name;
+		string rutaCompleta = path + "/" + messagesFile.Name;
 		PList lector = new PList(rutaCompleta);		
 		
 		// Sacamos la informacion del encabezado y la retornamos
-		List<object> variablesItemcoleccion = (List<object>) lector ["Messages"];
-		for (int i=0; i<variablesItemcoleccion.Count; i++)
+		List<object> messages = (List<object>) lector ["Messages"];
+		for (int i=0; i<messages.Count; i++)
 		{
 			// Cogemos y guardamos la variable del canal en una nueva variable temporal
-			Dictionary<object, object> variablesVariables = (Dictionary<object, object>) variablesItemcoleccion[i];
+			Dictionary<object, object> message = (Dictionary<object, object>) messages[i];
 			
-			if (variablesVariables.ContainsKey("key") && ((string)variablesVariables["key"]).Equals(keyBuscada))
+			if (message.ContainsKey("key") && ((string)message["key"]).Equals(keyBuscada))
 			{
-				if(variablesVariables.ContainsKey(GameState.Instance.ActiveUserLanguaje))
-					return (string)variablesVariables[GameState.Instance.ActiveUserLanguaje];
+				if(message.ContainsKey(GameState.Instance.ActiveUserLanguaje))
+					return (string)message[GameState.Instance.ActiveUserLanguaje];
 				else
 				{
 					Debug.Log ("ATENCION!!! Esto es un error: No existe el mensaje con key " + keyBuscada + " localizado al idioma actual.");
@@ -795,25 +790,25 @@ public class UtilitiesViewers{
 	{
 		string path = getPathToCuadernos();
 		
-		FileInfo strF = new FileInfo(kLocalizedMessagesFile);
+		FileInfo messagesFile = new FileInfo(kLocalizedMessagesFile);
 		
-		string rutaCompleta = path + "/" + strF.Name;
+		string rutaCompleta = path + "/" + messagesFile.Name;
 		WWW wwwParser = new WWW (rutaCompleta);
 		while(!wwwParser.isDone){}
 		PList lector = new PList();
 		lector.PListFromString(wwwParser.text);		
 		
 		// Sacamos la informacion del encabezado y la retornamos
-		List<object> variablesItemcoleccion = (List<object>) lector ["Messages"];
-		for (int i=0; i<variablesItemcoleccion.Count; i++)
+		List<object> messages = (List<object>) lector ["Messages"];
+		for (int i=0; i<messages.Count; i++)
 		{
 			// Cogemos y guardamos la variable del canal en una nueva variable temporal
-			Dictionary<object, object> variablesVariables = (Dictionary<object, object>) variablesItemcoleccion[i];
+			Dictionary<object, object> message = (Dictionary<object, object>) messages[i];
 			
-			if (variablesVariables.ContainsKey("key") && ((string)variablesVariables["key"]).Equals(keyBuscada))
+			if (message.ContainsKey("key") && ((string)message["key"]).Equals(keyBuscada))
 			{
-				if(variablesVariables.ContainsKey(GameState.Instance.ActiveUserLanguaje))
-					return (string)variablesVariables[GameState.Instance.ActiveUserLanguaje];
+				if(message.ContainsKey(GameState.Instance.ActiveUserLanguaje))
+					return (string)message[GameState.Instance.ActiveUserLanguaje];
 				else
 				{
 					Debug.Log ("ATENCION!!! Esto es un error: No existe el mensaje con key " + keyBuscada + " localizado al idioma actual.");
@@ -901,13 +896,13 @@ public class UtilitiesViewers{
 		
 		float speed = time/10;
 		Color c = sprite.color;
-		float colora = sprite.color.a;
+		float alpha = sprite.color.a;
 		
 		while (sprite.color.a>0) {
 
-			colora = colora - 0.1f;
+			alpha = alpha - 0.1f;
 
-			c = new Color(sprite.color.r, sprite.color.g, sprite.color.b, colora);
+			c = new Color(sprite.color.r, sprite.color.g, sprite.color.b, alpha);
 			sprite.color = c;
 			yield return new WaitForSeconds(speed);
 		}
@@ -917,10 +912,10 @@ public class UtilitiesViewers{
 	/// INTERNET CONNECTION CHECK
 	/// *************************************************************************************************
 	public static bool checkInternetConnection() {
-		string HtmlText = "http://google.com";
+		string url = "http://google.com";
 		string htmlCode = string.Empty;
 
-		HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(HtmlText);
+		HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(url);
 
 		try
 		{

@@ -22,15 +22,15 @@ public class ElementScript : MonoBehaviour
 
 	public void showLabel(Element element)
 	{
-		tk2dSprite p = prefab.GetComponent<tk2dSprite>();
+		tk2dSprite sprite = prefab.GetComponent<tk2dSprite>();
 
 		txtLabel.SortingOrder = 9;
 		string labelAlign = element.LabelAlign;
 		string labelPosition = element.LabelPosition;
 
-		if( labelPosition.ToUpper().Equals( "CENTRO" ) || labelPosition.ToUpper().Equals(kLabelPositionNONE)){
+		if( labelPosition.ToUpper().Equals( kLabelPositionCenter ) || labelPosition.ToUpper().Equals(kLabelPositionNONE)){
 		
-			if(labelAlign.ToUpper().Equals( "CENTRO" ))
+			if(labelAlign.ToUpper().Equals( kLabelAlignCenter ))
 			{
 				txtLabel.anchor = TextAnchor.MiddleCenter;
 				txtLabel.transform.localPosition = new Vector3(0f, 0f, txtLabel.transform.localPosition.z);
@@ -51,43 +51,43 @@ public class ElementScript : MonoBehaviour
 
 		if( labelPosition.ToUpper().Equals( kLabelPositionUp ))
 		{
-			if(labelAlign.ToUpper().Equals( "CENTRO" ))
+			if(labelAlign.ToUpper().Equals( kLabelAlignCenter ))
 			{
 				txtLabel.anchor = TextAnchor.MiddleCenter;
-				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x, p.transform.localPosition.y + prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
+				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x, sprite.transform.localPosition.y + prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
 			}
 
 			if( labelAlign.ToUpper().Equals( kLabelAlignLeft ))
 			{
 				txtLabel.anchor = TextAnchor.MiddleLeft;
-				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x + prefab.GetComponent<BoxCollider>().size.x * -0.5f, p.transform.localPosition.y + prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
+				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x + prefab.GetComponent<BoxCollider>().size.x * -0.5f, sprite.transform.localPosition.y + prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
 			}
 
 			if( labelAlign.ToUpper().Equals( kLabelAlignRight ))
 			{
 				txtLabel.anchor = TextAnchor.MiddleRight;
-				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x+prefab.GetComponent<BoxCollider>().size.x * 0.5f, p.transform.localPosition.y + prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
+				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x+prefab.GetComponent<BoxCollider>().size.x * 0.5f, sprite.transform.localPosition.y + prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
 			}
 		}
 
 		if( labelPosition.ToUpper().Equals( kLabelPositionDown ))
 		{
-			if(labelAlign.ToUpper().Equals( "CENTRO" ))
+			if(labelAlign.ToUpper().Equals( kLabelAlignCenter ))
 			{
 				txtLabel.anchor = TextAnchor.MiddleCenter;
-				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x, p.transform.localPosition.y - prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
+				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x, sprite.transform.localPosition.y - prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
 			}
 
 			if( labelAlign.ToUpper().Equals( kLabelAlignLeft ))
 			{
 				txtLabel.anchor = TextAnchor.MiddleLeft;
-				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x + prefab.GetComponent<BoxCollider>().size.x * -0.5f, p.transform.localPosition.y - prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
+				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x + prefab.GetComponent<BoxCollider>().size.x * -0.5f, sprite.transform.localPosition.y - prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
 			}
 
 			if( labelAlign.ToUpper().Equals( kLabelAlignRight ))
 			{
 				txtLabel.anchor = TextAnchor.MiddleRight;
-				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x + prefab.GetComponent<BoxCollider>().size.x * 0.5f, p.transform.localPosition.y - prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
+				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x + prefab.GetComponent<BoxCollider>().size.x * 0.5f, sprite.transform.localPosition.y - prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
 			}
 		}
 
@@ -96,15 +96,15 @@ public class ElementScript : MonoBehaviour
 
 	public void showLabelText(Element element)
 	{
-		tk2dSprite p = prefab.GetComponent<tk2dSprite>();
+		tk2dSprite sprite = prefab.GetComponent<tk2dSprite>();
 
 		txtLabel.SortingOrder = 9;
 		string labelAlign = element.LabelAlign;
 		string labelPosition = element.LabelPosition;
 
-		if( labelPosition.ToUpper().Equals("CENTRO") || labelPosition.ToUpper().Equals(kLabelPositionNONE) ){
+		if( labelPosition.ToUpper().Equals(kLabelPositionCenter) || labelPosition.ToUpper().Equals(kLabelPositionNONE) ){
 		
-			if(labelAlign.ToUpper().Equals( "CENTRO" ))
+			if(labelAlign.ToUpper().Equals( kLabelAlignCenter ))
 			{
 				txtLabel.anchor = TextAnchor.MiddleCenter;
 				txtLabel.transform.localPosition = new Vector3(0f, 0f, txtLabel.transform.localPosition.z);
@@ -125,43 +125,43 @@ public class ElementScript : MonoBehaviour
 
 		if( labelPosition.ToUpper().Equals( kLabelPositionUp ))
 		{
-			if(labelAlign.ToUpper().Equals( "CENTRO" ))
+			if(labelAlign.ToUpper().Equals( kLabelAlignCenter ))
 			{
 				txtLabel.anchor = TextAnchor.MiddleCenter;
-				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x, p.transform.localPosition.y + prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
+				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x, sprite.transform.localPosition.y + prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
 			}
 
 			if( labelAlign.ToUpper().Equals( kLabelAlignLeft ))
 			{
 				txtLabel.anchor = TextAnchor.MiddleLeft;
-				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x + prefab.GetComponent<BoxCollider>().size.x * -0.5f, p.transform.localPosition.y + prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
+				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x + prefab.GetComponent<BoxCollider>().size.x * -0.5f, sprite.transform.localPosition.y + prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
 			}
 
 			if( labelAlign.ToUpper().Equals( kLabelAlignRight ))
 			{
 				txtLabel.anchor = TextAnchor.MiddleRight;
-				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x + prefab.GetComponent<BoxCollider>().size.x * 0.5f, p.transform.localPosition.y + prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
+				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x + prefab.GetComponent<BoxCollider>().size.x * 0.5f, sprite.transform.localPosition.y + prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
 			}
 		}
 
 		if( labelPosition.ToUpper().Equals( kLabelPositionDown ))
 		{
-			if(labelAlign.ToUpper().Equals( "CENTRO" ))
+			if(labelAlign.ToUpper().Equals( kLabelAlignCenter ))
 			{
 				txtLabel.anchor = TextAnchor.MiddleCenter;
-				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x, p.transform.localPosition.y - prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
+				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x, sprite.transform.localPosition.y - prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
 			}
 
 			if( labelAlign.ToUpper().Equals( kLabelAlignLeft ))
 			{
 				txtLabel.anchor = TextAnchor.MiddleLeft;
-				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x + prefab.GetComponent<BoxCollider>().size.x * -0.5f, p.transform.localPosition.y - prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
+				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x + prefab.GetComponent<BoxCollider>().size.x * -0.5f, sprite.transform.localPosition.y - prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
 			}
 
 			if( labelAlign.ToUpper().Equals( kLabelAlignRight ))
 			{
 				txtLabel.anchor = TextAnchor.MiddleRight;
-				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x + prefab.GetComponent<BoxCollider>().size.x * 0.5f, p.transform.localPosition.y - prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
+				txtLabel.transform.localPosition = new Vector3(txtLabel.transform.localPosition.x + prefab.GetComponent<BoxCollider>().size.x * 0.5f, sprite.transform.localPosition.y - prefab.GetComponent<BoxCollider>().size.y * 0.5f, txtLabel.transform.localPosition.z);
 			}
 		}
 

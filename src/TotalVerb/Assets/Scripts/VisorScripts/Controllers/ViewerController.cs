@@ -219,19 +219,19 @@ public class ViewerController : MonoBehaviour {
 	}
 
 	protected bool checkCompletedPage(Page page){ 
-		bool out_ = false;
+		bool completed = false;
         if(currentPage.SuccessCounter > 0 && currentPage.SuccessGoals == currentPage.SuccessCounter){
-            out_ = true;
+            completed = true;
         }
-        return out_;
+        return completed;
     }
 
     protected bool checkCompletedCard(){
-        bool out_ = false;
+        bool completed = false;
         if(currentPage.NumPage >= listPages.Count){
-            out_ = true;
+            completed = true;
 		}
-		return out_;
+		return completed;
 	}
 
     protected virtual void showExitoSplashDelayed(){
@@ -269,7 +269,7 @@ public class ViewerController : MonoBehaviour {
         backgroundLayer.GetComponent<tk2dUIItem>().sendMessageTarget = gameObject;
         exitoSplashPrefab.SetActive(false);
 
-        //añadido: estrellas
+        //estrellas
         exitoSplashPrefab.GetComponent<ExitoScript>().starts = stars;
         
 
@@ -310,10 +310,8 @@ public class ViewerController : MonoBehaviour {
             GarbenorDebug.Log("***ESTO ES UN ERROR *** No se encuentra la card para extraer el titulo del infobox.");
 			return "";
 		}
-		Dictionary<object, object> dict = new System.Collections.Generic.Dictionary<object, object>();
-		dict = card.Title;
-        string _user = GameState.Instance.ActiveUserLanguaje;
-        if (dict.ContainsKey(_user))
+		Dictionary<object, object> dict = card.Title;
+        if (dict.ContainsKey(GameState.Instance.ActiveUserLanguaje))
         { 
 			return dict[GameState.Instance.ActiveUserLanguaje].ToString();
 		}
@@ -325,8 +323,7 @@ public class ViewerController : MonoBehaviour {
         {
             return "";
         }
-        Dictionary<object, object> _dict = new System.Collections.Generic.Dictionary<object, object>();
-        _dict = card.Narration;
+        Dictionary<object, object> _dict = card.Narration;
 
         if (_dict.ContainsKey(GameState.Instance.ActiveUserLanguaje))
         {
@@ -356,8 +353,7 @@ public class ViewerController : MonoBehaviour {
 		if (card == null) {
             return "";
         }
-		Dictionary<object, object> dict = new System.Collections.Generic.Dictionary<object, object>();
-		dict = card.Description;
+		Dictionary<object, object> dict = card.Description;
 		string index = "ES";
 		if (GameState.Instance.ActiveUserLanguaje.Contains("EN"))
 		{
@@ -486,18 +482,17 @@ public class ViewerController : MonoBehaviour {
 	
 	private void createCellPrefabsMemory(){
 		foreach (Page item in listPages) {
-			Page currentPage = item;
-			GameObject pageGO = item.PageContainer;
+			GameObject pageContainer = item.PageContainer;
 			item.ListCellsPrefabs.Clear ();
 			for (int i = 1; i <= card.NumCells; i++) {
 				GameObject _prefab = Instantiate(Resources.Load ("Prefabs/Viewer/CeldaMemoryPrefab", typeof(GameObject))) as GameObject;
 
 				tk2dSprite spriteFirst = _prefab.transform.Find("sprBackgroundUnSelected").GetComponent<tk2dSprite> ();
-				if (currentPage.ElementCellDefault.ImageName.Length > 0) {
-					spriteFirst.SetSprite (spriteCollectionData, UtilitiesViewers.stringWithoutExtension (currentPage.ElementCellDefault.ImageName));
+				if (item.ElementCellDefault.ImageName.Length > 0) {
+					spriteFirst.SetSprite (spriteCollectionData, UtilitiesViewers.stringWithoutExtension (item.ElementCellDefault.ImageName));
 					spriteFirst.SortingOrder = 2;
 				} else {
-					GarbenorDebug.Log ("FALTA IMAGEN -> : " + currentPage.ElementCellDefault.ImageSustitucionName);
+					GarbenorDebug.Log ("FALTA IMAGEN -> : " + item.ElementCellDefault.ImageSustitucionName);
 
 				}
 
@@ -506,17 +501,17 @@ public class ViewerController : MonoBehaviour {
 
 				ElementCelda _ElementCelda = new ElementCelda ();
 				_ElementCelda.HasSolutionLetter = false;
-				_ElementCelda.ContainterId = currentPage.ElementCellDefault.ContainterId;
+				_ElementCelda.ContainterId = item.ElementCellDefault.ContainterId;
 
-				_ElementCelda.ImageName = currentPage.ElementCellDefault.ImageName;
-				_ElementCelda.Result =  currentPage.ElementCellDefault.Result;
-				_ElementCelda.PosInitialX =  currentPage.ElementCellDefault.PosInitialX;
-				_ElementCelda.PosInitialY = currentPage.ElementCellDefault.PosInitialY;
-				_ElementCelda.PosInitialZ = currentPage.ElementCellDefault.PosInitialZ;
+				_ElementCelda.ImageName = item.ElementCellDefault.ImageName;
+				_ElementCelda.Result =  item.ElementCellDefault.Result;
+				_ElementCelda.PosInitialX =  item.ElementCellDefault.PosInitialX;
+				_ElementCelda.PosInitialY = item.ElementCellDefault.PosInitialY;
+				_ElementCelda.PosInitialZ = item.ElementCellDefault.PosInitialZ;
 
 				_prefab.GetComponent<CeldaMemoryScript> ().ElementCelda = _ElementCelda;
 
-				_prefab.transform.parent = pageGO.transform;
+				_prefab.transform.parent = pageContainer.transform;
 
 
 				_prefab.SetActive (false);
@@ -565,44 +560,43 @@ public class ViewerController : MonoBehaviour {
 
     private void createCellPrefabsWordsearch(){
 		foreach (Page item in listPages) {
-			Page currentPage = item;
-			GameObject pageGO = item.PageContainer;
+			GameObject pageContainer = item.PageContainer;
 			item.ListCellsPrefabs.Clear ();
 			for (int i = 1; i <= card.NumCells; i++) {
 				GameObject _prefab = Instantiate(Resources.Load ("Prefabs/Viewer/CeldaSopaPrefab", typeof(GameObject))) as GameObject;
                 //image name
 				tk2dSprite spriteFirst = _prefab.transform.Find("sprBackgroundUnSelected").GetComponent<tk2dSprite> ();
-				if (currentPage.ElementCellDefault.ImageName.Length > 0) {
-					spriteFirst.SetSprite (spriteCollectionData, UtilitiesViewers.stringWithoutExtension (currentPage.ElementCellDefault.ImageName));
+				if (item.ElementCellDefault.ImageName.Length > 0) {
+					spriteFirst.SetSprite (spriteCollectionData, UtilitiesViewers.stringWithoutExtension (item.ElementCellDefault.ImageName));
 					spriteFirst.SortingOrder = 2;
 				} else {
-					GarbenorDebug.Log ("FALTA IMAGEN -> : " + currentPage.ElementCellDefault.ImageSustitucionName);
+					GarbenorDebug.Log ("FALTA IMAGEN -> : " + item.ElementCellDefault.ImageSustitucionName);
 
 				}
                 //imagen de sustitucion
                 tk2dSprite spriteSecond = _prefab.transform.Find ("sprBackgroundSelected").GetComponent<tk2dSprite> ();
-				if (currentPage.ElementCellDefault.ImageSustitucionName.Length > 0) {
-					spriteSecond.SetSprite (spriteCollectionData, UtilitiesViewers.stringWithoutExtension (currentPage.ElementCellDefault.ImageSustitucionName));
+				if (item.ElementCellDefault.ImageSustitucionName.Length > 0) {
+					spriteSecond.SetSprite (spriteCollectionData, UtilitiesViewers.stringWithoutExtension (item.ElementCellDefault.ImageSustitucionName));
 					spriteSecond.SortingOrder = 2;
 				} else {
-					GarbenorDebug.Log ("FALTA IMAGEN DE SUSTITUCION -> : " + currentPage.ElementCellDefault.ImageSustitucionName);
+					GarbenorDebug.Log ("FALTA IMAGEN DE SUSTITUCION -> : " + item.ElementCellDefault.ImageSustitucionName);
 
 				}
 
 				_prefab.GetComponent<BoxCollider> ().size = new Vector3 (spriteFirst.GetBounds ().size.x, spriteFirst.GetBounds ().size.y, spriteFirst.GetBounds ().size.z);
 				ElementCelda _ElementCelda = new ElementCelda ();
 				_ElementCelda.HasSolutionLetter = false;
-				_ElementCelda.ContainterId = currentPage.ElementCellDefault.ContainterId;
+				_ElementCelda.ContainterId = item.ElementCellDefault.ContainterId;
 
-				_ElementCelda.ImageName = currentPage.ElementCellDefault.ImageName;
-				_ElementCelda.Result =  currentPage.ElementCellDefault.Result;
-				_ElementCelda.PosInitialX =  currentPage.ElementCellDefault.PosInitialX;
-				_ElementCelda.PosInitialY = currentPage.ElementCellDefault.PosInitialY;
-				_ElementCelda.PosInitialZ = currentPage.ElementCellDefault.PosInitialZ;
-				_ElementCelda.ImageSustitucionName = currentPage.ElementCellDefault.ImageSustitucionName;
+				_ElementCelda.ImageName = item.ElementCellDefault.ImageName;
+				_ElementCelda.Result =  item.ElementCellDefault.Result;
+				_ElementCelda.PosInitialX =  item.ElementCellDefault.PosInitialX;
+				_ElementCelda.PosInitialY = item.ElementCellDefault.PosInitialY;
+				_ElementCelda.PosInitialZ = item.ElementCellDefault.PosInitialZ;
+				_ElementCelda.ImageSustitucionName = item.ElementCellDefault.ImageSustitucionName;
 				_prefab.GetComponent<CeldaScript> ().ElementCelda = _ElementCelda;
 
-				_prefab.transform.parent = pageGO.transform;
+				_prefab.transform.parent = pageContainer.transform;
 
 				_prefab.SetActive (true);
 
@@ -667,9 +661,9 @@ public class ViewerController : MonoBehaviour {
 
 				ElementObjective _ElementObjective = new ElementObjective ();
 				if (dict.ContainsKey ("touchableIds")) {
-					List<System.Object> list1 = (List<System.Object>)dict ["touchableIds"];
-					for (int index = 0; index < list1.Count; index++) {
-						_ElementObjective.ListTouchablesIds.Add ((string)list1 [index]);
+					List<System.Object> touchableIds = (List<System.Object>)dict ["touchableIds"];
+					for (int index = 0; index < touchableIds.Count; index++) {
+						_ElementObjective.ListTouchablesIds.Add ((string)touchableIds [index]);
 					}
 				}
 				if (dict.ContainsKey ("imageName")) {
@@ -714,16 +708,16 @@ public class ViewerController : MonoBehaviour {
 
                 if (dict.ContainsKey("autoSound"))
                 {
-                    Dictionary<object, object> IDict = new System.Collections.Generic.Dictionary<object, object>();
-                    IDict = (Dictionary<object, object>)dict["autoSound"];
-                    _ElementObjective.AutoSound = IDict;
+                    Dictionary<object, object> dictAutoSound = new System.Collections.Generic.Dictionary<object, object>();
+                    dictAutoSound = (Dictionary<object, object>)dict["autoSound"];
+                    _ElementObjective.AutoSound = dictAutoSound;
                 }
 
                 if (dict.ContainsKey("solution"))
                 {
-                    Dictionary<object, object> IDict = new System.Collections.Generic.Dictionary<object, object>();
-                    IDict = (Dictionary<object, object>)dict["solution"];
-                    _ElementObjective.DictSolution = IDict;
+                    Dictionary<object, object> dictSolution = new System.Collections.Generic.Dictionary<object, object>();
+                    dictSolution = (Dictionary<object, object>)dict["solution"];
+                    _ElementObjective.DictSolution = dictSolution;
                 }
                 
                 if (dict.ContainsKey("valueTag"))
@@ -851,14 +845,14 @@ public class ViewerController : MonoBehaviour {
 					_ElementButton.DictSound = dictSound;
 				}
 				if (dict.ContainsKey ("autoSound")) {
-					Dictionary<object,object> IDict = new System.Collections.Generic.Dictionary<object,object>();
-					IDict = (Dictionary<object,object>)dict["autoSound"];
-					_ElementButton.AutoSound = IDict;
+					Dictionary<object,object> dictAutoSound = new System.Collections.Generic.Dictionary<object,object>();
+					dictAutoSound = (Dictionary<object,object>)dict["autoSound"];
+					_ElementButton.AutoSound = dictAutoSound;
 				}
 				if (dict.ContainsKey ("actionsButton")) {
-					List<System.Object> lAction = (List<System.Object>)dict ["actionsButton"];
-					if (lAction.Count > 0) {
-						_ElementButton.Action = (string)lAction [0];
+					List<System.Object> actions = (List<System.Object>)dict ["actionsButton"];
+					if (actions.Count > 0) {
+						_ElementButton.Action = (string)actions [0];
 					}
 				}
 				if (dict.ContainsKey ("txtActionValue")) {
@@ -939,9 +933,9 @@ public class ViewerController : MonoBehaviour {
 			_prefab.GetComponent<ContainerScript> ().sprImage = sprite;
 
 			if (_ElementContainer.ImageSustitucionName.Length > 0) {
-				tk2dSprite spriteS = _prefab.transform.Find ("sprImageSustitucion").GetComponent<tk2dSprite> ();
-				spriteS.SetSprite (spriteCollectionData, UtilitiesViewers.stringWithoutExtension (_ElementContainer.ImageSustitucionName));
-				_prefab.GetComponent<ContainerScript> ().sprSusticionImage = spriteS;
+				tk2dSprite spriteSustitucion = _prefab.transform.Find ("sprImageSustitucion").GetComponent<tk2dSprite> ();
+				spriteSustitucion.SetSprite (spriteCollectionData, UtilitiesViewers.stringWithoutExtension (_ElementContainer.ImageSustitucionName));
+				_prefab.GetComponent<ContainerScript> ().sprSusticionImage = spriteSustitucion;
 			} else {
 				_prefab.GetComponent<ContainerScript> ().sprSusticionImage = null;
 			}
@@ -998,9 +992,9 @@ public class ViewerController : MonoBehaviour {
                 }
 
                 if (dict.ContainsKey("labelText")) {
-                    Dictionary<object, object> dictSound = new System.Collections.Generic.Dictionary<object, object>();
-                    dictSound = (Dictionary<object, object>)dict["labelText"];
-                    _ElementStatic.Label = dictSound;
+                    Dictionary<object, object> dictLabel = new System.Collections.Generic.Dictionary<object, object>();
+                    dictLabel = (Dictionary<object, object>)dict["labelText"];
+                    _ElementStatic.Label = dictLabel;
                     GarbenorDebug.Log("GUARDADO EL LABEL");
                 }
 
@@ -1056,9 +1050,9 @@ public class ViewerController : MonoBehaviour {
 
 				ElementDraggable _ElementDraggable = new ElementDraggable ();
 				if (dict.ContainsKey ("containerIds")) {
-					List<System.Object> list1 = (List<System.Object>)dict ["containerIds"];
-					for (int index = 0; index < list1.Count; index++) {
-						_ElementDraggable.ListContainersIds.Add((string)list1[index]);
+					List<System.Object> containerIds = (List<System.Object>)dict ["containerIds"];
+					for (int index = 0; index < containerIds.Count; index++) {
+						_ElementDraggable.ListContainersIds.Add((string)containerIds[index]);
 					}
 				}
 				if (dict.ContainsKey ("failImageName")) {
@@ -1092,9 +1086,9 @@ public class ViewerController : MonoBehaviour {
                 if (dict.ContainsKey("labelText"))
                 {
                     
-                    Dictionary<object, object> dictSound = new System.Collections.Generic.Dictionary<object, object>();
-                    dictSound = (Dictionary<object, object>)dict["labelText"];
-                    _ElementDraggable.Label = dictSound;
+                    Dictionary<object, object> dictLabel = new System.Collections.Generic.Dictionary<object, object>();
+                    dictLabel = (Dictionary<object, object>)dict["labelText"];
+                    _ElementDraggable.Label = dictLabel;
                 }
 
                 if (dict.ContainsKey("touchSound"))
@@ -1218,8 +1212,8 @@ public class ViewerController : MonoBehaviour {
                     _prefab = Instantiate(Resources.Load("Prefabs/Viewer/TouchableTextPrefab", typeof(GameObject))) as GameObject;
 
 
-                    tk2dSlicedSprite tSprite = _prefab.GetComponent<tk2dSlicedSprite>();
-                    tSprite.SetSprite(spriteCollectionData, UtilitiesViewers.stringWithoutExtension(_ElementTouchable.ImageName));
+                    tk2dSlicedSprite slicedSprite = _prefab.GetComponent<tk2dSlicedSprite>();
+                    slicedSprite.SetSprite(spriteCollectionData, UtilitiesViewers.stringWithoutExtension(_ElementTouchable.ImageName));
 
 
                     _prefab.GetComponent<TouchableScript>().Prefab = _prefab;
@@ -1274,8 +1268,7 @@ public class ViewerController : MonoBehaviour {
 	}
 
 	private Dictionary<object,object> readPages(PList plist){
-		Dictionary<object,object> dict = (Dictionary<object,object>)plist ["Pages"];
-		return dict;
+		return (Dictionary<object,object>)plist ["Pages"];
 	}
 
 	private void loadGeneralCard (){
