@@ -29,9 +29,9 @@ public class CancionesControllerScript : MonoBehaviour
         if (System.IO.File.Exists(filePath))
         {
             string dataAsJson = System.IO.File.ReadAllText(filePath);
-            System.Collections.IDictionary dples = ((System.Collections.IDictionary)MiniJSON.Json.Deserialize(dataAsJson));
+            System.Collections.IDictionary ejercicios = ((System.Collections.IDictionary)MiniJSON.Json.Deserialize(dataAsJson));
 
-            System.Collections.IDictionary cancionesList = ((System.Collections.IDictionary)dples["canciones"]);
+            System.Collections.IDictionary cancionesList = ((System.Collections.IDictionary)ejercicios["canciones"]);
             foreach (string key in cancionesList.Keys)
             {
 
@@ -43,21 +43,21 @@ public class CancionesControllerScript : MonoBehaviour
             }
             for (int i = 0; i < listaCanciones.Count; i++)
             {
-                CancipnPlaceholderScript prefab = null;
-                System.Collections.IDictionary achievementItem = listaCanciones[i];
+                CancipnPlaceholderScript placeholder = null;
+                System.Collections.IDictionary cancion = listaCanciones[i];
 
-                if (achievementItem["tipo"].Equals("10"))
+                if (cancion["tipo"].Equals("10"))
                 {
 
-                    prefab = Instantiate(m_ThumbnailItemPrefab.gameObject).GetComponent<CancipnPlaceholderScript>();
+                    placeholder = Instantiate(m_ThumbnailItemPrefab.gameObject).GetComponent<CancipnPlaceholderScript>();
 
-                    prefab.transform.SetParent(parentLayout.transform, false);
-                    prefab.gameObject.SetActive(true);
-                    prefab.update(achievementItem, db.getScore(((string)achievementItem["ficha"]).Split('F')[0], achievementItem["ficha"].ToString()).Stars);
-                    miniaturas.Add(prefab.gameObject);
+                    placeholder.transform.SetParent(parentLayout.transform, false);
+                    placeholder.gameObject.SetActive(true);
+                    placeholder.update(cancion, db.getScore(((string)cancion["ficha"]).Split('F')[0], cancion["ficha"].ToString()).Stars);
+                    miniaturas.Add(placeholder.gameObject);
                 }
             }
-            GameObject elemento = (GameObject)Instantiate(lastElement.gameObject);
+            GameObject elemento = Instantiate(lastElement.gameObject);
 
             elemento.transform.SetParent(parentLayout.transform, false);
             elemento.gameObject.SetActive(true);
@@ -73,9 +73,9 @@ public class CancionesControllerScript : MonoBehaviour
         Debug.Log("Borrar progreso");
         DBManager db = new DBManager();
         db.deleteREcordsUser();
-        foreach (GameObject obj in miniaturas)
+        foreach (GameObject miniatura in miniaturas)
         {
-            CancipnPlaceholderScript canci = obj.GetComponent<CancipnPlaceholderScript>();
+            CancipnPlaceholderScript canci = miniatura.GetComponent<CancipnPlaceholderScript>();
             canci.updateAfterModify();
         }
 
