@@ -81,8 +81,7 @@ public class CancipnPlaceholderScript : MonoBehaviour
             byte[] bytes = File.ReadAllBytes(path);
             Texture2D texture = new Texture2D(1, 1);
             texture.LoadImage(bytes);
-            var sprit = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
-            return sprit;
+            return Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
         }
 
 
@@ -158,19 +157,19 @@ public class CancipnPlaceholderScript : MonoBehaviour
         GameState.Instance.CurrentNotebookCode = gameData["ficha"].ToString().Split('F')[0];
         GameState.Instance.CurrentSheetCode = gameData["ficha"].ToString();
 
-        Notebook notebookva = NotebooksController.getNotebookByID(GameState.Instance.CurrentNotebookCode);
+        Notebook currentNotebook = NotebooksController.getNotebookByID(GameState.Instance.CurrentNotebookCode);
         Debug.Log(" GameState.Instance.CurrentNotebookCode: " + GameState.Instance.CurrentNotebookCode);
-        GameState.Instance.CurrentNotebookFolder = notebookva.FolderLocation;
+        GameState.Instance.CurrentNotebookFolder = currentNotebook.FolderLocation;
 
         Debug.Log(" GameState.Instance.CurrentNotebookFolder: " + GameState.Instance.CurrentNotebookFolder);
 
-        List<Card> todas = UtilitiesViewers.AgileGetCardsForWorkBook(notebookva);
+        List<Card> todas = UtilitiesViewers.AgileGetCardsForWorkBook(currentNotebook);
 
-        foreach (Card e in todas)
+        foreach (Card card in todas)
         {
-            if (gameData["ficha"].Equals(e.FolderName))
+            if (gameData["ficha"].Equals(card.FolderName))
             {
-                notebook = e;
+                notebook = card;
             }
         }
         GameState.Instance.CurrenCard = notebook;
