@@ -155,19 +155,19 @@ public class CancipnPaginasPlaceholderScript : MonoBehaviour
                     GameState.Instance.CurrentNotebookCode = gameData["ficha"].ToString().Split('F')[0];
                     GameState.Instance.CurrentSheetCode = gameData["ficha"].ToString();
 
-                    Notebook notebookva = NotebooksController.getNotebookByID(GameState.Instance.CurrentNotebookCode);
+                    Notebook currentNotebook = NotebooksController.getNotebookByID(GameState.Instance.CurrentNotebookCode);
                     Debug.Log(" GameState.Instance.CurrentNotebookCode: " + GameState.Instance.CurrentNotebookCode);
-                    GameState.Instance.CurrentNotebookFolder = notebookva.FolderLocation;
+                    GameState.Instance.CurrentNotebookFolder = currentNotebook.FolderLocation;
 
                     Debug.Log(" GameState.Instance.CurrentNotebookFolder: " + GameState.Instance.CurrentNotebookFolder);
 
-                    List<Card> todas = UtilitiesViewers.AgileGetCardsForWorkBook(notebookva);
+                    List<Card> todas = UtilitiesViewers.AgileGetCardsForWorkBook(currentNotebook);
 
-                    foreach (Card e in todas)
+                    foreach (Card card in todas)
                     {
-                        if (gameData["ficha"].Equals(e.FolderName))
+                        if (gameData["ficha"].Equals(card.FolderName))
                         {
-                            notebook = e;
+                            notebook = card;
                         }
                     }
                     GameState.Instance.CurrenCard = notebook;
