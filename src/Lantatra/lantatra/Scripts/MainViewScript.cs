@@ -57,9 +57,9 @@ public class MainViewScript : MonoBehaviour
 
     public void renderPage()
     {
-        foreach (GameObject pa in actividades)
+        foreach (GameObject actividad in actividades)
         {
-            DestroyImmediate(pa);
+            DestroyImmediate(actividad);
         }
         pageContainer.transform.localPosition = new Vector3(0, 711f, 0);
         viewPort.GetComponent<ScrollRect>().horizontal = false;
@@ -174,27 +174,27 @@ public class MainViewScript : MonoBehaviour
 
     private void paitExercicesForPage(int page, GameObject pagaGo)
     {
-        float de = 0f;
+        float delay = 0f;
         for (int i = 0; i < listaCanciones.Count; i++)
         {
-            var controlador = (CancipnPaginasPlaceholderScript)null;
-                var hashtable = listaCanciones[i];
-                if (((IDictionary)hashtable["posicion"])["pagina"].Equals((page + 2).ToString()))
+            CancipnPaginasPlaceholderScript controlador = null;
+                var cancion = listaCanciones[i];
+                if (((IDictionary)cancion["posicion"])["pagina"].Equals((page + 2).ToString()))
                 {
-                controlador = (CancipnPaginasPlaceholderScript)Instantiate(prefabBtn).GetComponent<CancipnPaginasPlaceholderScript>();
+                controlador = Instantiate(prefabBtn).GetComponent<CancipnPaginasPlaceholderScript>();
 
                         controlador.transform.SetParent(prefabBtn.transform.parent, false);
-                        controlador.update(hashtable);
+                        controlador.update(cancion);
                         controlador.gameObject.transform.parent = pagaGo.transform;
                         
                         controlador.gameObject.transform.localScale = new Vector3(0f, 0f, 1f);
-                        controlador.gameObject.transform.localPosition = new Vector3((int.Parse(((IDictionary)hashtable["posicion"])["posicion"].ToString().Split(',')[0])) + 512 + 25, (int.Parse(((IDictionary)hashtable["posicion"])["posicion"].ToString().Split(',')[1])) + 355 + 360 + 25, 0f);
+                        controlador.gameObject.transform.localPosition = new Vector3((int.Parse(((IDictionary)cancion["posicion"])["posicion"].ToString().Split(',')[0])) + 512 + 25, (int.Parse(((IDictionary)cancion["posicion"])["posicion"].ToString().Split(',')[1])) + 355 + 360 + 25, 0f);
                         controlador.gameObject.SetActive(true);
-                        de += 0.5f;
-                        iTween.ScaleTo(controlador.gameObject, iTween.Hash("x", 1f, "y", 1f, "time", 0.5f, "delay", de, "EaseType", "easeInOutElastic"));
-                        if (int.Parse((string)hashtable["tipo"]) == 7)
+                        delay += 0.5f;
+                        iTween.ScaleTo(controlador.gameObject, iTween.Hash("x", 1f, "y", 1f, "time", 0.5f, "delay", delay, "EaseType", "easeInOutElastic"));
+                        if (int.Parse((string)cancion["tipo"]) == 7)
                         {
-                            controlador.GetComponent<RectTransform>().sizeDelta = new Vector2(float.Parse(((string)hashtable["tamanyo"]).Split(',')[0]), float.Parse(((string)hashtable["tamanyo"]).Split(',')[1]));
+                            controlador.GetComponent<RectTransform>().sizeDelta = new Vector2(float.Parse(((string)cancion["tamanyo"]).Split(',')[0]), float.Parse(((string)cancion["tamanyo"]).Split(',')[1]));
                         }
 
                         actividades.Add(controlador.gameObject);
@@ -204,7 +204,7 @@ public class MainViewScript : MonoBehaviour
     }
     IEnumerator loadData()
     {
-        yield return (object)0;
+        yield return 0;
         listaCanciones = new List<IDictionary>();
         pdfDocument = new PDFDocument(Application.persistentDataPath + "/" + GameState.Instance.ActiveUserAge + "_" + GameState.Instance.ActiveUserLanguaje + "/lantatra.pdf", "<pdf-password>");
 
@@ -220,10 +220,10 @@ public class MainViewScript : MonoBehaviour
         {
             string dataAsJson = File.ReadAllText(filePath);
             IDictionary data = (IDictionary)MiniJSON.Json.Deserialize(dataAsJson);
-            IDictionary hash = (IDictionary) ((IDictionary)data)["canciones"];
-            foreach(string key in hash.Keys)
+            IDictionary canciones = (IDictionary)data["canciones"];
+            foreach(string key in canciones.Keys)
             {
-                listaCanciones.Add((IDictionary)hash[key]);
+                listaCanciones.Add((IDictionary)canciones[key]);
             }
         }
         else
