@@ -23,7 +23,7 @@ public class IndexViewScript : MonoBehaviour
     {
 
     }
-    public IEnumerator paintIndex(PDFDocument m_Document)
+    public IEnumerator paintIndex(PDFDocument pdfDocument)
     {
         if (initialized)
         {
@@ -32,17 +32,17 @@ public class IndexViewScript : MonoBehaviour
         m_ThumbnailList = new List<IndexPlaceholderScript>();
         initialized = true;
 
-        int c = m_Document.GetPageCount();
+        int pageCount = pdfDocument.GetPageCount();
         var currentpage = GameState.Instance.CurrentPageBookSelected;
         m_ThumbnailItemPrefab.gameObject.SetActive(false);
-        for (int i = 0; i < c; i += 2)
+        for (int i = 0; i < pageCount; i += 2)
         {
             
             var item = Instantiate(m_ThumbnailItemPrefab.gameObject).GetComponent<IndexPlaceholderScript>();
             item.transform.SetParent(m_ThumbnailItemPrefab.transform.parent, false);
             item.gameObject.SetActive(true);
 
-            StartCoroutine(item.updateWithPdfDocument(m_Document, i));
+            StartCoroutine(item.updateWithPdfDocument(pdfDocument, i));
 
 			yield return new WaitForSeconds(0.15f);
 
@@ -57,25 +57,25 @@ public class IndexViewScript : MonoBehaviour
 
         Debug.Log("tendria que actualizar to");
         RectTransform targetRectTransform = null;
-        foreach (IndexPlaceholderScript i in m_ThumbnailList)
+        foreach (IndexPlaceholderScript thumbnail in m_ThumbnailList)
         {
-            if (i.pageInit == GameState.Instance.CurrentPageBookSelected)
+            if (thumbnail.pageInit == GameState.Instance.CurrentPageBookSelected)
             {
                 if (GameState.Instance.ActiveUserLanguaje.Contains("ES_ES"))
                 {
-                    i.GetComponent<RawImage>().color = new Color(((float)0 / 255), ((float)122 / 255), ((float)47 / 255), 1);
+                    thumbnail.GetComponent<RawImage>().color = new Color(0f / 255f, 122f / 255f, 47f / 255f, 1);
                 }
                 else
                 {
-					i.GetComponent<RawImage>().color = new Color(((float)171 / 255), ((float)48 / 255), ((float)114 / 255), 1);
+					thumbnail.GetComponent<RawImage>().color = new Color(171f / 255f, 48f / 255f, 114f / 255f, 1);
                 }
-                i.texto.color = new Color((float)255 / 255, (float)255 / 255, (float)255 / 255, 1);
-                targetRectTransform = i.gameObject.GetComponent<RectTransform>();
+                thumbnail.texto.color = new Color(255f / 255f, 255f / 255f, 255f / 255f, 1);
+                targetRectTransform = thumbnail.gameObject.GetComponent<RectTransform>();
             }
             else
             {
-                i.GetComponent<RawImage>().color = new Color((float)255 / 255, (float)255 / 255, (float)255 / 255, 0);
-                i.texto.color = new Color((float)0 / 255, (float)0 / 255, (float)0 / 255, 1);
+                thumbnail.GetComponent<RawImage>().color = new Color(255f / 255f, 255f / 255f, 255f / 255f, 0);
+                thumbnail.texto.color = new Color(0f / 255f, 0f / 255f, 0f / 255f, 1);
             }
         }
         if (targetRectTransform != null) SnapTo(targetRectTransform);
