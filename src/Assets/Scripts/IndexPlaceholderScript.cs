@@ -51,10 +51,10 @@ public class IndexPlaceholderScript : MonoBehaviour {
             texto.color = new Color(0f, 0f, 0f, 1f);
         }
 
-        Paroxe.PdfRenderer.PDFRenderer PDFRenderer = new Paroxe.PdfRenderer.PDFRenderer();
+        Paroxe.PdfRenderer.PDFRenderer pdfRenderer = new Paroxe.PdfRenderer.PDFRenderer();
 
 
-        Texture2D texturePage = PDFRenderer.RenderPageToTexture(pdfDocument.GetPage(page), 89, 128);
+        Texture2D texturePage = pdfRenderer.RenderPageToTexture(pdfDocument.GetPage(page), 89, 128);
 
         texturePage.filterMode = FilterMode.Trilinear;
         texturePage.anisoLevel = 0;
@@ -65,7 +65,7 @@ public class IndexPlaceholderScript : MonoBehaviour {
         {
             yield break;
         }
-        Texture2D texturePage2 = PDFRenderer.RenderPageToTexture(pdfDocument.GetPage(page+1), 89, 128);
+        Texture2D texturePage2 = pdfRenderer.RenderPageToTexture(pdfDocument.GetPage(page+1), 89, 128);
         texturePage2.filterMode = FilterMode.Trilinear;
         texturePage2.anisoLevel = 0;
         page2.texture = texturePage2;
