@@ -9,14 +9,14 @@ public class PaginatorInferiorScript : MonoBehaviour {
 	void Start () {
 		
 	}
-    public void paintPages(int pairpages)
+    public void paintPages(int pageCount)
     {
-        for (int i = 0;i< pairpages/2;i++){
+        for (int i = 0;i< pageCount/2;i++){
             Debug.Log("pinto bolas");
-            GameObject aux = Instantiate(prefabBtn);
-            aux.SetActive(true);
-            aux.transform.parent = parentToAtach.transform;
-            aux.GetComponent<ControBolaScript>().pagina = i;
+            GameObject bola = Instantiate(prefabBtn);
+            bola.SetActive(true);
+            bola.transform.parent = parentToAtach.transform;
+            bola.GetComponent<ControBolaScript>().pagina = i;
 
         }
     }
