@@ -98,13 +98,13 @@ public class MentonomoScript : MonoBehaviour {
     }
     IEnumerator DoTick()
     {
-        int aux = -1;
+        int side = -1;
         while (true)
         {
             sound.Play();
             iTween.ScaleTo(luzActive, iTween.Hash("x", 1f, "y", 1f, "z", 1f, "easetype", iTween.EaseType.easeOutElastic, "time", 0.25f, "oncompletetarget", gameObject, "oncomplete", "onCompleteEffectScaleUpDown"));
             iTween.ScaleTo(luzActive2, iTween.Hash("x", 1f, "y", 1f, "z", 1f, "easetype", iTween.EaseType.easeOutElastic, "time", 0.25f));
-            iTween.RotateTo(aguja, iTween.Hash("x", 0f, "y", 0f, "z", (float)24 * aux, "time", interval / 2f));
+            iTween.RotateTo(aguja, iTween.Hash("x", 0f, "y", 0f, "z", 24f * side, "time", interval / 2f));
             yield return new WaitForSeconds(interval);
             CurrentStep++;
             if (CurrentStep > Step)
@@ -112,13 +112,13 @@ public class MentonomoScript : MonoBehaviour {
                 CurrentStep = 1;
                 CurrentMeasure++;
             }
-            if (aux == 1)
+            if (side == 1)
             {
-                aux = -1;
+                side = -1;
             }
             else
             {
-                aux = 1;
+                side = 1;
             }
         }
     }
