@@ -44,13 +44,13 @@ public class OrquestaScript : MonoBehaviour
         this.subTitulo.text = (string)gameData["subTitulo"];
         this.totes.text = (string)gameData["totes"];
 
-        string totesImg = Application.persistentDataPath + "/" + GameState.Instance.ActiveUserAge + "_" + GameState.Instance.ActiveUserLanguaje + "/" + (string)gameData["fondo"];
+        string urlFondo = Application.persistentDataPath + "/" + GameState.Instance.ActiveUserAge + "_" + GameState.Instance.ActiveUserLanguaje + "/" + (string)gameData["fondo"];
 
         Texture2D pngTexture = null;
 
-        if (System.IO.File.Exists(@totesImg))
+        if (System.IO.File.Exists(@urlFondo))
         {
-            var bytes = System.IO.File.ReadAllBytes(@totesImg);
+            var bytes = System.IO.File.ReadAllBytes(@urlFondo);
             pngTexture = new Texture2D(2, 2);
             pngTexture.LoadImage(bytes);
             this.fondoImagen.texture = pngTexture;
@@ -118,7 +118,7 @@ public class OrquestaScript : MonoBehaviour
         { 
             string song = ("file://" + Application.persistentDataPath + "/" + GameState.Instance.ActiveUserAge + "_" + GameState.Instance.ActiveUserLanguaje + "/" + ((IDictionary)gameData["pistas"])[key]).Replace(" ", "%20");
             
-            string img = ((IDictionary)gameData["nombres"])[key] + "";
+            string nombre = ((IDictionary)gameData["nombres"])[key] + "";
 
             PestanyaOrquestaScript pestanya = null;
             pestanya = GameObject.Instantiate(pestanyaPrefab.gameObject).GetComponent<PestanyaOrquestaScript>();
@@ -130,7 +130,7 @@ public class OrquestaScript : MonoBehaviour
             pestanya.tituloPestanya.text = key;
             pestanya.urlVideo = song;
             
-            StartCoroutine(pestanya.updateImage(key, img));
+            StartCoroutine(pestanya.updateImage(key, nombre));
 
 
             pestanyas.Add(pestanya);
@@ -225,8 +225,8 @@ public class OrquestaScript : MonoBehaviour
                 canSeeAudioTool = true;
                 for (int i = 0; i < this.imagenes.Keys.Count-1; i++)
                 {
-                    float f = float.Parse(this.imagenes.Keys.ToList()[i + 1]);
-                    if (float.Parse(this.imagenes.Keys.ToList()[i]) <= item.audioSrc.time && item.audioSrc.time <= f)
+                    float next = float.Parse(this.imagenes.Keys.ToList()[i + 1]);
+                    if (float.Parse(this.imagenes.Keys.ToList()[i]) <= item.audioSrc.time && item.audioSrc.time <= next)
                     {
                         Debug.Log("Carga la imagen " + this.imagenes.Keys.ToList()[i] + ", time: " + item.audioSrc.time);
                         if (!this.fondoImagen.texture.name.Equals(this.imagenes.Keys.ToList()[i]))
