@@ -17,13 +17,13 @@ public class PestanyaOrquestaScript : MonoBehaviour
     public IEnumerator updateImage(string imageName, string nombre)
     {
         desselect();
-        string asdf = Application.persistentDataPath + "/" + GameState.Instance.ActiveUserAge + "_" + GameState.Instance.ActiveUserLanguaje + "/" + imageName;
+        string imagePath = Application.persistentDataPath + "/" + GameState.Instance.ActiveUserAge + "_" + GameState.Instance.ActiveUserLanguaje + "/" + imageName;
 
         Texture2D pngTexture = null;
 
-        if (System.IO.File.Exists(@asdf))
+        if (System.IO.File.Exists(@imagePath))
         {
-            var bytes = System.IO.File.ReadAllBytes(@asdf);
+            var bytes = System.IO.File.ReadAllBytes(@imagePath);
             pngTexture = new Texture2D(2, 2);
             pngTexture.LoadImage(bytes);
             this.imanInstrumento.texture = pngTexture;
@@ -102,7 +102,7 @@ public class PestanyaOrquestaScript : MonoBehaviour
         if (audioSrc.isPlaying)
         {
             parent.timeLine = audioSrc.time;
-            parent.slider.value = (float)((audioSrc.time * 100) / audioSrc.clip.length) / 100;
+            parent.slider.value = ((audioSrc.time * 100) / audioSrc.clip.length) / 100;
         }
 
     }
