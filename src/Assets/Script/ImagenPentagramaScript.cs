@@ -43,10 +43,10 @@ public class ImagenPentagramaScript : MonoBehaviour
         subTitulo.text=(string) gameData["subTitulo"];
 
         imagenes = new Dictionary<string,string>();
-        foreach (string x in ((IDictionary)gameData["fondos"]).Keys)
+        foreach (string key in ((IDictionary)gameData["fondos"]).Keys)
 		{
-			string urlImg = Application.persistentDataPath + "/" + GameState.Instance.ActiveUserAge + "_" + GameState.Instance.ActiveUserLanguaje + "/" + (string)((IDictionary)gameData["fondos"])[x];
-			imagenes.Add(x, urlImg);
+			string urlImg = Application.persistentDataPath + "/" + GameState.Instance.ActiveUserAge + "_" + GameState.Instance.ActiveUserLanguaje + "/" + (string)((IDictionary)gameData["fondos"])[key];
+			imagenes.Add(key, urlImg);
         }
 
         if(imagenes.Count > 0)
@@ -75,18 +75,18 @@ public class ImagenPentagramaScript : MonoBehaviour
             fondoImagen.GetComponent<RectTransform>().sizeDelta = new Vector2(tex.width*size.x, tex.height*size.y);
         }
 
-        foreach (string x in ((IDictionary)gameData["pistas"]).Keys)
+        foreach (string key in ((IDictionary)gameData["pistas"]).Keys)
 		{
-			string urlVideo = "file://"+ Application.persistentDataPath+ "/" + GameState.Instance.ActiveUserAge+"_"+ GameState.Instance.ActiveUserLanguaje + "/" + (string)((IDictionary)gameData["pistas"])[x];
+			string urlVideo = "file://"+ Application.persistentDataPath+ "/" + GameState.Instance.ActiveUserAge+"_"+ GameState.Instance.ActiveUserLanguaje + "/" + (string)((IDictionary)gameData["pistas"])[key];
             urlVideo = urlVideo.Replace(" ", "%20");
-            PestanyaImagenPentagramaScript p=null;
+            PestanyaImagenPentagramaScript pestanya=null;
             GameObject go = Instantiate(pestanyaPrefab.gameObject);
-            p = go.GetComponent<PestanyaImagenPentagramaScript>();
+            pestanya = go.GetComponent<PestanyaImagenPentagramaScript>();
             go.transform.SetParent(pestanyaPrefab.transform.parent,false);
             go.SetActive(true);
-            p.tituloPestanya.text=x;
-            p.urlVideo=urlVideo;
-            pestanyas.Add(p);
+            pestanya.tituloPestanya.text=key;
+            pestanya.urlVideo=urlVideo;
+            pestanyas.Add(pestanya);
         }
 
         if(pestanyas.Count < 2)
@@ -200,7 +200,7 @@ public class ImagenPentagramaScript : MonoBehaviour
             if(audio.isPlaying)
             {
                 if(showProgress){
-                    slider.value = (float)(audio.time*100/audio.clip.length)/100f;
+                    slider.value = (audio.time*100/audio.clip.length)/100f;
                 }
 
                 for (int i = 0; i < imagenes.Keys.Count - 1; i++)
