@@ -57,20 +57,20 @@ public class VideoPentagramaScript : MonoBehaviour
             fondoImagen.GetComponent<RectTransform>().sizeDelta = new Vector2(tex.width,tex.height);
         }
 
-        foreach (string x in ((IDictionary)gameData["pistas"]).Keys)
+        foreach (string key in ((IDictionary)gameData["pistas"]).Keys)
 		{
-			string urlVideo = "file://"+ Application.persistentDataPath+ "/" + GameState.Instance.ActiveUserAge+"_"+ GameState.Instance.ActiveUserLanguaje + "/" + (string)((IDictionary)gameData["pistas"])[x];
+			string urlVideo = "file://"+ Application.persistentDataPath+ "/" + GameState.Instance.ActiveUserAge+"_"+ GameState.Instance.ActiveUserLanguaje + "/" + (string)((IDictionary)gameData["pistas"])[key];
             urlVideo = urlVideo.Replace(" ", "%20");
-            string urlImgaFondo = Application.persistentDataPath + "/" + GameState.Instance.ActiveUserAge + "_" + GameState.Instance.ActiveUserLanguaje + "/" + (string)((IDictionary)gameData["fondos"])[x];
-            PestanyaVideoPentagramaScript p=null;
+            string urlImgaFondo = Application.persistentDataPath + "/" + GameState.Instance.ActiveUserAge + "_" + GameState.Instance.ActiveUserLanguaje + "/" + (string)((IDictionary)gameData["fondos"])[key];
+            PestanyaVideoPentagramaScript pestanya=null;
             GameObject go = Instantiate(pestanyaPrefab.gameObject);
-            p = go.GetComponent<PestanyaVideoPentagramaScript>();
+            pestanya = go.GetComponent<PestanyaVideoPentagramaScript>();
             go.transform.SetParent(pestanyaPrefab.transform.parent,false);
             go.SetActive(true);
-            p.tituloPestanya.text=x;
-            p.urlVideo=urlVideo;
-            p.urlImage=urlImgaFondo;
-            pestanyas.Add(p);
+            pestanya.tituloPestanya.text=key;
+            pestanya.urlVideo=urlVideo;
+            pestanya.urlImage=urlImgaFondo;
+            pestanyas.Add(pestanya);
         }
 
         if(pestanyas.Count < 2)
