@@ -34,10 +34,10 @@ public class ImagenesActivityScript : MonoBehaviour
 
         //Carga imagenes
         imagenes = new Dictionary<string,string>();
-        foreach (string x in ((IDictionary)gameData["fondos"]).Keys)
+        foreach (string key in ((IDictionary)gameData["fondos"]).Keys)
 		{
-			string urlImg = Application.persistentDataPath + "/" + GameState.Instance.ActiveUserAge+"_"+ GameState.Instance.ActiveUserLanguaje + "/" + (string)((IDictionary)gameData["fondos"])[x];
-            imagenes.Add(x, urlImg);
+			string urlImg = Application.persistentDataPath + "/" + GameState.Instance.ActiveUserAge+"_"+ GameState.Instance.ActiveUserLanguaje + "/" + (string)((IDictionary)gameData["fondos"])[key];
+            imagenes.Add(key, urlImg);
         }
 
         if( ((IDictionary)gameData["fondos"]).Keys.Count < 2)
