@@ -212,12 +212,12 @@ public class ButtonScript : ElementScript
         Prefab.GetComponent<tk2dSprite>().SetSprite(UtilitiesViewers.stringWithoutExtension(eButton.ImageSustitucionName));
     }
 
-    private void hideSubstitutionImage(GameObject gameObject)
+    private void hideSubstitutionImage(GameObject previousButton)
     {
         Debug.Log("hideSubstitutionImage -> " + eButton.ImageSustitucionName);
-        if (gameObject != null)
+        if (previousButton != null)
         {
-            gameObject.GetComponent<tk2dSprite>().SetSprite(UtilitiesViewers.stringWithoutExtension(gameObject.GetComponent<ButtonScript>().Button.ImageName));
+            previousButton.GetComponent<tk2dSprite>().SetSprite(UtilitiesViewers.stringWithoutExtension(previousButton.GetComponent<ButtonScript>().Button.ImageName));
         }
     }
 
@@ -271,8 +271,7 @@ public class ButtonScript : ElementScript
         {
             audioSourceClick = gameObject.AddComponent<AudioSource>();
         }
-        AudioClip clip = Resources.Load(audioClipClick) as AudioClip;
-        audioSourceClick.clip = clip;
+        audioSourceClick.clip = Resources.Load(audioClipClick) as AudioClip;
 
         audioSourceClick.Play();
     }
@@ -284,8 +283,7 @@ public class ButtonScript : ElementScript
         {
             audioSourceClick = gameObject.AddComponent<AudioSource>();
         }
-        AudioClip clip = Resources.Load(soundName) as AudioClip;
-        audioSourceClick.clip = clip;
+        audioSourceClick.clip = Resources.Load(soundName) as AudioClip;
 
         audioSourceClick.Play();
     }
