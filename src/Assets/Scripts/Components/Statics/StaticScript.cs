@@ -114,9 +114,9 @@ public class StaticScript : ElementScript {
 
     public IEnumerator selectCeldasCrucigrama() {
         
-        foreach (GameObject ce in this.listCeldasCrucigrama) {
+        foreach (GameObject celda in this.listCeldasCrucigrama) {
 
-            ce.GetComponent<CeldaCrucigrama>().selectCelda();
+            celda.GetComponent<CeldaCrucigrama>().selectCelda();
             yield return new WaitForSeconds(0.02f);
         }
 
@@ -126,11 +126,11 @@ public class StaticScript : ElementScript {
     public IEnumerator unselectCeldasCrucigrama()
     {
 
-        foreach (GameObject ce in this.listCeldasCrucigrama)
+        foreach (GameObject celda in this.listCeldasCrucigrama)
         {
 
-            ce.GetComponent<CeldaCrucigrama>().unselectCelda();
-            ce.GetComponent<CeldaCrucigrama>().hideMarcador();
+            celda.GetComponent<CeldaCrucigrama>().unselectCelda();
+            celda.GetComponent<CeldaCrucigrama>().hideMarcador();
             yield return new WaitForSeconds(0.02f);
         }
     }
@@ -344,8 +344,7 @@ public class StaticScript : ElementScript {
         String file = eStatic.getSoundForLanguage(GameState.Instance.ActiveUserLanguaje);
         if (file.Length > 0) {
 
-            string path = this.Card.FolderLocation + "/" + file;
-            WWW www = new WWW("file://" + path);
+            WWW www = new WWW("file://" + this.Card.FolderLocation + "/" + file);
             while (!www.isDone)
             {
                 yield return null;
@@ -375,8 +374,7 @@ public class StaticScript : ElementScript {
         String file = eStatic.getSoundForLanguage(GameState.Instance.ActiveUserLanguaje);
         if (file.Length > 0)
         {
-            string path = this.Card.FolderLocation + "/" + file;
-            WWW www = new WWW("file://" + path);
+            WWW www = new WWW("file://" + this.Card.FolderLocation + "/" + file);
             while (!www.isDone)
             {
                 yield return null;
