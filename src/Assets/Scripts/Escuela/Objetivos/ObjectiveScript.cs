@@ -50,17 +50,17 @@ public class ObjectiveScript : ElementScript
 	public	void	showObjective()
 	{
 		Prefab.SetActive(true);
-		tk2dSprite	temp=Prefab.GetComponent<tk2dSprite>();
-		temp.SortingOrder=eObjective.PosInitialZ*-1;
-		temp.scale=new Vector2(1,1);
+		tk2dSprite	sprite=Prefab.GetComponent<tk2dSprite>();
+		sprite.SortingOrder=eObjective.PosInitialZ*-1;
+		sprite.scale=new Vector2(1,1);
 		Prefab.transform.localPosition=new Vector3(eObjective.PosInitialX,eObjective.PosInitialY,0);
 		showLabel();
 	}
 
 	public	void	showObjectiveWithFirstTimeScaleEffect()
 	{
-		tk2dSprite	temp=Prefab.GetComponent<tk2dSprite>();
-		temp.SortingOrder=eObjective.PosFinalZ*-1;
+		tk2dSprite	sprite=Prefab.GetComponent<tk2dSprite>();
+		sprite.SortingOrder=eObjective.PosFinalZ*-1;
 		Prefab.transform.localPosition=new Vector3(UtilitiesViewers.getDesignResolutionWidth()*.5f,UtilitiesViewers.getDesignResolutionHeight() - this.gameObject.GetComponent<tk2dSprite>().GetBounds().size.y*.65f,0);
 		iTween.ScaleTo(gameObject,iTween.Hash("x",1f,"y",1f,"z",1f,"time",1f,"easeType",iTween.EaseType.easeOutElastic));
 		showLabel();
@@ -69,9 +69,9 @@ public class ObjectiveScript : ElementScript
 	public	void	showObjectiveFromTop()
 	{
 		Prefab.SetActive(true);
-		tk2dSprite 	temp=Prefab.GetComponent<tk2dSprite>();
-		temp.SortingOrder=2;
-		Prefab.transform.localPosition=new Vector3(eObjective.PosInitialX,UtilitiesViewers.getDesignResolutionHeight()+temp.GetUntrimmedBounds().size.y,eObjective.PosInitialZ);
+		tk2dSprite 	sprite=Prefab.GetComponent<tk2dSprite>();
+		sprite.SortingOrder=2;
+		Prefab.transform.localPosition=new Vector3(eObjective.PosInitialX,UtilitiesViewers.getDesignResolutionHeight()+sprite.GetUntrimmedBounds().size.y,eObjective.PosInitialZ);
 		iTween.MoveTo(gameObject,iTween.Hash("x",eObjective.PosInitialX,"y",eObjective.PosInitialY,"z",eObjective.PosInitialZ,"time",.5f,"easeType",iTween.EaseType.easeInSine));
 	}
 
@@ -116,12 +116,12 @@ public class ObjectiveScript : ElementScript
 		if (audioSourceNarration.clip) {
 			yield return null;
 		}
-		string temp = eObjective.getSoundForLanguage(GameState.Instance.ActiveUserLanguaje);
-		if (temp.Length <= 0) {
-			temp = eObjective.getAutoSoundForLanguage (GameState.Instance.ActiveUserLanguaje);
+		string soundFile = eObjective.getSoundForLanguage(GameState.Instance.ActiveUserLanguaje);
+		if (soundFile.Length <= 0) {
+			soundFile = eObjective.getAutoSoundForLanguage (GameState.Instance.ActiveUserLanguaje);
 		}
-		if (temp.Length > 0) {
-			string auidioPath = ("file://" + Application.streamingAssetsPath + "/Resources/" + GameState.Instance.CurrentNotebookCode +"/"+GameState.Instance.CurrenCard.FolderName+"/"+temp).Replace(" ", "%20");
+		if (soundFile.Length > 0) {
+			string auidioPath = ("file://" + Application.streamingAssetsPath + "/Resources/" + GameState.Instance.CurrentNotebookCode +"/"+GameState.Instance.CurrenCard.FolderName+"/"+soundFile).Replace(" ", "%20");
 			string sufix = auidioPath.Substring (auidioPath.Length - 4, 4);
 			if (sufix.Equals (".mp3")) {
 				auidioPath = auidioPath.Replace (".mp3", ".ogg");
