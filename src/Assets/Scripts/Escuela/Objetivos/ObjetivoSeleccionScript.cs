@@ -66,9 +66,9 @@ public class ObjetivoSeleccionScript : MonoBehaviour {
 	
 	public void showObjectiveFromTop()
 	{
-		tk2dSprite 	temp=prefab.GetComponent<tk2dSprite>();
-		temp.SortingOrder=2;
-		prefab.transform.localPosition=new Vector3(objective.PosInitialX,UtilitiesViewers.getDesignResolutionHeight()+temp.GetUntrimmedBounds().size.y,(float)objective.PosInitialZ);
+		tk2dSprite 	sprite=prefab.GetComponent<tk2dSprite>();
+		sprite.SortingOrder=2;
+		prefab.transform.localPosition=new Vector3(objective.PosInitialX,UtilitiesViewers.getDesignResolutionHeight()+sprite.GetUntrimmedBounds().size.y,objective.PosInitialZ);
 		iTween.MoveTo(gameObject,iTween.Hash("x",objective.PosInitialX,"y",objective.PosInitialY,"z",objective.PosInitialZ,"time",.5f,"easeType",iTween.EaseType.easeInSine));
 	}
 	
@@ -77,10 +77,10 @@ public class ObjetivoSeleccionScript : MonoBehaviour {
 		if (audioSourceNarration.clip) {
 			yield return null;
 		}
-		string temp = objective.getSoundForLanguage(GameState.Instance.ActiveUserLanguaje);
+		string soundFile = objective.getSoundForLanguage(GameState.Instance.ActiveUserLanguaje);
 		
-		if (temp.Length > 0) {
-			WWW www = new WWW ("file://" + card.FolderLocation + "/" + temp);
+		if (soundFile.Length > 0) {
+			WWW www = new WWW ("file://" + card.FolderLocation + "/" + soundFile);
 			while (!www.isDone)
 				yield return null;
 			
@@ -95,11 +95,11 @@ public class ObjetivoSeleccionScript : MonoBehaviour {
 		{
 			yield return null;
 		}
-		string temp=objective.getSoundForLanguage(GameState.Instance.ActiveUserLanguaje);
+		string soundFile=objective.getSoundForLanguage(GameState.Instance.ActiveUserLanguaje);
 		
-		if(temp.Length>0)
+		if(soundFile.Length>0)
 		{
-			WWW			www=new WWW					("file://"+card.FolderLocation+"/"+temp);				
+			WWW			www=new WWW					("file://"+card.FolderLocation+"/"+soundFile);				
 			while(!www.isDone)
 				yield return null;
 			
