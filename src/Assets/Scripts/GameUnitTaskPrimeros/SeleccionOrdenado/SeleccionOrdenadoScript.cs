@@ -67,7 +67,7 @@ public class SeleccionOrdenadoScript : ViewerController
 		showButtons();
 		showStatics();
 		lastPosition=new Vector3(card.PaddingX+currentPage.ListStaticsPrefabs[0].GetComponent<StaticScript>().Prefab.transform.position.x+currentPage.ListStaticsPrefabs[0].GetComponent<StaticScript>().Prefab.GetComponent<BoxCollider>().size.x*0.5f,currentPage.ListStaticsPrefabs[0].GetComponent<StaticScript>().Prefab.transform.localPosition.y,currentPage.ListStaticsPrefabs[0].GetComponent<StaticScript>().Prefab.transform.localPosition.z);
-		firstPosition=new Vector3(currentPage.ListPositionsPrefabs[0].GetComponent<PositionScript>().Position.PosInitialX-card.PaddingX,currentPage.ListPositionsPrefabs[0].GetComponent<PositionScript>().Position.PosInitialY,(float)currentPage.ListPositionsPrefabs[0].GetComponent<PositionScript>().Position.PosInitialZ);
+		firstPosition=new Vector3(currentPage.ListPositionsPrefabs[0].GetComponent<PositionScript>().Position.PosInitialX-card.PaddingX,currentPage.ListPositionsPrefabs[0].GetComponent<PositionScript>().Position.PosInitialY,currentPage.ListPositionsPrefabs[0].GetComponent<PositionScript>().Position.PosInitialZ);
 		showTouchables();
 	}
 
@@ -75,7 +75,7 @@ public class SeleccionOrdenadoScript : ViewerController
 		if(card.ImageBackGround.Length>0){
 			sprBackground.SetSprite(spriteCollectionData,UtilitiesViewers.stringWithoutExtension(card.ImageBackGround));
 			sprBackground.SortingOrder=-1;
-			((MeshRenderer)sprBackground.GetComponent<MeshRenderer> ()).enabled=true;
+			sprBackground.GetComponent<MeshRenderer> ().enabled=true;
 		}
 	}
 
