@@ -47,8 +47,7 @@ public class PuzzleDraggableScript : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		
-		var myGameObject = GameObject.Find ("SeleccionArrastreController");
-		viewerController = myGameObject.GetComponent<ViewerController>();
+		viewerController = GameObject.Find ("SeleccionArrastreController").GetComponent<ViewerController>();
 
 	}
 	
@@ -172,23 +171,23 @@ public class PuzzleDraggableScript : MonoBehaviour {
 	private bool checkForRightContainer(GameObject containerPrefab){
 
 		Debug.Log ("checkForRightContainer, dragable container: " + containerPrefab.GetComponent<ContainerScript> ().Container.Id + ", lista de este: " + draggable.ListContainersIds.Count);
-		foreach (string auxId in draggable.ListContainersIds) {
+		foreach (string containerId in draggable.ListContainersIds) {
 
 			Debug.Log ("dragable container: " + containerPrefab.GetComponent<ContainerScript> ().Container.Id + ", lista de este: " + draggable.ListContainersIds);
-			if (auxId.Equals (containerPrefab.GetComponent<ContainerScript>().Container.Id)) {
+			if (containerId.Equals (containerPrefab.GetComponent<ContainerScript>().Container.Id)) {
 				
 				Debug.Log("Soltado en el contenedor correcto!!!");
 				return true;
 			} else {
-				Debug.Log("Soltado en el contenedor incorrecto: " + auxId + ", cont id " + containerPrefab.GetComponent<ContainerScript>().Container.Id);
+				Debug.Log("Soltado en el contenedor incorrecto: " + containerId + ", cont id " + containerPrefab.GetComponent<ContainerScript>().Container.Id);
 			}
 		}
 		return false;
 	}
 
 	public bool checkForRightContainerWithErrorEnabled(){
-		foreach (string auxId in draggable.ListContainersIds) {
-			if (auxId.Equals (containerWhereDragged.GetComponent<ContainerScript> ().Container.Id)) {
+		foreach (string containerId in draggable.ListContainersIds) {
+			if (containerId.Equals (containerWhereDragged.GetComponent<ContainerScript> ().Container.Id)) {
 				return true;
 			} 
 		}
