@@ -87,23 +87,23 @@ public class PuzzleScript : ViewerController {
 				//hacer el placeholder
 				if (card.CreatePlaceholderDraggableElements > 0f) {
 
-					GameObject item2 = new GameObject();
-					item2.name = "DraggablePlaceHolder";
+					GameObject placeHolder = new GameObject();
+					placeHolder.name = "DraggablePlaceHolder";
 
-					tk2dSprite sprite = item2.AddComponent<tk2dSprite>();
+					tk2dSprite sprite = placeHolder.AddComponent<tk2dSprite>();
 					sprite.SetSprite(spriteCollectionData, 
 					                 UtilitiesViewers.stringWithoutExtension(item.GetComponent <DraggableScript>().Draggable.ImageName));
 							
 					sprite.color = new Color(1.0f,1.0f,1.0f, card.CreatePlaceholderDraggableElements);
 					
-					item2.transform.parent = item.transform.parent;
+					placeHolder.transform.parent = item.transform.parent;
 					//Fix local pos rounding for android
-					item2.transform.localPosition = item.transform.localPosition;
+					placeHolder.transform.localPosition = item.transform.localPosition;
 					sprite.SortingOrder = 0;
 					
 					//Anadimos a la lsita para eliminar al finalizar el puzle
-					listPlaceHoldersSprites.Add(item2);
-					item.GetComponent<DraggableScript>().PlaceHolderPrefab=item2;
+					listPlaceHoldersSprites.Add(placeHolder);
+					item.GetComponent<DraggableScript>().PlaceHolderPrefab=placeHolder;
 				}
 
 				if (item.GetComponent <DraggableScript>().Draggable.Label != null && item.GetComponent <DraggableScript>().Draggable.Label.Count > 0) {
