@@ -119,8 +119,7 @@ public class PintarSeleccionScript : ViewerController
 
             if(prefab.GetComponent<ButtonScript>().Button.Action.Equals("Paint"))
             {
-                Color colorToPaint = UtilitiesViewers.hexToColor(prefab.GetComponent<ButtonScript>().Button.ActionValue.ToUpper());
-                prefab.GetComponent<ButtonScript>().Button.Color = colorToPaint;
+                prefab.GetComponent<ButtonScript>().Button.Color = UtilitiesViewers.hexToColor(prefab.GetComponent<ButtonScript>().Button.ActionValue.ToUpper());
                 paletaList.Add(prefab);
 		    }
         } 
@@ -425,17 +424,17 @@ public class PintarSeleccionScript : ViewerController
 	{
 		int maxFails = 0;
 
-        int barrier = 1;
+        int pageNumber = 1;
         foreach(Page page in listPages)
         {
 		    maxFails = (int)(page.SuccessGoals*0.2f);
             
-            if(maxFails == 0 && page.ListTouchablesPrefabs.Count > 3 && barrier % 2 == 0)
+            if(maxFails == 0 && page.ListTouchablesPrefabs.Count > 3 && pageNumber % 2 == 0)
             {
                 maxFails = 1;
             }
 
-            barrier++;
+            pageNumber++;
             
             maxFailsFor3Stars += maxFails;
         }
