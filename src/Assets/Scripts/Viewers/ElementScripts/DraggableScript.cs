@@ -82,13 +82,13 @@ public class DraggableScript : ElementScript {
 		this.selected = false;
 		this.stiked = false;
 
-		GameObject SeleccionArrastreControllerObject = GameObject.Find("SeleccionArrastreController");
+		GameObject controllerObject = GameObject.Find("SeleccionArrastreController");
 
-		if(null == SeleccionArrastreControllerObject){
-			SeleccionArrastreControllerObject = GameObject.Find("LibreController");
+		if(null == controllerObject){
+			controllerObject = GameObject.Find("LibreController");
 		}
 
-		viewerController = SeleccionArrastreControllerObject.GetComponent<ViewerController>();
+		viewerController = controllerObject.GetComponent<ViewerController>();
 
 		StartCoroutine(loadSound());
 	}
@@ -131,7 +131,7 @@ public class DraggableScript : ElementScript {
 		if (this.Prefab.GetComponent<tk2dUIDragItem>().enabled) {
 
 			bool correct = false;
-			bool wrongContainer = false;
+			bool movedToContainer = false;
 			foreach (GameObject containerPrefab in viewerController.currentPage.ListContainersPrefabs) {
 
 				// Si en JSON containerError, con que este sobre el contenedor no importa que
@@ -142,7 +142,7 @@ public class DraggableScript : ElementScript {
 						
 						this.containerWhereDragged = containerPrefab;
 						StartCoroutine(this.movedToRightContainer(containerPrefab));
-						wrongContainer = true;
+						movedToContainer = true;
 						
 						if (this.checkForRightContainer(containerPrefab)){
 							correct = true;
@@ -171,19 +171,19 @@ public class DraggableScript : ElementScript {
 
 					this.containerWhereDragged = containerPrefab;
 
-					wrongContainer = true;
+					movedToContainer = true;
 					correct = true;
 
 					break;
 				}
 
 				if (this.checkForContainer(containerPrefab)) {
-					wrongContainer = true;
+					movedToContainer = true;
 				}
 			}
 
 			// cambiamos imagen en caso de error
-			if (!correct && wrongContainer) {
+			if (!correct && movedToContainer) {
 
 				this.gameObject.GetComponent<tk2dSprite>().SortingOrder = 3;
 				
@@ -192,7 +192,7 @@ public class DraggableScript : ElementScript {
 				}	
 			}
 			// cambiamos imagen en caso de acierto
-			if (correct && wrongContainer) {
+			if (correct && movedToContainer) {
 				
 				this.gameObject.GetComponent<tk2dSprite>().SortingOrder = 6;
 								
@@ -211,7 +211,7 @@ public class DraggableScript : ElementScript {
 				return;
 			}
 
-			StartCoroutine(MainController.GetComponent<SeleccionArrastreScript>().selectedIsCorrect(correct, this.Prefab, wrongContainer));
+			StartCoroutine(MainController.GetComponent<SeleccionArrastreScript>().selectedIsCorrect(correct, this.Prefab, movedToContainer));
 
 		}
 
@@ -250,12 +250,12 @@ public class DraggableScript : ElementScript {
 				this.gameObject.transform.parent = this.gameObject.transform.parent;
 				this.gameObject.GetComponent<tk2dSprite>().SetSprite(UtilitiesViewers.stringWithoutExtension(this.gameObject.GetComponent<DraggableScript>().Draggable.ImageName));
 				
-				Vector3 finalPosition = new Vector3(
+				Vector3 initialPosition = new Vector3(
 					this.gameObject.GetComponent<DraggableScript>().Draggable.PosInitialX,
 					this.gameObject.GetComponent<DraggableScript>().Draggable.PosInitialY,
 					0
 					);
-				this.gameObject.transform.localPosition = finalPosition;
+				this.gameObject.transform.localPosition = initialPosition;
 			}
 
 		}
@@ -447,12 +447,12 @@ public class DraggableScript : ElementScript {
 			this.gameObject.transform.parent = this.gameObject.transform.parent;
 			this.gameObject.GetComponent<tk2dSprite>().SetSprite(UtilitiesViewers.stringWithoutExtension(this.gameObject.GetComponent<DraggableScript>().Draggable.ImageName));
 			
-			Vector3 finalPosition = new Vector3(
+			Vector3 initialPosition = new Vector3(
 				this.gameObject.GetComponent<DraggableScript>().Draggable.PosInitialX,
 				this.gameObject.GetComponent<DraggableScript>().Draggable.PosInitialY,
 				0
 				);
-			this.gameObject.transform.localPosition = finalPosition;
+			this.gameObject.transform.localPosition = initialPosition;
 			this.gameObject.transform.localScale = new Vector3(1,1,1);
 
 			this.gameObject.GetComponent<tk2dUIDragItem>().enabled = true;
