@@ -199,12 +199,12 @@ public class LaberintoScript : ViewerController
             currentPage.PageContainer.SetActive(false);
         }
         
-        foreach (GameObject tempMatrix in currentPage.ListMatrixCellPrefabs)
+        foreach (GameObject cellPrefab in currentPage.ListMatrixCellPrefabs)
         {
-            tempMatrix.GetComponent<MatrixCellScript>().MainController = controller;
-            tempMatrix.SetActive(true);
-            tempMatrix.GetComponent<MatrixCellScript>().showMatrixCell();
-            (tempMatrix.GetComponent(typeof(RectTransform)) as RectTransform).sizeDelta = new Vector2(100, 100);
+            cellPrefab.GetComponent<MatrixCellScript>().MainController = controller;
+            cellPrefab.SetActive(true);
+            cellPrefab.GetComponent<MatrixCellScript>().showMatrixCell();
+            (cellPrefab.GetComponent(typeof(RectTransform)) as RectTransform).sizeDelta = new Vector2(100, 100);
         }
     }
 
