@@ -49,15 +49,15 @@ public class MatrixGroupScript
     //Funcion para guardar en all Elements todos los elemements de todos las strokes que tenga
     private List<ElementMatrixCell> getAllElements()
     {
-        List<ElementMatrixCell> tmpList = new List<ElementMatrixCell>();
-        foreach (MatrixStrokeScript tmpStroke in strokes.Values)
+        List<ElementMatrixCell> elements = new List<ElementMatrixCell>();
+        foreach (MatrixStrokeScript stroke in strokes.Values)
         {
-            foreach (ElementMatrixCell eMatCell in tmpStroke.AllElements)
+            foreach (ElementMatrixCell cell in stroke.AllElements)
             {
-                tmpList.Add(eMatCell);
+                elements.Add(cell);
             }
         }
-        return tmpList;
+        return elements;
     }
 
     public MatrixStrokeScript CurrentStroke

@@ -48,23 +48,23 @@ public class MatrixScript
     //Funcion para guardar en all Elements todos los elemements de todos los grupos que tenga
     private List<ElementMatrixCell> getAllElements()
     {
-        List<ElementMatrixCell> tmpList = new List<ElementMatrixCell>();
+        List<ElementMatrixCell> elements = new List<ElementMatrixCell>();
 
-        foreach (object obj in groups.Values)
+        foreach (object group in groups.Values)
         {
-            Debug.Log("value -> " + obj.ToString());
+            Debug.Log("value -> " + group.ToString());
         }
 
 
         foreach (string groupIndex in groups.Keys)
         {
             
-            foreach (ElementMatrixCell eMatCell in groups[groupIndex].AllElements)
+            foreach (ElementMatrixCell cell in groups[groupIndex].AllElements)
             {
-                tmpList.Add(eMatCell);
+                elements.Add(cell);
             }
         }
-        return tmpList;
+        return elements;
     }
 
     public MatrixGroupScript CurrentGroup
