@@ -31,8 +31,7 @@ public class MatrixStrokeScript
         List<ElementMatrixCell> elements = new List<ElementMatrixCell>();
         foreach (object elementDic in elementsDicArray)
         {
-            ElementMatrixCell tmpElement = new ElementMatrixCell((Dictionary<object, object>)elementDic);
-            elements.Add(tmpElement);
+            elements.Add(new ElementMatrixCell((Dictionary<object, object>)elementDic));
         }
         return elements;
     }
@@ -47,8 +46,7 @@ public class MatrixStrokeScript
 
             foreach (object elementDic in elementList)
             {
-                ElementMatrixCell tmpElement = new ElementMatrixCell((Dictionary<object, object>)elementDic);
-                finalElementList.Add(tmpElement);
+                finalElementList.Add(new ElementMatrixCell((Dictionary<object, object>)elementDic));
             }
             elements.Add(forcedOrder, finalElementList);
         }
@@ -162,78 +160,78 @@ public class MatrixStrokeScript
     private List<ElementMatrixCell> getAllElementsActive()
     {
 
-        List<ElementMatrixCell> tmpList = new List<ElementMatrixCell>();
+        List<ElementMatrixCell> elements = new List<ElementMatrixCell>();
 
         //Se guardan los start
         foreach (ElementMatrixCell element in startElements)
         {
-            tmpList.Add(element);
+            elements.Add(element);
         }
 
         //Se guardan los touch
         foreach (ElementMatrixCell element in touchElements)
         {
-            tmpList.Add(element);
+            elements.Add(element);
         }
 
         //Se guardan los end
         foreach (ElementMatrixCell element in endElements)
         {
-            tmpList.Add(element);
+            elements.Add(element);
         }
 
         //Se guardan los clearelements
         foreach (ElementMatrixCell element in clearElements)
         {
-            tmpList.Add(element);
+            elements.Add(element);
         }
         //Se guardan los forced elements
         foreach (ElementMatrixCell element in currentForcedElements)
         {
-            tmpList.Add(element);
+            elements.Add(element);
         }
 
-        return tmpList;
+        return elements;
     }
 
     private List<ElementMatrixCell> getAllElements()
     {
 
-        List<ElementMatrixCell> tmpList = new List<ElementMatrixCell>();
+        List<ElementMatrixCell> elements = new List<ElementMatrixCell>();
 
         //Se guardan los start
         foreach (ElementMatrixCell element in startElements)
         {
-            tmpList.Add(element);
+            elements.Add(element);
         }
 
         //Se guardan los touch
         foreach (ElementMatrixCell element in touchElements)
         {
-            tmpList.Add(element);
+            elements.Add(element);
         }
 
         //Se guardan los end
         foreach (ElementMatrixCell element in endElements)
         {
-            tmpList.Add(element);
+            elements.Add(element);
         }
 
         //Se guardan los clearelements
         foreach (ElementMatrixCell element in clearElements)
         {
-            tmpList.Add(element);
+            elements.Add(element);
         }
         //Se guardan los forced elements
-        foreach (List<ElementMatrixCell> tmpMatrixElementList in forcedElements.Values)
+        foreach (List<ElementMatrixCell> forcedList in forcedElements.Values)
         {
-            foreach (ElementMatrixCell element in tmpMatrixElementList)
+            foreach (ElementMatrixCell element in forcedList)
             {
-                tmpList.Add(element);
+                elements.Add(element);
             }
         }
 
-        return tmpList;
+        return elements;
     }
 
     public int ForcedOrder
