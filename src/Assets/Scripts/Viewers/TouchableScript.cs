@@ -41,10 +41,10 @@ public class TouchableScript : ElementScript
         {
             return;
         }
-        string temp = txtLabel.text;
-        temp =  temp.Remove(indexLetter, 1);
-        temp =  temp.Insert(indexLetter, letter);
-        txtLabel.text = temp;
+        string labelText = txtLabel.text;
+        labelText =  labelText.Remove(indexLetter, 1);
+        labelText =  labelText.Insert(indexLetter, letter);
+        txtLabel.text = labelText;
 
         indexLetter++;
     }
@@ -238,11 +238,11 @@ public class TouchableScript : ElementScript
     }
 
     void onReleaseSeleccionObjetivos() {
-        SeleccionObjetivosScript sController = (SeleccionObjetivosScript)viewerController;
+        SeleccionObjetivosScript seleccionController = (SeleccionObjetivosScript)viewerController;
 
         if (!checkContainer()) {
 
-            StartCoroutine(sController.selectedIsCorrect(false));
+            StartCoroutine(seleccionController.selectedIsCorrect(false));
             iTween.ShakePosition(gameObject, iTween.Hash("x", 15f, "y", 15f, "time", 0.5f, "easeType", iTween.EaseType.easeInOutElastic));
             return;
         }
@@ -259,8 +259,8 @@ public class TouchableScript : ElementScript
             
         }
         correctOne = false;
-        sController.CountCorrect++;
-        StartCoroutine(sController.selectedIsCorrect(true));
+        seleccionController.CountCorrect++;
+        StartCoroutine(seleccionController.selectedIsCorrect(true));
         GetComponent<tk2dUIItem>().enabled = false;
         GetComponent<BoxCollider>().enabled = false;
     }
@@ -274,9 +274,9 @@ public class TouchableScript : ElementScript
 
         if (checkContainer())
         {
-            DifferencesScript sController = (DifferencesScript)viewerController;
+            DifferencesScript differencesController = (DifferencesScript)viewerController;
 
-            StartCoroutine(sController.selectedIsCorrect(this.eTouchable.Id));
+            StartCoroutine(differencesController.selectedIsCorrect(this.eTouchable.Id));
         }
 
         GetComponent<tk2dUIItem>().enabled = false;
@@ -285,23 +285,23 @@ public class TouchableScript : ElementScript
 
     void onReleaseSelectPaint()
     {
-        PintarSeleccionScript sController = (PintarSeleccionScript)viewerController;
+        PintarSeleccionScript pintarController = (PintarSeleccionScript)viewerController;
        
         if (this.checkContainer() && this.checkPixelHasAlpha())
         {
-            Color color = sController.ColorSelected;
+            Color color = pintarController.ColorSelected;
 
             if (color.a > 0)
             {
                 this.GetComponent<tk2dSprite>().color = color;
-                StartCoroutine(sController.selectedIsCorrect(true, this.wasPainted));
+                StartCoroutine(pintarController.selectedIsCorrect(true, this.wasPainted));
 
                 this.wasPainted = true;
                 return;
             }
         }
 
-        StartCoroutine(sController.selectedIsCorrect(false, this.wasPainted));
+        StartCoroutine(pintarController.selectedIsCorrect(false, this.wasPainted));
 
     }
 
@@ -366,18 +366,18 @@ public class TouchableScript : ElementScript
 
     public bool checkPixelHasAlpha()
     {
-        Texture2D tem = UtilitiesViewers.getTexture2D(gameObject.GetComponent<tk2dSprite>());
+        Texture2D texture = UtilitiesViewers.getTexture2D(gameObject.GetComponent<tk2dSprite>());
 
         Vector3 canvasCenter = gameObject.GetComponent<Renderer>().bounds.center;
-        int widthTem = (int)gameObject.GetComponent<Renderer>().bounds.size.x;
-        int heightTem = (int)gameObject.GetComponent<Renderer>().bounds.size.y;
-        int width = (int)(canvasCenter.x - (widthTem * 0.5));
-        int height = (int)(canvasCenter.y - (heightTem * 0.5));
-        int x = (int)tappedPosition.x - width;
-        int y = (int)tappedPosition.y - height;
+        int spriteWidth = (int)gameObject.GetComponent<Renderer>().bounds.size.x;
+        int spriteHeight = (int)gameObject.GetComponent<Renderer>().bounds.size.y;
+        int left = (int)(canvasCenter.x - (spriteWidth * 0.5));
+        int bottom = (int)(canvasCenter.y - (spriteHeight * 0.5));
+        int x = (int)tappedPosition.x - left;
+        int y = (int)tappedPosition.y - bottom;
 
 
-        float alpha = tem.GetPixel(x, y).a;
+        float alpha = texture.GetPixel(x, y).a;
 
         if (alpha == 0)
             return false;
@@ -425,9 +425,9 @@ public class TouchableScript : ElementScript
     }
 
     public void showCircleAnimation() {
-        GameObject check = Instantiate(Resources.Load ("Prefabs/Viewer/AnimAciertoDiferenciasPrefab", typeof(GameObject))) as GameObject;
+        GameObject circleAnimation = Instantiate(Resources.Load ("Prefabs/Viewer/AnimAciertoDiferenciasPrefab", typeof(GameObject))) as GameObject;
 
-        check.transform.localPosition = gameObject.transform.localPosition;
+        circleAnimation.transform.localPosition = gameObject.transform.localPosition;
 
 
     }
@@ -681,9 +681,9 @@ public class TouchableScript : ElementScript
         this.enabled = enabledValue;
     }
 
-    public bool checkMemoryParity(ElementTouchable static1, ElementTouchable static2) {
+    public bool checkMemoryParity(ElementTouchable touchable1, ElementTouchable touchable2) {
 
-        if (static1.ImageName.Equals(static2.ImageName))
+        if (touchable1.ImageName.Equals(touchable2.ImageName))
         {
             GarbenorDebug.Log("Pareja");
             return true;
