@@ -66,14 +66,14 @@ public class ArrastreContarNumeroScript : MonoBehaviour {
 
     }
 
-    void HandleTouch(int touchFingerId, Vector3 touch, TouchPhase touchPhase)
+    void HandleTouch(int touchFingerId, Vector3 touchPosition, TouchPhase touchPhase)
     {
         switch (touchPhase)
         {
             case TouchPhase.Began:
             case TouchPhase.Moved:
 
-                numeroMovil.transform.position = new Vector3(touch.x, touch.y, -4);
+                numeroMovil.transform.position = new Vector3(touchPosition.x, touchPosition.y, -4);
                 break;
 
 
