@@ -196,7 +196,7 @@ public class SeleccionArrastreScript : ViewerController
 
 	void showDraggablesAtRandomPositionsAtPage(Page pageItem)
 	{
-		int tAux = 0;
+		int count = 0;
 		foreach (GameObject itemDraggable in pageItem.ListDraggablesPrefabs) {
 			Debug.Log("pageItem.ListDraggables: " + pageItem.ListDraggablesPrefabs.Count + ", listAvailablePositions.Count: " + listAvailablePositions.Count);
 			int randomIndex = Random.Range(0, listAvailablePositions.Count);
@@ -204,7 +204,7 @@ public class SeleccionArrastreScript : ViewerController
 				randomIndex = listAvailablePositions.Count - 1;
 			itemDraggable.GetComponent<DraggableScript>().showDraggableAtPosition(listAvailablePositions[randomIndex]);
 			listAvailablePositions.RemoveAt(randomIndex);
-			tAux++;
+			count++;
 		}
 	}
 
@@ -212,7 +212,7 @@ public class SeleccionArrastreScript : ViewerController
 
     private void duplicateElement(GameObject draggable)
     {
-        GameObject draggableClone = (GameObject)Object.Instantiate(draggable); //Creo un nuevo objeto para el arrastrable
+        GameObject draggableClone = Object.Instantiate(draggable); //Creo un nuevo objeto para el arrastrable
 
         draggableClone.GetComponent<tk2dUIDragItem>().enabled = false; // Deshabilitamos el script del drag y el boton para que no interfiera en la interaccion
         draggableClone.GetComponent<tk2dUIItem>().enabled = false;
