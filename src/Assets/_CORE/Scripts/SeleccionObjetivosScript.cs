@@ -340,7 +340,7 @@ public class SeleccionObjetivosScript : ViewerController
 	{
 		Debug.Log("showTouchablesAtRandomPositionsAtPage");
 		// Muestra los touchables en posiciones aleatorias a partir de una lista de posiciones disponibles
-		int tAux = 0;
+		int count = 0;
 		foreach (GameObject itemTouchable in pageItem.ListTouchablesPrefabs) {
 			Debug.Log("pageItem.ListDraggables: " + pageItem.ListTouchablesPrefabs.Count + ", listAvailablePositions.Count: " + listAvailablePositions.Count);
 			int randomIndex = Random.Range(0, listAvailablePositions.Count);
@@ -351,7 +351,7 @@ public class SeleccionObjetivosScript : ViewerController
             itemTouchable.transform.position = new Vector3(listAvailablePositions[randomIndex].x, listAvailablePositions[randomIndex].y, listAvailablePositions[randomIndex].z);
             
 			listAvailablePositions.RemoveAt(randomIndex);
-			tAux++;
+			count++;
 		}
 	}
 
@@ -403,9 +403,9 @@ public class SeleccionObjetivosScript : ViewerController
 
 		}
 
-		foreach (GameObject go in objectivesToRemove) {
-			currentPage.ListObjectivesPrefabs.Remove (go);
-			Destroy (go);
+		foreach (GameObject objectiveToRemove in objectivesToRemove) {
+			currentPage.ListObjectivesPrefabs.Remove (objectiveToRemove);
+			Destroy (objectiveToRemove);
 		}
 	}
 
@@ -443,17 +443,17 @@ public class SeleccionObjetivosScript : ViewerController
 	private void calculateMaxFails ()
 	{
 		int fallosMaximos = 0;
-		int index = 1;
+		int pageNumber = 1;
 
 		foreach (var pagina in listPages)
 		{
 			// 20% de fallos de la página
 			fallosMaximos = (int)(pagina.SuccessGoals * 0.2f);
 			// Nunca menor de 1
-			if (fallosMaximos == 0 && pagina.ListTouchablesPrefabs.Count > 3 && index % 2 == 0)
+			if (fallosMaximos == 0 && pagina.ListTouchablesPrefabs.Count > 3 && pageNumber % 2 == 0)
 				fallosMaximos = 1;
 
-			index++;
+			pageNumber++;
 			maxFailsFor3Stars += fallosMaximos;
 		}
 	}
