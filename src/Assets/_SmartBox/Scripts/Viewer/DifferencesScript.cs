@@ -24,7 +24,7 @@ public class DifferencesScript : ViewerController
 
 	void initPages()
 	{
-		selectRandomPages(0);
+		selectRandomPages(kPagesToShow);
 		listPages = new List<Page>(listPages);
 
 		currentPage = listPages[0];
