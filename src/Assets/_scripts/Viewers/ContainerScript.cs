@@ -13,11 +13,11 @@ public class ContainerScript : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		GameObject gameObject = GameObject.Find ("SeleccionArrastreController");
-		if (gameObject == null) {
+		GameObject controllerObject = GameObject.Find ("SeleccionArrastreController");
+		if (controllerObject == null) {
 			return;
 		}
-		viewerController = gameObject.GetComponent<ViewerController> ();
+		viewerController = controllerObject.GetComponent<ViewerController> ();
 	}
 
 	public void showContainer ()
