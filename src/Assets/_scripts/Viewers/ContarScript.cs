@@ -113,23 +113,23 @@ public class ContarScript : GeneralControllerScript
 			prefabStatic.GetComponent<StaticScript> ().MainController = controller;
 			prefabStatic.GetComponent<StaticScript> ().showStatics ();
 
-			int lenghtResult2 = prefabStatic.GetComponent<StaticScript> ().Static.Result.ToString ().Length;
-			string strResult2 = prefabStatic.GetComponent<StaticScript> ().Static.Result.ToString ();
-			float posX2 = 0;
+			int resultLength = prefabStatic.GetComponent<StaticScript> ().Static.Result.ToString ().Length;
+			string resultText = prefabStatic.GetComponent<StaticScript> ().Static.Result.ToString ();
+			float posX = 0;
 			float spaceBetween = 5;
 
 			if (prefabStatic.GetComponent<StaticScript> ().Static.ResultPosition.Equals ("DERECHA")) {
-				posX2 = prefabStatic.transform.position.x + prefabStatic.GetComponent<BoxCollider> ().size.x * 0.5f + 40;
-				for (int i = 0; i < lenghtResult2; i++) {
-					GameObject goContenedor2 = (GameObject)Instantiate (Resources.Load ("Prefabs/Viewer/resultado", typeof(GameObject)));
-					goContenedor2.transform.position = new Vector3 (posX2 + (goContenedor2.GetComponent<BoxCollider> ().size.x - 2 + spaceBetween) * i, prefabStatic.transform.position.y, prefabStatic.transform.position.z);
-					goContenedor2.transform.parent = prefabStatic.transform;
-					strResult2 = prefabStatic.GetComponent<StaticScript> ().Static.Result.ToString ();
-					goContenedor2.GetComponent<ResultadoPrefabScript> ().number = int.Parse (strResult2.ToCharArray () [i].ToString ());
-					goContenedor2.GetComponent<ResultadoPrefabScript> ().identifier = identifer;
-					goContenedor2.GetComponent<ResultadoPrefabScript> ().numCells = lenghtResult2;
-					goContenedor2.GetComponent<ResultadoPrefabScript> ().contarController = gameObject.GetComponent<ContarScript> ();
-					listContenedores.Add (goContenedor2);
+				posX = prefabStatic.transform.position.x + prefabStatic.GetComponent<BoxCollider> ().size.x * 0.5f + 40;
+				for (int i = 0; i < resultLength; i++) {
+					GameObject goContenedor = (GameObject)Instantiate (Resources.Load ("Prefabs/Viewer/resultado", typeof(GameObject)));
+					goContenedor.transform.position = new Vector3 (posX + (goContenedor.GetComponent<BoxCollider> ().size.x - 2 + spaceBetween) * i, prefabStatic.transform.position.y, prefabStatic.transform.position.z);
+					goContenedor.transform.parent = prefabStatic.transform;
+					resultText = prefabStatic.GetComponent<StaticScript> ().Static.Result.ToString ();
+					goContenedor.GetComponent<ResultadoPrefabScript> ().number = int.Parse (resultText.ToCharArray () [i].ToString ());
+					goContenedor.GetComponent<ResultadoPrefabScript> ().identifier = identifer;
+					goContenedor.GetComponent<ResultadoPrefabScript> ().numCells = resultLength;
+					goContenedor.GetComponent<ResultadoPrefabScript> ().contarController = gameObject.GetComponent<ContarScript> ();
+					listContenedores.Add (goContenedor);
 				}
 
 
