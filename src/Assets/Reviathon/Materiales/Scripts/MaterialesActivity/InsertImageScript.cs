@@ -20,9 +20,9 @@ public class InsertImageScript : MonoBehaviour
 	}
 	
 	
-	IEnumerator drawPhoto(string directoryPath)
+	IEnumerator drawPhoto(string imagePath)
 	{
-		string pathLocal = "file://" + directoryPath;
+		string pathLocal = "file://" + imagePath;
 		Debug.Log ("pathLocal: " + pathLocal);
 			
 		WWW coverDownload = new WWW(pathLocal);
