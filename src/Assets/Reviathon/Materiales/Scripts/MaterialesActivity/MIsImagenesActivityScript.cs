@@ -77,10 +77,10 @@ public class MIsImagenesActivityScript : UnityEngine.MonoBehaviour {
 				foreach(string key in prefabImagenList.Keys)
 				{
 					
-					Dictionary<object, object> point_value = (Dictionary<object, object>)prefabImagenList[key];
+					Dictionary<object, object> prefabData = (Dictionary<object, object>)prefabImagenList[key];
 					GameObject tmpGO = GameObject.Instantiate(anyadirPrefab);
-					tmpGO.transform.position = new Vector2(float.Parse(point_value["posicion"].ToString().Split(',')[0]),float.Parse(point_value["posicion"].ToString().Split(',')[1]));
-					tmpGO.GetComponent<InsertImageScript>().yourSizeInPixels = new Vector2(float.Parse(point_value["tamnyo"].ToString().Split(',')[0]),float.Parse(point_value["tamnyo"].ToString().Split(',')[1]));
+					tmpGO.transform.position = new Vector2(float.Parse(prefabData["posicion"].ToString().Split(',')[0]),float.Parse(prefabData["posicion"].ToString().Split(',')[1]));
+					tmpGO.GetComponent<InsertImageScript>().yourSizeInPixels = new Vector2(float.Parse(prefabData["tamnyo"].ToString().Split(',')[0]),float.Parse(prefabData["tamnyo"].ToString().Split(',')[1]));
 					tmpGO.SetActive(true);
 				}
 				
@@ -94,13 +94,13 @@ public class MIsImagenesActivityScript : UnityEngine.MonoBehaviour {
 				
 				foreach(string key in prefabTextoList.Keys)
 				{	
-					Dictionary<object, object> point_value = (Dictionary<object, object>)prefabTextoList[key];
+					Dictionary<object, object> prefabData = (Dictionary<object, object>)prefabTextoList[key];
 					GameObject tmpGO = GameObject.Instantiate(textoPrefab);
-					tmpGO.transform.position = new Vector2(float.Parse(point_value["posicion"].ToString().Split(',')[0]),float.Parse(point_value["posicion"].ToString().Split(',')[1]));
-					tmpGO.GetComponent<tk2dUITextInput>().unSelectedStateGO.GetComponent<tk2dSlicedSprite>().dimensions = new Vector2(float.Parse(point_value["tamnyo"].ToString().Split(',')[0]),float.Parse(point_value["tamnyo"].ToString().Split(',')[1]));
-					tmpGO.GetComponent<tk2dUITextInput>().selectedStateGO.GetComponent<tk2dSlicedSprite>().dimensions = new Vector2(float.Parse(point_value["tamnyo"].ToString().Split(',')[0]),float.Parse(point_value["tamnyo"].ToString().Split(',')[1]));
+					tmpGO.transform.position = new Vector2(float.Parse(prefabData["posicion"].ToString().Split(',')[0]),float.Parse(prefabData["posicion"].ToString().Split(',')[1]));
+					tmpGO.GetComponent<tk2dUITextInput>().unSelectedStateGO.GetComponent<tk2dSlicedSprite>().dimensions = new Vector2(float.Parse(prefabData["tamnyo"].ToString().Split(',')[0]),float.Parse(prefabData["tamnyo"].ToString().Split(',')[1]));
+					tmpGO.GetComponent<tk2dUITextInput>().selectedStateGO.GetComponent<tk2dSlicedSprite>().dimensions = new Vector2(float.Parse(prefabData["tamnyo"].ToString().Split(',')[0]),float.Parse(prefabData["tamnyo"].ToString().Split(',')[1]));
 					tmpGO.SetActive(true);
-					tmpGO.GetComponent<BoxCollider>().size = new Vector3(float.Parse(point_value["tamnyo"].ToString().Split(',')[0]),float.Parse(point_value["tamnyo"].ToString().Split(',')[1]),tmpGO.GetComponent<BoxCollider>().size.z);
+					tmpGO.GetComponent<BoxCollider>().size = new Vector3(float.Parse(prefabData["tamnyo"].ToString().Split(',')[0]),float.Parse(prefabData["tamnyo"].ToString().Split(',')[1]),tmpGO.GetComponent<BoxCollider>().size.z);
 				}
 				
 			}
