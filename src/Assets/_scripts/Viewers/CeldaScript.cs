@@ -89,7 +89,7 @@ public class CeldaScript : MonoBehaviour
 
 	public string getCeldaLetter ()
 	{
-		return (string)gameObject.transform.Find ("txtLetter").GetComponent<tk2dTextMesh> ().text;
+		return gameObject.transform.Find ("txtLetter").GetComponent<tk2dTextMesh> ().text;
 	}
 
 	public void effectScaleUpDown (float scaleUp, float time)

@@ -91,7 +91,7 @@ public class CeldaSopaScript : MonoBehaviour
 
 	public string getCeldaLetter ()
 	{
-		return (string)gameObject.transform.Find ("txtLetter").GetComponent<tk2dTextMesh> ().text;
+		return gameObject.transform.Find ("txtLetter").GetComponent<tk2dTextMesh> ().text;
 	}
 
 	public void effectScaleUpDown (float scaleUp, float time)

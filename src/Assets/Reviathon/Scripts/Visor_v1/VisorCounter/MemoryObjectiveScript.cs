@@ -201,7 +201,7 @@ public class MemoryObjectiveScript : ViewerController {
         float offsetY = elementHeight * 1.1f;
 
         float inc = elementsInRow * offsetX;
-        int nElementsInRow = (int)(touchablesSize / elementsInRow);
+        int nElementsInRow = touchablesSize / elementsInRow;
 
         float minHeight = this.DownY + offsetY;
         float maxHeight = this.UpY + offsetY;

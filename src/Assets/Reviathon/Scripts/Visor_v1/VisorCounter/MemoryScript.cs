@@ -191,7 +191,7 @@ public class MemoryScript : GeneralControllerScript {
         float offsetY = elementHeight + this.card.Increment;
 
         float inc = elementsInRow * offsetX;
-        int nElementsInRow = (int)(touchablesSize / elementsInRow);
+        int nElementsInRow = touchablesSize / elementsInRow;
 
         float minHeight = this.DownY + offsetY;
         float maxHeight = this.UpY + offsetY;
