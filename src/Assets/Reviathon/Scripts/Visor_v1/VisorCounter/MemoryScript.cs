@@ -153,7 +153,7 @@ public class MemoryScript : GeneralControllerScript {
         page.ListTouchablesPrefabs = page.ListTouchablesPrefabs.GetRange(0,couples);
         foreach (GameObject touchablePrefab in page.ListTouchablesPrefabs)
         {
-            GameObject tmpT = GameObject.Instantiate(touchablePrefab);
+            GameObject pairCard = GameObject.Instantiate(touchablePrefab);
             ElementTouchable touchable = new ElementTouchable();
 
             touchable.ImageName = touchablePrefab.GetComponent<TouchableScript>().Touchable.ImageName;
@@ -163,11 +163,11 @@ public class MemoryScript : GeneralControllerScript {
             touchable.DictSound = touchablePrefab.GetComponent<TouchableScript>().Touchable.DictSound;
             touchable.DictSolution = touchablePrefab.GetComponent<TouchableScript>().Touchable.DictSolution;
             touchable.Celda = touchablePrefab.GetComponent<TouchableScript>().Touchable.Celda;
-            tmpT.GetComponent<TouchableScript>().Touchable = touchable;
-            tmpT.GetComponent<TouchableScript>().Prefab = tmpT;
-            tmpT.GetComponent<TouchableScript>().Card = this.Card;
-            tmpT.GetComponent<TouchableScript>().MainController = this.gameObject;
-            newListTouchables.Add(tmpT);
+            pairCard.GetComponent<TouchableScript>().Touchable = touchable;
+            pairCard.GetComponent<TouchableScript>().Prefab = pairCard;
+            pairCard.GetComponent<TouchableScript>().Card = this.Card;
+            pairCard.GetComponent<TouchableScript>().MainController = this.gameObject;
+            newListTouchables.Add(pairCard);
         }
         foreach (GameObject prefab in newListTouchables)
         {
