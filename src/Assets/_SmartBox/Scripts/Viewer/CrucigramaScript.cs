@@ -30,7 +30,7 @@ public class CrucigramaScript : ViewerController
 		initCard();
 		initPages();
 
-		initCounter(60.0f, true, false);
+		initCounter(kCounterInitTime, true, false);
 
 		showInfoBox();
 

@@ -28,7 +28,7 @@ public class MemoryObjectiveScript : ViewerController {
         initPages();
         this.couples = this.Card.NumCouples;
         showBackground();
-        initCounter(60,true,false);
+        initCounter(kCounterInitTime,true,false);
         this.calculateMaxSuccess();
         showInfoBox();
         StartCoroutine(this.ReverseCards());
