@@ -25,7 +25,7 @@ public class AhorcadoScript : ViewerController
     private int fallos;
     private int aciertos;
     private string solution;
-    private int index;
+    private int wordsShown;
 
     List<GameObject> randomList = new List<GameObject>();
 
@@ -65,7 +65,7 @@ public class AhorcadoScript : ViewerController
 
         }
 
-        if (index > 0)
+        if (wordsShown > 0)
         {
             objetivo.GetComponent<ObjectiveScript>().Prefab.SetActive(false);
         }
@@ -196,7 +196,7 @@ public class AhorcadoScript : ViewerController
             contenedoresPalabras.Add(panel);
         }
 
-        this.index++;
+        this.wordsShown++;
 
         wordToParent.transform.parent = pageGO.transform;
 
@@ -253,7 +253,7 @@ public class AhorcadoScript : ViewerController
             showExitoSplash();
         }
 
-        if (index == wordsToShowAhorcado && aciertos == solution.Length)
+        if (wordsShown == wordsToShowAhorcado && aciertos == solution.Length)
         {
             showExitoSplash();
             return;
