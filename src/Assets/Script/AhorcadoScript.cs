@@ -222,7 +222,7 @@ public class AhorcadoScript : ViewerController
         string letter = item.gameObject.transform.Find("TextMesh").gameObject.GetComponent<tk2dTextMesh>().text;
 
 
-        bool isCorrectWord = false;
+        bool isCorrectLetter = false;
         foreach (GameObject palabraContenedor in contenedoresPalabras)
         {
 
@@ -234,7 +234,7 @@ public class AhorcadoScript : ViewerController
 
                 palabraContenedor.transform.Find("txtLetter").GetComponent<tk2dTextMesh>().text = palabraContenedor.GetComponent<CeldaScript>().letra;
                 aciertos++;
-                isCorrectWord = true;
+                isCorrectLetter = true;
 
                 aciertoAudio.Play();
 
@@ -243,7 +243,7 @@ public class AhorcadoScript : ViewerController
 
         }
 
-        if (!isCorrectWord)
+        if (!isCorrectLetter)
         {
             failAction();
         }
