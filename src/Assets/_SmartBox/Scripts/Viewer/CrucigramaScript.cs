@@ -399,10 +399,10 @@ public class CrucigramaScript : ViewerController
 		int randomIndex = UnityEngine.Random.Range(0, currentPage.ListStaticsPrefabs.Count - 1);
 		listIndexStaticsToRemove.Add(randomIndex);
 
-		bool imDone = true;
+		bool keepSearching = true;
 		bool alreadyExist = false;
 
-		while (imDone)
+		while (keepSearching)
 		{
 			randomIndex = UnityEngine.Random.Range(0, currentPage.ListStaticsPrefabs.Count - 1);
 
@@ -419,7 +419,7 @@ public class CrucigramaScript : ViewerController
 				listIndexStaticsToRemove.Add(randomIndex);
 				if (listIndexStaticsToRemove.Count == 0)
 				{
-					imDone = false;
+					keepSearching = false;
 				}
 			}
 			else
