@@ -47,8 +47,7 @@ public class VocabularyScript : GeneralControllerScript
 		
 		listPages = new List<Page>(listPages);
 		
-		Page testPage = listPages[0];
-		currentPage = testPage;
+		currentPage = listPages[0];
 		currentPage.Showing = true;
 	}
 
@@ -77,8 +76,7 @@ public class VocabularyScript : GeneralControllerScript
 
         string persistentdata = UtilitiesViewers.getPersistentDataPath();
 
-        FileInfo fInf = new FileInfo(kVocabularyPlist);
-        PList myList = new PList(persistentdata + "/" + fInf.Name);
+        PList myList = new PList(persistentdata + "/" + kVocabularyPlist);
 
         List<object> itemsCuaderno = (List<object>)myList["Cuadernos"];
         for(int i = 0; i < itemsCuaderno.Count; i++)
@@ -93,8 +91,7 @@ public class VocabularyScript : GeneralControllerScript
                 { 
                     if(itemEleFonetica.ContainsKey(GameState.Instance.ActiveUserLanguaje))
                     {
-                        string fonetica = (string)itemEleFonetica[GameState.Instance.ActiveUserLanguaje];
-                        listFonetics.Add(fonetica);
+                        listFonetics.Add((string)itemEleFonetica[GameState.Instance.ActiveUserLanguaje]);
                     }
                     else
                     {
@@ -106,8 +103,7 @@ public class VocabularyScript : GeneralControllerScript
                 {
                     if(itemEleTrad.ContainsKey(GameState.Instance.ActiveUserLanguaje))
                     {
-                        string traduccion = (string)itemEleTrad[GameState.Instance.ActiveUserLanguaje];
-                        listTranslations.Add(traduccion);
+                        listTranslations.Add((string)itemEleTrad[GameState.Instance.ActiveUserLanguaje]);
                     }
                     else
                     {
