@@ -76,9 +76,9 @@ public class VocabularyScript : GeneralControllerScript
 
         string persistentdata = UtilitiesViewers.getPersistentDataPath();
 
-        PList myList = new PList(persistentdata + "/" + kVocabularyPlist);
+        PList vocabularyPlist = new PList(persistentdata + "/" + kVocabularyPlist);
 
-        List<object> itemsCuaderno = (List<object>)myList["Cuadernos"];
+        List<object> itemsCuaderno = (List<object>)vocabularyPlist["Cuadernos"];
         for(int i = 0; i < itemsCuaderno.Count; i++)
         {
             Dictionary<object, object> itemFicha = (Dictionary<object, object>)itemsCuaderno[i];
