@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using System.IO;
 using System.Linq;
 
 public class VocabularyScript : GeneralControllerScript
