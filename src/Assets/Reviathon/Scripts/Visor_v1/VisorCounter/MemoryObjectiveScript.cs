@@ -138,7 +138,7 @@ public class MemoryObjectiveScript : ViewerController {
         {
             this.sprBackground.GetComponent<tk2dSprite>().SetSprite(this.spriteCollectionData, UtilitiesViewers.stringWithoutExtension(this.card.ImageBackGround));
             this.sprBackground.GetComponent<tk2dSprite>().GetComponent<MeshRenderer>().enabled = true;
-            this.sprBackground.GetComponent<tk2dSprite>().SortingOrder = -1; ;
+            this.sprBackground.GetComponent<tk2dSprite>().SortingOrder = -1;
         }
         if(this.HasScroll)
         {
