@@ -25,7 +25,7 @@ public class AhorcadoScript : ViewerController
     private int fallos;
     private int aciertos;
     private string solution;
-    private int index;
+    private int wordsShown;
 
     List<GameObject> randomList = new List<GameObject>();
 
@@ -65,7 +65,7 @@ public class AhorcadoScript : ViewerController
 
         }
 
-        if (index > 0)
+        if (wordsShown > 0)
         {
             objetivo.GetComponent<ObjectiveScript>().Prefab.SetActive(false);
         }
@@ -196,7 +196,7 @@ public class AhorcadoScript : ViewerController
             contenedoresPalabras.Add(panel);
         }
 
-        this.index++;
+        this.wordsShown++;
 
         wordToParent.transform.parent = pageGO.transform;
 
@@ -222,7 +222,7 @@ public class AhorcadoScript : ViewerController
         string letter = item.gameObject.transform.Find("TextMesh").gameObject.GetComponent<tk2dTextMesh>().text;
 
 
-        bool isCorrectWord = false;
+        bool isCorrectLetter = false;
         foreach (GameObject palabraContenedor in contenedoresPalabras)
         {
 
@@ -234,7 +234,7 @@ public class AhorcadoScript : ViewerController
 
                 palabraContenedor.transform.Find("txtLetter").GetComponent<tk2dTextMesh>().text = palabraContenedor.GetComponent<CeldaScript>().letra;
                 aciertos++;
-                isCorrectWord = true;
+                isCorrectLetter = true;
 
                 aciertoAudio.Play();
 
@@ -243,7 +243,7 @@ public class AhorcadoScript : ViewerController
 
         }
 
-        if (!isCorrectWord)
+        if (!isCorrectLetter)
         {
             failAction();
         }
@@ -253,7 +253,7 @@ public class AhorcadoScript : ViewerController
             showExitoSplash();
         }
 
-        if (index == wordsToShowAhorcado && aciertos == solution.Length)
+        if (wordsShown == wordsToShowAhorcado && aciertos == solution.Length)
         {
             showExitoSplash();
             return;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using System.IO;
 using System.Linq;
 
 public class VocabularyScript : GeneralControllerScript
@@ -47,8 +46,7 @@ public class VocabularyScript : GeneralControllerScript
 		
 		listPages = new List<Page>(listPages);
 		
-		Page testPage = listPages[0];
-		currentPage = testPage;
+		currentPage = listPages[0];
 		currentPage.Showing = true;
 	}
 
@@ -77,10 +75,9 @@ public class VocabularyScript : GeneralControllerScript
 
         string persistentdata = UtilitiesViewers.getPersistentDataPath();
 
-        FileInfo fInf = new FileInfo(kVocabularyPlist);
-        PList myList = new PList(persistentdata + "/" + fInf.Name);
+        PList vocabularyPlist = new PList(persistentdata + "/" + kVocabularyPlist);
 
-        List<object> itemsCuaderno = (List<object>)myList["Cuadernos"];
+        List<object> itemsCuaderno = (List<object>)vocabularyPlist["Cuadernos"];
         for(int i = 0; i < itemsCuaderno.Count; i++)
         {
             Dictionary<object, object> itemFicha = (Dictionary<object, object>)itemsCuaderno[i];
@@ -93,8 +90,7 @@ public class VocabularyScript : GeneralControllerScript
                 { 
                     if(itemEleFonetica.ContainsKey(GameState.Instance.ActiveUserLanguaje))
                     {
-                        string fonetica = (string)itemEleFonetica[GameState.Instance.ActiveUserLanguaje];
-                        listFonetics.Add(fonetica);
+                        listFonetics.Add((string)itemEleFonetica[GameState.Instance.ActiveUserLanguaje]);
                     }
                     else
                     {
@@ -106,8 +102,7 @@ public class VocabularyScript : GeneralControllerScript
                 {
                     if(itemEleTrad.ContainsKey(GameState.Instance.ActiveUserLanguaje))
                     {
-                        string traduccion = (string)itemEleTrad[GameState.Instance.ActiveUserLanguaje];
-                        listTranslations.Add(traduccion);
+                        listTranslations.Add((string)itemEleTrad[GameState.Instance.ActiveUserLanguaje]);
                     }
                     else
                     {

@@ -28,7 +28,7 @@ public class MemoryObjectiveScript : ViewerController {
         initPages();
         this.couples = this.Card.NumCouples;
         showBackground();
-        initCounter(60,true,false);
+        initCounter(kCounterInitTime,true,false);
         this.calculateMaxSuccess();
         showInfoBox();
         StartCoroutine(this.ReverseCards());
@@ -138,7 +138,7 @@ public class MemoryObjectiveScript : ViewerController {
         {
             this.sprBackground.GetComponent<tk2dSprite>().SetSprite(this.spriteCollectionData, UtilitiesViewers.stringWithoutExtension(this.card.ImageBackGround));
             this.sprBackground.GetComponent<tk2dSprite>().GetComponent<MeshRenderer>().enabled = true;
-            this.sprBackground.GetComponent<tk2dSprite>().SortingOrder = -1; ;
+            this.sprBackground.GetComponent<tk2dSprite>().SortingOrder = -1;
         }
         if(this.HasScroll)
         {
@@ -201,7 +201,7 @@ public class MemoryObjectiveScript : ViewerController {
         float offsetY = elementHeight * 1.1f;
 
         float inc = elementsInRow * offsetX;
-        int nElementsInRow = (int)(touchablesSize / elementsInRow);
+        int nElementsInRow = touchablesSize / elementsInRow;
 
         float minHeight = this.DownY + offsetY;
         float maxHeight = this.UpY + offsetY;
