@@ -681,16 +681,14 @@ public class ViewerController : MonoBehaviour {
 
                 if (dict.ContainsKey("labelText"))
                 {
-                    Dictionary<object, object> dictLabel = new System.Collections.Generic.Dictionary<object, object>();
-                    dictLabel = (Dictionary<object, object>)dict["labelText"];
+                    Dictionary<object, object> dictLabel = (Dictionary<object, object>)dict["labelText"];
                     _ElementObjective.Label = dictLabel;
 
                 }
                 if (dict.ContainsKey("touchSound"))
                 {
-                    Dictionary<object, object> dictLabel = new System.Collections.Generic.Dictionary<object, object>();
-                    dictLabel = (Dictionary<object, object>)dict["touchSound"];
-                    _ElementObjective.DictSound = dictLabel;
+                    Dictionary<object, object> dictSound = (Dictionary<object, object>)dict["touchSound"];
+                    _ElementObjective.DictSound = dictSound;
                 }
                 else{
                     _ElementObjective.DictSound = null;
@@ -708,15 +706,13 @@ public class ViewerController : MonoBehaviour {
 
                 if (dict.ContainsKey("autoSound"))
                 {
-                    Dictionary<object, object> dictAutoSound = new System.Collections.Generic.Dictionary<object, object>();
-                    dictAutoSound = (Dictionary<object, object>)dict["autoSound"];
+                    Dictionary<object, object> dictAutoSound = (Dictionary<object, object>)dict["autoSound"];
                     _ElementObjective.AutoSound = dictAutoSound;
                 }
 
                 if (dict.ContainsKey("solution"))
                 {
-                    Dictionary<object, object> dictSolution = new System.Collections.Generic.Dictionary<object, object>();
-                    dictSolution = (Dictionary<object, object>)dict["solution"];
+                    Dictionary<object, object> dictSolution = (Dictionary<object, object>)dict["solution"];
                     _ElementObjective.DictSolution = dictSolution;
                 }
                 
@@ -840,13 +836,11 @@ public class ViewerController : MonoBehaviour {
 					_ElementButton.PosInitialZ = int.Parse (dict["initialZ"].ToString())*-1;
 				}
 				if (dict.ContainsKey ("touchSound")) {
-					Dictionary<object,object> dictSound = new System.Collections.Generic.Dictionary<object,object>();
-					dictSound = (Dictionary<object,object>)dict["touchSound"];
+					Dictionary<object,object> dictSound = (Dictionary<object,object>)dict["touchSound"];
 					_ElementButton.DictSound = dictSound;
 				}
 				if (dict.ContainsKey ("autoSound")) {
-					Dictionary<object,object> dictAutoSound = new System.Collections.Generic.Dictionary<object,object>();
-					dictAutoSound = (Dictionary<object,object>)dict["autoSound"];
+					Dictionary<object,object> dictAutoSound = (Dictionary<object,object>)dict["autoSound"];
 					_ElementButton.AutoSound = dictAutoSound;
 				}
 				if (dict.ContainsKey ("actionsButton")) {
@@ -986,14 +980,12 @@ public class ViewerController : MonoBehaviour {
 				}
 
                 if (dict.ContainsKey("touchSound")) {
-                    Dictionary<object, object> dictSound = new System.Collections.Generic.Dictionary<object, object>();
-                    dictSound = (Dictionary<object, object>)dict["touchSound"];
+                    Dictionary<object, object> dictSound = (Dictionary<object, object>)dict["touchSound"];
                     _ElementStatic.DictSound = dictSound;
                 }
 
                 if (dict.ContainsKey("labelText")) {
-                    Dictionary<object, object> dictLabel = new System.Collections.Generic.Dictionary<object, object>();
-                    dictLabel = (Dictionary<object, object>)dict["labelText"];
+                    Dictionary<object, object> dictLabel = (Dictionary<object, object>)dict["labelText"];
                     _ElementStatic.Label = dictLabel;
                     GarbenorDebug.Log("GUARDADO EL LABEL");
                 }
@@ -1086,16 +1078,14 @@ public class ViewerController : MonoBehaviour {
                 if (dict.ContainsKey("labelText"))
                 {
                     
-                    Dictionary<object, object> dictLabel = new System.Collections.Generic.Dictionary<object, object>();
-                    dictLabel = (Dictionary<object, object>)dict["labelText"];
+                    Dictionary<object, object> dictLabel = (Dictionary<object, object>)dict["labelText"];
                     _ElementDraggable.Label = dictLabel;
                 }
 
                 if (dict.ContainsKey("touchSound"))
                 {
                     Debug.Log("Tenemos audio");
-                    Dictionary<object, object> dictSound = new System.Collections.Generic.Dictionary<object, object>();
-                    dictSound = (Dictionary<object, object>)dict["touchSound"];
+                    Dictionary<object, object> dictSound = (Dictionary<object, object>)dict["touchSound"];
                     _ElementDraggable.DictSound = dictSound;
                 }
 
@@ -1174,23 +1164,20 @@ public class ViewerController : MonoBehaviour {
 
                 if (dict.ContainsKey ("touchSound")) {
 					Debug.Log ("tenemos audio");
-					Dictionary<object,object> dictSound = new System.Collections.Generic.Dictionary<object,object>();
-					dictSound = (Dictionary<object,object>)dict["touchSound"];
+					Dictionary<object,object> dictSound = (Dictionary<object,object>)dict["touchSound"];
 					_ElementTouchable.DictSound = dictSound;
 				}
 
                 if (dict.ContainsKey("successSound"))
                 {
-                    Dictionary<object, object> dictSound = new System.Collections.Generic.Dictionary<object, object>();
-                    dictSound = (Dictionary<object, object>)dict["successSound"];
+                    Dictionary<object, object> dictSound = (Dictionary<object, object>)dict["successSound"];
                     _ElementTouchable.SuccessSound = dictSound;
                 }
 
                 
 
                 if (dict.ContainsKey ("solution")) {
-					Dictionary<object,object> dictSolution = new System.Collections.Generic.Dictionary<object,object>();
-					dictSolution = (Dictionary<object,object>)dict["solution"];
+					Dictionary<object,object> dictSolution = (Dictionary<object,object>)dict["solution"];
 					_ElementTouchable.DictSolution = dictSolution;
 				}
 				if (dict.ContainsKey ("orderSolution")) {
@@ -1198,8 +1185,7 @@ public class ViewerController : MonoBehaviour {
 				}
 
 				if (dict.ContainsKey ("labelText")) {
-					Dictionary<object,object> dictLabel = new System.Collections.Generic.Dictionary<object,object>();
-					dictLabel = (Dictionary<object,object>)dict["labelText"];
+					Dictionary<object,object> dictLabel = (Dictionary<object,object>)dict["labelText"];
 					_ElementTouchable.Label = dictLabel;
 					
 				}
