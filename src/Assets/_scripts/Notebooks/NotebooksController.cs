@@ -43,8 +43,7 @@ public class NotebooksController {
 
 				// Titulo
 				if (notebookPList.ContainsKey ("Titulo")) {
-					Dictionary<System.Object,System.Object> titles = new Dictionary<System.Object, System.Object> ();
-					titles 		= (Dictionary<System.Object,System.Object>)notebookPList ["Titulo"];
+					Dictionary<System.Object,System.Object> titles = (Dictionary<System.Object,System.Object>)notebookPList ["Titulo"];
 					notebook.Title			= titles;
 				}
 				
@@ -120,20 +119,17 @@ public class NotebooksController {
 				}
 
 				if (workbookBasicParams.ContainsKey ("Titulo")) {
-					Dictionary<System.Object,System.Object> titles = new Dictionary<System.Object, System.Object> ();
-					titles 		= (Dictionary<System.Object,System.Object>)workbookBasicParams ["Titulo"];
+					Dictionary<System.Object,System.Object> titles = (Dictionary<System.Object,System.Object>)workbookBasicParams ["Titulo"];
 					card.Title			= titles;
 				}
 				
 				if (workbookBasicParams.ContainsKey("Enunciado")) {
-					Dictionary<System.Object,System.Object> descriptions = new Dictionary<System.Object, System.Object> ();
-					descriptions 	= (Dictionary<System.Object,System.Object>)workbookBasicParams ["Enunciado"];
+					Dictionary<System.Object,System.Object> descriptions = (Dictionary<System.Object,System.Object>)workbookBasicParams ["Enunciado"];
 					card.Description		= descriptions;
 				}
 
 				if (workbookBasicParams.ContainsKey("narration")) {
-					Dictionary<System.Object,System.Object> narrationSounds = new Dictionary<System.Object, System.Object> ();
-					narrationSounds 	= (Dictionary<System.Object,System.Object>)workbookBasicParams ["narration"];
+					Dictionary<System.Object,System.Object> narrationSounds = (Dictionary<System.Object,System.Object>)workbookBasicParams ["narration"];
 					card.Narration		= narrationSounds;
 				}
 
@@ -151,8 +147,7 @@ public class NotebooksController {
 				// Labels
 				if (notebookPList.ContainsKey ("Etiquetas")) {
 					
-					Dictionary<System.Object,System.Object> labelsParams = new Dictionary<System.Object, System.Object> ();
-					labelsParams 			= (Dictionary<System.Object,System.Object>)notebookPList ["Etiquetas"];
+					Dictionary<System.Object,System.Object> labelsParams = (Dictionary<System.Object,System.Object>)notebookPList ["Etiquetas"];
 					
 					card.LabelAlign    = (string)labelsParams ["labelAlignGeneral"];
 					card.LabelFontName = (string)labelsParams ["labelFontNameGeneral"];					
@@ -434,22 +429,19 @@ public class NotebooksController {
 
 			if (workbookBasicParams.ContainsKey("Titulo"))
 			{
-				Dictionary<System.Object, System.Object> titles = new Dictionary<System.Object, System.Object>();
-				titles = (Dictionary<System.Object, System.Object>)workbookBasicParams["Titulo"];
+				Dictionary<System.Object, System.Object> titles = (Dictionary<System.Object, System.Object>)workbookBasicParams["Titulo"];
 				card.Title = titles;
 			}
 
 			if (workbookBasicParams.ContainsKey("Enunciado"))
 			{
-				Dictionary<System.Object, System.Object> descriptions = new Dictionary<System.Object, System.Object>();
-				descriptions = (Dictionary<System.Object, System.Object>)workbookBasicParams["Enunciado"];
+				Dictionary<System.Object, System.Object> descriptions = (Dictionary<System.Object, System.Object>)workbookBasicParams["Enunciado"];
 				card.Description = descriptions;
 			}
 
 			if (workbookBasicParams.ContainsKey("narration"))
 			{
-				Dictionary<System.Object, System.Object> narrationSounds = new Dictionary<System.Object, System.Object>();
-				narrationSounds = (Dictionary<System.Object, System.Object>)workbookBasicParams["narration"];
+				Dictionary<System.Object, System.Object> narrationSounds = (Dictionary<System.Object, System.Object>)workbookBasicParams["narration"];
 				card.Narration = narrationSounds;
 			}
 
@@ -470,8 +462,7 @@ public class NotebooksController {
 			if (notebookPList.ContainsKey("Etiquetas"))
 			{
 
-				Dictionary<System.Object, System.Object> labelsParams = new Dictionary<System.Object, System.Object>();
-				labelsParams = (Dictionary<System.Object, System.Object>)notebookPList["Etiquetas"];
+				Dictionary<System.Object, System.Object> labelsParams = (Dictionary<System.Object, System.Object>)notebookPList["Etiquetas"];
 
 				card.LabelAlign = (string)labelsParams["labelAlignGeneral"];
 				card.LabelFontName = (string)labelsParams["labelFontNameGeneral"];
@@ -838,20 +829,17 @@ public class NotebooksController {
 			} 
 			
 			if (workbookBasicParams.ContainsKey ("Titulo")) {
-				Dictionary<System.Object,System.Object> titles = new Dictionary<System.Object, System.Object> ();
-				titles 		= (Dictionary<System.Object,System.Object>)workbookBasicParams ["Titulo"];
+				Dictionary<System.Object,System.Object> titles = (Dictionary<System.Object,System.Object>)workbookBasicParams ["Titulo"];
 				card.Title			= titles;
 			}
 						
 			if (workbookBasicParams.ContainsKey("Enunciado")) {
-				Dictionary<System.Object,System.Object> descriptions = new Dictionary<System.Object, System.Object> ();
-				descriptions 	= (Dictionary<System.Object,System.Object>)workbookBasicParams ["Enunciado"];
+				Dictionary<System.Object,System.Object> descriptions = (Dictionary<System.Object,System.Object>)workbookBasicParams ["Enunciado"];
 				card.Description		= descriptions;
 			}
 			
 			if (workbookBasicParams.ContainsKey ("narration")) {
-				Dictionary<System.Object,System.Object> narrationSounds = new Dictionary<System.Object, System.Object> ();
-				narrationSounds 	= (Dictionary<System.Object,System.Object>)workbookBasicParams ["narration"];
+				Dictionary<System.Object,System.Object> narrationSounds = (Dictionary<System.Object,System.Object>)workbookBasicParams ["narration"];
 				card.Narration		= narrationSounds;
 			}
 			
@@ -869,8 +857,7 @@ public class NotebooksController {
 			// Labels
 			if (notebookPList.ContainsKey ("Etiquetas")) {
 				
-				Dictionary<System.Object,System.Object> labelsParams = new Dictionary<System.Object, System.Object> ();
-				labelsParams 			= (Dictionary<System.Object,System.Object>)notebookPList ["Etiquetas"];
+				Dictionary<System.Object,System.Object> labelsParams = (Dictionary<System.Object,System.Object>)notebookPList ["Etiquetas"];
 				
 				card.LabelAlign    = (string)labelsParams ["labelAlignGeneral"];
 				card.LabelFontName = (string)labelsParams ["labelFontNameGeneral"];					
